@@ -11,6 +11,11 @@ public interface IPanoramaEditorCommunication
     void LoadHotspots(string data);
 
     void NotifyInit();
+    void NotifyHotspotAdd();
+    void NotifyHotspotUpdate(IHotspot data);
+    void NotifyHotspotRemove(uint index);
+    void NotifySetRotations(RotationData start, RotationData end);
+    void NotifySetPositions(PositionData start, PositionData end);
 }
 
 public abstract class CommunicationManager<T> : Controller<T>, IPanoramaEditorCommunication where T : Loader

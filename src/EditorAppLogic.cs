@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Course;
+using static Course;
 
 /// <summary>
 /// Editor-side app logic. It finds every panorama editor and makes sure only one set of editor
@@ -33,6 +33,14 @@ public class EditorAppLogic : BaseAppLogic<EditorAppLogic>
     public IPanoramaHotspotEditor HotspotEditor { get; set; }
 
     //Methods
+
+    protected override void Awake()
+    {
+        base.Awake();
+
+        // Starts the scene's loaders, as AppLogic.Awake does in the viewer.
+        LoaderManager.GetInstance().Init();
+    }
 
     public override void Init()
     {
@@ -76,7 +84,7 @@ public class EditorAppLogic : BaseAppLogic<EditorAppLogic>
                                      {
                                          InterfaceManager.GetInstance().GetScreen<UILoadingScreen>().Hide();
 
-                                         ShowHotspotCard(null, null, null, data);
+                                         ShowHotspotCard(null, null, null, data, false);
                                      });
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Newtonsoft.Json;
 
-public class EditorHotspotData : IPanoramaItem<NodeData>
+public class EditorHotspotData : IPanoramaItem<NodeData>, IEditorHotspot
 {
     [JsonProperty(PropertyName = "index")]
     public uint Index { get; set; }

@@ -10,6 +10,20 @@ public interface IPanoramaEditorViewer : IPointerClickHandler
 
     PanoramaInputController InputController { get; }
 
+    Vector3 CurrentRotation { get; }
+    PositionData StartPositionData { get; }
+    Vector3 StartPosition { get; set; }
+    int StartPositionSize { get; set; }
+    PositionData EndPositionData { get; }
+    Vector3 EndPosition { get; set; }
+    int EndPositionSize { get; set; }
+    RotationData StartRotationData { get; }
+    Vector3 StartRotation { get; set; }
+    float StartRotationZoom { get; set; }
+    RotationData EndRotationData { get; }
+    Vector3 EndRotation { get; set; }
+    float EndRotationZoom { get; set; }
+
     void Load(string json);
     void LoadHotspots(string json);
     void SetRotation(Vector3 rotation, float zoom);

@@ -21,7 +21,7 @@ public class UILoadingScreen : UISplash
         // This must be set before showing, because ShowStarted reads currentMode to choose the
         // background.
         currentMode = mode;
-        Show(0f); 
+        base.Show(0f); 
     }
 
     public void SetProgress(float progress)

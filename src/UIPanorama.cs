@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Course;
 using UnityEngine;
 using Calsazo.Media.Element;
 

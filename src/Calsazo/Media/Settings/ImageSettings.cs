@@ -80,7 +80,7 @@ namespace Calsazo.Media.Settings
                     case RuntimePlatform.LinuxEditor:
                         formats = new TextureFormat[] { TextureFormat.DXT5 };
                         break;
-                    case RuntimePlatform.AndroidPlayer:
+                    case RuntimePlatform.Android:
                         // The order sets the preference: the first format the device supports
                         // wins. For example, a device without ETC2 but with DXT5 gets DXT5.
                         formats = new TextureFormat[] { TextureFormat.ETC2_RGBA8

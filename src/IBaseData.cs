@@ -1,0 +1,7 @@
+/// <summary>
+/// A view whose data can be released without knowing its type.
+/// </summary>
+public interface IBaseData
+{
+    void UnsetData();
+}

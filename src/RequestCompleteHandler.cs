@@ -1,0 +1,4 @@
+/// <summary>
+/// Called with the response of a request that succeeded.
+/// </summary>
+public delegate void RequestCompleteHandler(IResponse response);

@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Starts the content server (stubs/ContentServer) beside the program, then the named scene; stops the server on exit.
+# usage: start/run.sh main|mainMobile|editor [--platform NAME] [--url URL]
+set -euo pipefail
+cd "$(dirname "$0")/.."
+dotnet build App.sln -v q -nologo >&2
+dotnet stubs/ContentServer/bin/Debug/net10.0/ContentServer.dll --config src/StreamingAssets/config.xml >&2 &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
+sleep 1
+dotnet start/bin/Debug/net10.0/Start.dll "$@"

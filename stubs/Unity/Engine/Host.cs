@@ -1,0 +1,248 @@
+// Stands in for the Unity player around the scripts: scene loading, the frame loop and the host's typed input.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        public static TextWriter Out = Console.Out;
+        public static bool RealTime;
+        public static event Action OnFrame;
+        public static event Action OnReset;
+
+        internal static readonly Stopwatch clock = Stopwatch.StartNew();
+        internal static bool quitRequested;
+        const float FrameTime = 1f / 60f;
+        static double nextFrameAt;
+
+        static partial void PointerClick(GameObject target);
+        static partial void PointerPress(GameObject target);
+        static partial void PointerRelease(GameObject target);
+        static partial void PointerDrag(GameObject target, Vector2 delta);
+        static partial void GestureDrag(GameObject target, Vector2 delta);
+        static partial void PointerScroll(float amount);
+        static partial void GestureScroll(float amount);
+        static partial void TypeText(GameObject target, string text);
+        static partial void Choose(GameObject target, int value);
+        static partial void Show();
+
+        public static void Reset()
+        {
+            Engine.Reset();
+            Time.Reset();
+            Input.Reset();
+            PlayerPrefs.Unload();
+            quitRequested = false;
+            OnReset?.Invoke();
+        }
+
+        public static void BeginScene()
+        {
+            Engine.loading = true;
+            Engine.sceneObjects = new List<GameObject>();
+        }
+
+        // As the scene's deserializer: null serialized fields get blank values, then Awake/OnEnable run.
+        public static void EndScene()
+        {
+            List<GameObject> objects = Engine.sceneObjects ?? new List<GameObject>();
+            Engine.sceneObjects = null;
+            foreach (GameObject go in objects)
+                foreach (Component c in go.components.ToArray())
+                    Fill(c, c, 0);
+            Engine.loading = false;
+            foreach (GameObject root in Engine.roots.ToArray())
+                if (!root.destroyed && root.activeInHierarchy) Engine.Activate(root);
+        }
+
+        const int FillDepth = 3;
+
+        static void Fill(Component owner, object target, int depth)
+        {
+            foreach (FieldInfo f in Serialization.SerializedFields(target.GetType()))
+            {
+                if (f.GetValue(target) != null) continue;
+                Type t = f.FieldType;
+                object value = null;
+                if (t == typeof(string)) value = "";
+                else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+                else if (depth >= FillDepth || t.IsAbstract || t.IsInterface) continue;
+                else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+                {
+                    GameObject child = new GameObject(f.Name, owner.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
+                    child.transform.SetParent(owner.transform, false);
+                    if (t == typeof(GameObject)) value = child;
+                    else
+                    {
+                        value = child.AddComponent(t);
+                        foreach (Component c in child.components.ToArray()) Fill(c, c, depth + 1);
+                    }
+                }
+                else if (Serialization.IsSerializableClass(t))
+                {
+                    value = Activator.CreateInstance(t, true);
+                    Fill(owner, value, depth + 1);
+                }
+                if (value != null) f.SetValue(target, value);
+            }
+        }
+
+        public static void Frame(float deltaTime)
+        {
+            Time.Advance(deltaTime);
+            Engine.RunStarts();
+            Engine.RunUpdates(false);
+            OnFrame?.Invoke();
+            Engine.RunCoroutines(false);
+            Engine.RunUpdates(true);
+            Engine.RunCoroutines(true);
+            Engine.ProcessDestroys();
+        }
+
+        public static void ApplicationPause(bool paused) { Engine.ApplicationPause(paused); }
+
+        // One frame of 1/60 s; in real time it waits for its turn, otherwise it sleeps briefly so other threads run.
+        static void Tick()
+        {
+            Frame(FrameTime);
+            if (!RealTime) { Thread.Sleep(1); return; }
+            double now = clock.Elapsed.TotalSeconds;
+            nextFrameAt += FrameTime;
+            if (nextFrameAt < now - 0.1) nextFrameAt = now;
+            if (nextFrameAt > now) Thread.Sleep(TimeSpan.FromSeconds(nextFrameAt - now));
+        }
+
+        public static void Wait(float seconds)
+        {
+            int frames = Math.Max(1, (int)Math.Round(seconds / FrameTime));
+            for (int i = 0; i < frames; i++) Tick();
+        }
+
+        public static bool WaitUntil(Func<bool> condition, float timeoutSeconds)
+        {
+            double end = clock.Elapsed.TotalSeconds + timeoutSeconds;
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > end) return false;
+                Tick();
+            }
+            return true;
+        }
+
+        public static void Run(TextReader input)
+        {
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string line;
+                while ((line = input.ReadLine()) != null) lines.Add(line);
+                lines.CompleteAdding();
+            }) { IsBackground = true };
+            reader.Start();
+            while (!quitRequested)
+            {
+                if (lines.TryTake(out string line))
+                {
+                    if (!Execute(line)) break;
+                }
+                else if (lines.IsCompleted) break;
+                else Tick();
+            }
+        }
+
+        static GameObject Target(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            if (go == null) Out.WriteLine("No object: " + path);
+            return go;
+        }
+
+        static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+
+        public static bool Execute(string commandLine)
+        {
+            string line = commandLine.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return true;
+            int space = line.IndexOf(' ');
+            string command = space < 0 ? line : line.Substring(0, space);
+            string rest = space < 0 ? "" : line.Substring(space + 1).Trim();
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            GameObject target;
+            try
+            {
+                switch (command)
+                {
+                    case "quit":
+                        return false;
+                    case "click":
+                        if ((target = Target(rest)) != null) PointerClick(target);
+                        break;
+                    case "press":
+                        if ((target = Target(rest)) != null) PointerPress(target);
+                        break;
+                    case "release":
+                        if ((target = Target(rest)) != null) PointerRelease(target);
+                        break;
+                    case "drag":
+                        if (words.Length < 3) goto default;
+                        Vector2 delta = new Vector2(Number(words[words.Length - 2]), Number(words[words.Length - 1]));
+                        if ((target = Target(string.Join(" ", words, 0, words.Length - 2))) != null)
+                        {
+                            PointerDrag(target, delta);
+                            GestureDrag(target, delta);
+                        }
+                        break;
+                    case "scroll":
+                        float amount = Number(rest);
+                        Input.Scroll(amount);
+                        PointerScroll(amount);
+                        GestureScroll(amount);
+                        Tick();
+                        break;
+                    case "type":
+                        if (words.Length < 1) goto default;
+                        if ((target = Target(words[0])) != null) TypeText(target, rest.Substring(words[0].Length).Trim());
+                        break;
+                    case "choose":
+                        if (words.Length < 2) goto default;
+                        if ((target = Target(string.Join(" ", words, 0, words.Length - 1))) != null)
+                            Choose(target, int.Parse(words[words.Length - 1], CultureInfo.InvariantCulture));
+                        break;
+                    case "key":
+                        if (!Enum.TryParse(rest, true, out KeyCode key)) { Out.WriteLine("No key: " + rest); break; }
+                        Input.PressKey(key);
+                        Tick();
+                        Tick();
+                        break;
+                    case "send":
+                        if (words.Length < 2) goto default;
+                        if ((target = Target(words[0])) != null)
+                        {
+                            string arg = words.Length > 2 ? rest.Substring(rest.IndexOf(words[1], words[0].Length, StringComparison.Ordinal) + words[1].Length).Trim() : null;
+                            target.SendMessage(words[1], arg);
+                        }
+                        break;
+                    case "wait":
+                        Wait(Number(rest));
+                        break;
+                    case "show":
+                        Show();
+                        break;
+                    default:
+                        Out.WriteLine("Unknown command: " + line);
+                        break;
+                }
+            }
+            catch (FormatException) { Out.WriteLine("Bad command: " + line); }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,197 @@
+// Stands in for the event system's input module and for the screen: the host's pointer, typing and choosing
+// commands reach the UI handlers through ExecuteEvents as Unity's StandaloneInputModule sends them, and `show` is
+// the plain renderer (HOST_API.md, PLAN.md "Host input and output").
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static partial class Host
+    {
+        static GameObject hovered;           // the object the pointer is over: the last one a pointer command named
+        static PointerEventData pressData;   // the press of `press`, until `release`
+
+        // The pointer reaches active objects under no CanvasGroup that blocks raycasts.
+        static bool Reachable(GameObject target, string command)
+        {
+            bool ok = target.activeInHierarchy;
+            for (Transform t = target.transform; ok && t != null; t = t.parent)
+                foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
+                    if (group.enabled && !group.blocksRaycasts) ok = false;
+            if (!ok) Out.WriteLine(command + ": " + target.name + " is inactive or blocked");
+            return ok;
+        }
+
+        // The pointer goes to the target's pivot: exit to the objects it leaves, enter to those it comes into.
+        static PointerEventData Pointer(GameObject target)
+        {
+            Vector3 p = target.transform.position;
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = new Vector2(p.x, p.y) };
+            data.pressPosition = data.position;
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = data.position };
+            if (hovered != target)
+            {
+                List<GameObject> left = Chain(hovered), entered = Chain(target);
+                foreach (GameObject go in left)
+                    if (!entered.Contains(go)) ExecuteEvents.Execute(go, data, ExecuteEvents.pointerExitHandler);
+                data.pointerEnter = hovered = target;
+                foreach (GameObject go in entered)
+                    if (!left.Contains(go)) ExecuteEvents.Execute(go, data, ExecuteEvents.pointerEnterHandler);
+            }
+            data.pointerEnter = target;
+            return data;
+        }
+
+        static List<GameObject> Chain(GameObject go)
+        {
+            List<GameObject> list = new List<GameObject>();
+            for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) list.Add(t.gameObject);
+            return list;
+        }
+
+        // Down bubbles to the first handler; that object (or else the click handler) becomes the pressed one.
+        static PointerEventData Down(GameObject target)
+        {
+            PointerEventData data = Pointer(target);
+            GameObject handler = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            data.pointerPress = handler != null ? handler : ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            return data;
+        }
+
+        // Up goes to the pressed object; a click follows when it is also the click handler over the target.
+        static void Up(GameObject target, PointerEventData data, bool click)
+        {
+            ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+            if (click && data.pointerPress != null && data.pointerPress == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
+                ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerClickHandler);
+            data.pointerPress = null;
+        }
+
+        static partial void PointerClick(GameObject target)
+        {
+            if (Reachable(target, "click")) Up(target, Down(target), true);
+        }
+
+        static partial void PointerPress(GameObject target)
+        {
+            if (Reachable(target, "press")) pressData = Down(target);
+        }
+
+        static partial void PointerRelease(GameObject target)
+        {
+            PointerEventData data = pressData;
+            pressData = null;
+            if (data != null) Up(target, data, false);
+            else if (Reachable(target, "release")) ExecuteEvents.ExecuteHierarchy(target, Pointer(target), ExecuteEvents.pointerUpHandler);
+        }
+
+        // Press, then begin-drag, one drag step of delta and end-drag to the first drag handler up from the target,
+        // then release (no click). Once the drag begins, a pressed object that isn't the dragged one gets its up.
+        static partial void PointerDrag(GameObject target, Vector2 delta)
+        {
+            if (!Reachable(target, "drag")) return;
+            PointerEventData data = Down(target);
+            data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(target);
+            if (data.pointerDrag == null) { Up(target, data, false); return; }
+            data.dragging = true;
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.beginDragHandler);
+            if (data.pointerPress != data.pointerDrag)
+            {
+                ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
+                data.pointerPress = null;
+            }
+            data.delta = delta;
+            data.position = data.position + delta;
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
+            data.delta = Vector2.zero;
+            Up(target, data, false);
+            ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
+            data.dragging = false;
+        }
+
+        // The wheel over the object the pointer is on. AMOUNT is in Input.GetAxis("Mouse ScrollWheel") units
+        // (0.1 a notch), scrollDelta in notches.
+        static partial void PointerScroll(float amount)
+        {
+            if (hovered == null || !hovered.activeInHierarchy) return;
+            Vector3 p = hovered.transform.position;
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = new Vector2(p.x, p.y), scrollDelta = new Vector2(0f, amount * 10f) };
+            ExecuteEvents.ExecuteHierarchy(hovered, data, ExecuteEvents.scrollHandler);
+        }
+
+        // The field gets the text (onValueChanged) and the host presses Return: onEndEdit comes in the next frame.
+        static partial void TypeText(GameObject target, string text)
+        {
+            InputField field = target.GetComponent<InputField>();
+            if (field == null) Out.WriteLine("type: " + target.name + " has no InputField");
+            else if (Reachable(target, "type") && field.IsActive() && field.IsInteractable()) field.Type(text);
+        }
+
+        // A Dropdown's value (or a Slider's): onValueChanged when it changes.
+        static partial void Choose(GameObject target, int value)
+        {
+            Dropdown dropdown = target.GetComponent<Dropdown>();
+            Slider slider = target.GetComponent<Slider>();
+            Selectable control = dropdown != null ? dropdown : slider;
+            if (control == null) Out.WriteLine("choose: " + target.name + " has no Dropdown or Slider");
+            else if (Reachable(target, "choose") && control.IsActive() && control.IsInteractable())
+            {
+                if (dropdown != null) dropdown.value = value;
+                else slider.value = value;
+            }
+        }
+
+        // The plain renderer: each screen (an active child of an enabled Canvas, not faded out by a CanvasGroup), then
+        // below it, indented by depth, every shown object that has a Text to show or is a control, as
+        // "path [control]: text".
+        static partial void Show()
+        {
+            int lines = 0;
+            foreach (GameObject root in Engine.roots.ToArray())
+                lines += ShowTree(root.transform, "", -1);
+            if (lines == 0) Out.WriteLine("(nothing shown)");
+        }
+
+        static int ShowTree(Transform t, string path, int depth)
+        {
+            GameObject go = t.gameObject;
+            if (!go.activeSelf) return 0;
+            path = path.Length == 0 ? go.name : path + "/" + go.name;
+            Canvas canvas = go.GetComponent<Canvas>();
+            if (canvas != null && !canvas.enabled) return 0;
+            if (depth < 0 && canvas != null) depth = 0;
+            int lines = 0;
+            if (depth >= 0)
+            {
+                CanvasGroup group = go.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && group.alpha <= 0f) return 0;
+                string line = Describe(go);
+                if (line != null || depth == 1)
+                {
+                    Out.WriteLine(new string(' ', 2 * System.Math.Max(0, depth - 1)) + path + line);
+                    lines++;
+                }
+            }
+            for (int i = 0; i < t.childCount; i++) lines += ShowTree(t.GetChild(i), path, depth < 0 ? -1 : depth + 1);
+            return lines;
+        }
+
+        static string Describe(GameObject go)
+        {
+            Text label = go.GetComponent<Text>();
+            string text = label != null && label.enabled ? label.text : "", kind = null;
+            Selectable control = go.GetComponent<Selectable>();
+            if (control is Toggle toggle) kind = toggle.isOn ? "Toggle on" : "Toggle off";
+            else if (control is Slider slider) kind = "Slider " + slider.value;
+            else if (control is Dropdown d) kind = "Dropdown " + d.value + (d.value < d.options.Count ? " " + d.options[d.value].text : "");
+            else if (control is InputField field) { kind = "InputField"; text = field.text; }
+            else if (control is Button) kind = "Button";
+            else if (control != null && !(control is Scrollbar)) kind = "Selectable";
+            else if (ExecuteEvents.CanHandleEvent<IPointerClickHandler>(go)) kind = "click";
+            if (kind != null && control != null && !(control.enabled && control.IsInteractable())) kind += ", not interactable";
+            if (kind == null && text.Length == 0) return null;
+            return (kind == null ? "" : " [" + kind + "]") + (text.Length == 0 ? "" : ": " + text.Replace("\r", "").Replace("\n", " | "));
+        }
+    }
+}
