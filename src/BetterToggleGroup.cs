@@ -12,8 +12,7 @@ public class BetterToggleGroup : ToggleGroup
     {
         base.Start();
 
-        Toggle toggle = GetComponentInChildren<Toggle>();
-        if(toggle != null)
+        foreach (Toggle toggle in GetComponentsInChildren<Toggle>())
         {
             toggle.onValueChanged.AddListener(isSelected =>
             {

@@ -150,6 +150,10 @@ public abstract class Course {
     /// Forward from index 2 goes to the next item's first id.
     /// </summary>
     public void Move(ManPanoramaData panorama, UIPanorama.NavigationDirection direction) {
+        // The arrows in the panorama are not disabled at either end as the buttons are.
+        if (direction == UIPanorama.NavigationDirection.Backward ? Controller<AppLogic>.GetInstance().IsFirstPanorama(panorama) : Controller<AppLogic>.GetInstance().IsLastPanorama(panorama)) {
+            return;
+        }
         // Stored because OnPanoramaChanged always passes Forward. Change uses this value instead.
         useCustomCurrentDirection = true;
         currentDirection = direction;

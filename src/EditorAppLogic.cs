@@ -79,7 +79,7 @@ public class EditorAppLogic : BaseAppLogic<EditorAppLogic>
         CurrentPanoramaId = ManPanoramaEditorViewer.GetInstance().Data.Id;
 
         RestAPI.GetInstance().GetPoi(id,
-                                     response => { ManPanoramaHotspotEditor.GetInstance().Status.Text = response.Error; },
+                                     response => { InterfaceManager.GetInstance().GetScreen<UILoadingScreen>().Hide(); ManPanoramaHotspotEditor.GetInstance().Status.Text = response.Error; },
                                      data =>
                                      {
                                          InterfaceManager.GetInstance().GetScreen<UILoadingScreen>().Hide();

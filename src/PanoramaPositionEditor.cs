@@ -129,7 +129,7 @@ public class PanoramaPositionEditor : PanoramaEditor<PanoramaPositionEditor>
 	{
 		base.StartEditing(isNew);
 
-		this.rotationSlider.value = this.cachedData.Rotation;
+		this.rotationSlider.value = this.cachedData.Rotation / this.fraction;
 		this.sizeSlider.value = this.cachedData.Size;
 
 		this.rotationSliderField.gameObject.SetActive(true);
@@ -158,6 +158,9 @@ public class PanoramaPositionEditor : PanoramaEditor<PanoramaPositionEditor>
 		}
 		else
 		{
+			// The rotation slider writes the arrow's data directly, so its turn is put back too.
+			this.selectedItem.Data.Rotation = this.cachedData.Rotation;
+
 			switch (this.index)
 			{
 				case 0:

@@ -106,7 +106,7 @@ public class FrameworkTests : IDisposable
         Scenes.Build("main");
         Assert.False(Config.GetInstance().Loaded);
         var loaders = new Loader[] { Config.GetInstance(), LocaleManager.GetInstance(), SettingsController.GetInstance(),
-            AccessibilityController.GetInstance(), CursorManager.GetInstance(), AnalyticsController.GetInstance(),
+            AccessibilityController.GetInstance(), CursorManager.GetInstance(), AnalyticsController.GetInstance(), RestAPI.GetInstance(),
             FacebookController.GetInstance(), DownloadManager.GetInstance(), MediaLibrary.GetInstance(), InterfaceManager.GetInstance() };
         var order = new List<string>();
         foreach (var loader in loaders)

@@ -182,7 +182,7 @@ public class WindowTests : IDisposable
     {
         Host.Reset();
         Host.BeginScene();
-        var built = SceneCanvas.Build("main");
+        var built = SceneCanvas.Build("main", null);
 
         var screens = built.GetComponentsInChildren<UIBaseScreen>(true);
         Assert.Contains(screens, s => s is UILoadingScreen);

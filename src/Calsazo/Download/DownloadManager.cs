@@ -22,10 +22,6 @@ namespace Calsazo.Download {
     #endregion
 
     #region Loader
-    public override void Init() {
-      InitCompleted();
-    }
-
     public override void Load() {
       base.Load();
       LoadCompleted();

@@ -59,11 +59,6 @@ namespace Calsazo.Media
         #endregion
 
         #region Loader
-        public override void Init()
-        {
-            InitCompleted();
-        }
-
         public override void Load()
         {
             base.Load();

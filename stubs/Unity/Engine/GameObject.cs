@@ -62,6 +62,8 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+        readonly List<Type> adding = new List<Type>();
+
         public Component AddComponent(Type componentType)
         {
             if (typeof(Transform).IsAssignableFrom(componentType))
@@ -69,9 +71,13 @@ namespace UnityEngine
                 if (componentType == typeof(RectTransform) && !(tr is RectTransform)) ReplaceTransform();
                 return tr;
             }
+            // Two components that require each other: the one being added already counts.
+            adding.Add(componentType);
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && !req.IsInterface && GetComponent(req) == null) AddComponent(req);
+                    if (req != null && !req.IsAbstract && !req.IsInterface && GetComponent(req) == null
+                        && !adding.Exists(t => req.IsAssignableFrom(t))) AddComponent(req);
+            adding.Remove(componentType);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (c is MonoBehaviour mb && !Engine.loading && activeInHierarchy) Engine.AwakeAndEnable(mb);

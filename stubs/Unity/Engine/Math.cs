@@ -16,9 +16,9 @@ namespace UnityEngine
         public static Vector2 left { get { return new Vector2(-1, 0); } }
         public static Vector2 right { get { return new Vector2(1, 0); } }
 
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-        public float sqrMagnitude { get { return x * x + y * y; } }
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+        [System.Runtime.Serialization.IgnoreDataMember] public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+        [System.Runtime.Serialization.IgnoreDataMember] public float sqrMagnitude { get { return x * x + y * y; } }
+        [System.Runtime.Serialization.IgnoreDataMember] public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public void Scale(Vector2 scale) { x *= scale.x; y *= scale.y; }
         public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
@@ -59,9 +59,9 @@ namespace UnityEngine
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
         public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-        public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-        public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+        [System.Runtime.Serialization.IgnoreDataMember] public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+        [System.Runtime.Serialization.IgnoreDataMember] public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+        [System.Runtime.Serialization.IgnoreDataMember] public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }

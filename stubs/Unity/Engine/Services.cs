@@ -76,7 +76,8 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
-            return axisName == "Mouse ScrollWheel" && scrollFrame == Time.frameCount ? scroll : 0f;
+            // Phones have no wheel: there the host's scroll is a pinch (TouchScript stand-in).
+            return axisName == "Mouse ScrollWheel" && scrollFrame == Time.frameCount && !Application.isMobilePlatform ? scroll : 0f;
         }
     }
 

@@ -26,6 +26,13 @@ namespace UnityEngine.Networking
     public static Task<HttpAnswer> Start(string method, Uri uri, IEnumerable<KeyValuePair<string, string>> headers,
       byte[] body, string contentType, Uri proxy, CancellationToken cancel)
     {
+      // A file:// address (the cache on disk) is read from the disk, as the engine does.
+      if (uri.IsFile)
+        return Task.Run(() =>
+        {
+          try { return new HttpAnswer { Code = 200, Body = System.IO.File.ReadAllBytes(uri.LocalPath) }; }
+          catch (Exception e) { return new HttpAnswer { Exception = e }; }
+        });
       var message = new HttpRequestMessage(new HttpMethod(method), uri);
       if (body != null)
       {

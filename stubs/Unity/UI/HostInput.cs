@@ -103,6 +103,7 @@ namespace UnityEngine
             }
             data.delta = delta;
             data.position = data.position + delta;
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = data.position };
             ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
             data.delta = Vector2.zero;
             Up(target, data, false);

@@ -1,0 +1,270 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Calsazo.Window;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The card and the rest of the viewer (issue 8): each job through the start's scene and the
+/// host's typed input, against the content server in-process.
+/// </summary>
+[Collection("Engine")]
+public class CardTests : IDisposable
+{
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "card-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly TextWriter output = Host.Out;
+    private readonly StringWriter log = new StringWriter();
+    private readonly ContentFixture content = new ContentFixture();
+
+    public CardTests()
+    {
+        Host.Reset();
+        Host.Out = log;
+        Scenes.SetPaths(folder);
+        // The shipped assets, with config's api pointed at the fixture's server.
+        var assets = Directory.CreateDirectory(Path.Combine(folder, "StreamingAssets")).FullName;
+        foreach (var file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
+        {
+            var copy = Path.Combine(assets, Path.GetRelativePath(Application.streamingAssetsPath, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        var config = Path.Combine(assets, "config.xml");
+        File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "<path tag=\"api\">[^<]*", "<path tag=\"api\">" + content.Api));
+        Application.streamingAssetsPath = assets;
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Host.Out = output;
+        content.Dispose();
+        Directory.Delete(folder, true);
+    }
+
+    private void Start(string scene = "main", RuntimePlatform platform = RuntimePlatform.WebGLPlayer, string url = "http://127.0.0.1:8765/tour")
+    {
+        Application.platform = platform;
+        Application.absoluteURL = url;
+        Scenes.Build(scene);
+        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
+        Host.Wait(1);
+    }
+
+    private void Do(params string[] commands)
+    {
+        foreach (var command in commands)
+            Host.Execute(command);
+    }
+
+    private static T Screen<T>() where T : UIBaseScreen
+    {
+        return InterfaceManager.GetInstance().GetScreen<T>();
+    }
+
+    private static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
+    }
+
+    private void Search(string query)
+    {
+        Do("type Canvas/UISearch/searchField " + query);
+        Assert.True(Host.WaitUntil(() => Label("Canvas/UISearch/resultsLabel") != "", 10), log.ToString());
+        Do("wait 0.2");
+    }
+
+    private static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    /// <summary>
+    /// Clicks one of several same-named objects (pool clones), as a pointer at it would.
+    /// </summary>
+    private void ClickNth(string path, int index)
+    {
+        var all = GameObject.Find("Canvas").GetComponentsInChildren<Transform>().Where(t => t.name == path).ToList();
+        all[index].name += "#" + index;
+        Do("click " + PathOf(all[index]));
+    }
+
+    private static GameObject Part(UIBaseScreen screen, string name)
+    {
+        return screen.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+    }
+
+    private void OpenTour()
+    {
+        Start();
+        Do("click Canvas/UIHomeScreen/button");
+        Assert.True(Host.WaitUntil(() => GameObject.Find("Bifaz (300)") != null, 10), log.ToString());
+    }
+
+    private void OpenCard(string hotspot)
+    {
+        OpenTour();
+        Do("click " + hotspot);
+        Assert.True(Host.WaitUntil(() => Screen<UIHotspotCard>().Window.Status == UIWindow.State.Visible, 10), log.ToString());
+        Do("wait 0.5");
+    }
+
+    // V8: the card's texts and room colour, the carousel of two images and a video; picking the
+    // video, play and pause, expand (normal image) and restore, close.
+    [Fact]
+    public void HotspotCardShowsItsMediaAndClosesAgain()
+    {
+        OpenCard("Bifaz (300)");
+        var card = Screen<UIHotspotCard>();
+        Assert.Equal("Bifaz", Label("Canvas/UIHotspotCard/titleLabel"));
+        Assert.Equal("SALA 1", Label("Canvas/UIHotspotCard/roomLabel"));
+        Assert.Equal("Cara A", Label("Canvas/UIHotspotCard/selectedImageDescriptionText"));
+        Assert.Equal(3, card.GetComponentsInChildren<UICarouselItem>().Length);
+        Assert.Contains("GA event: Punto de interés/Bifaz", log.ToString());
+
+        ClickNth("UICarouselItem(Clone)", 2);
+        Do("wait 1", "click Canvas/UIHotspotCard/playButton", "wait 0.5");
+        var video = card.GetComponentInChildren<UnityEngine.Video.VideoPlayer>(true);
+        Assert.True(video.isPlaying);
+        Assert.Same(video.texture, Part(card, "rawImage").GetComponent<RawImage>().texture);
+        Do("click Canvas/UIHotspotCard/pauseButton");
+        Assert.False(video.isPlaying);
+
+        Do("click Canvas/UIHotspotCard/expandButton", "wait 2");
+        var restore = Part(card, "restoreButton");
+        Assert.True(restore.activeInHierarchy);
+        Assert.True(Part(card, "fullScreenMediaWrapperContainer").activeSelf);
+        Do("click " + PathOf(restore.transform));
+        Assert.False(Part(card, "fullScreenMediaWrapperContainer").activeSelf);
+
+        Do("click Canvas/UIHotspotCard/closeButton", "wait 1");
+        Assert.False(card.gameObject.activeInHierarchy && card.Window.Status == UIWindow.State.Visible);
+    }
+
+    // V9: expanding an image whose POI has a plain panorama shows its tiles; close removes them.
+    [Fact]
+    public void PlainPanoramaExplorerShowsTilesAndCloses()
+    {
+        OpenCard("Bifaz (300)");
+        Do("click Canvas/UIHotspotCard/expandButton", "wait 2");
+        var explore = Screen<UISpecialCardExplore>();
+        Assert.Equal(UIWindow.State.Visible, explore.Window.Status);
+        Assert.Equal(4, explore.GetComponentsInChildren<RawImage>().Count(r => r.texture != null));
+        Do("click Canvas/UISpecialCardExplore/closeButton", "wait 1");
+        Assert.NotEqual(UIWindow.State.Visible, explore.Window.Status);
+        Assert.Equal(0, explore.GetComponentsInChildren<RawImage>(true).Count(r => r.texture != null));
+    }
+
+    // V2 and V10: a route link opens the route at its panorama and the POI's card; sharing it
+    // gives the route form of the link.
+    [Fact]
+    public void RouteLinkOpensTheCardAndShareGivesTheRouteLink()
+    {
+        Start(url: "http://127.0.0.1:8765/tour?type=route&id=50&panorama=101&poi=302");
+        Do("wait 3");
+        Assert.Contains("Entering Route mode: 50", log.ToString());
+        Assert.Equal("Punta de flecha", Label("Canvas/UIHotspotCard/titleLabel"));
+        Do("click Canvas/UIHotspotCard/social/socialButton", "wait 1");
+        Assert.Contains("FB share: http://127.0.0.1:8765/tour?lang=es&type=route&id=50&panorama=101&poi=302 Punta de flecha", log.ToString());
+    }
+
+    // Deep-link parsing and its fallbacks: a POI opens its card; a missing type or panorama, an
+    // unknown type, panorama or route, or a POI not in the panorama goes home.
+    [Theory]
+    [InlineData("?type=free&panorama=101&poi=302", "Punta de flecha")]
+    [InlineData("?type=free&panorama=102", null)]
+    [InlineData("", "home")]
+    [InlineData("?type=free", "home")]
+    [InlineData("?type=free&panorama=x1", "home")]
+    [InlineData("?type=bogus&panorama=100", "home")]
+    [InlineData("?type=free&panorama=999", "home")]
+    [InlineData("?type=free&panorama=100&poi=302", "home")]
+    [InlineData("?type=route&panorama=102", "home")]
+    [InlineData("?type=route&id=77&panorama=102", "home")]
+    public void DeepLinkOpensItsPanoramaOrFallsBackHome(string query, string shown)
+    {
+        Start(url: "http://127.0.0.1:8765/tour" + query);
+        Do("wait 3");
+        Assert.Equal(shown == "home", Screen<UIHomeScreen>().Window.Status == UIWindow.State.Visible);
+        Assert.Equal(shown != "home" && shown != null, Screen<UIHotspotCard>().Window.Status == UIWindow.State.Visible);
+        if (shown == null)
+            Assert.Contains("Panorama changed: Sala 2", log.ToString());
+        else if (shown != "home")
+            Assert.Equal(shown, Label("Canvas/UIHotspotCard/titleLabel"));
+    }
+
+    // V11: a query in a section, the results of that section, a result opening its panorama
+    // and card.
+    [Fact]
+    public void SearchFindsFiltersAndOpensAResult()
+    {
+        OpenTour();
+        Do("click Canvas/UIHeader/searchButton", "wait 1", "choose Canvas/UISearch/dropdown_01 1", "choose Canvas/UISearch/dropdown_02 2",
+            "wait 1");
+        Search("a");
+        Assert.Equal("1 resultados", Label("Canvas/UISearch/resultsLabel"));
+        Assert.Equal("Vaso campaniforme", Label("PoiSearchItem(Clone)/titleLabel"));
+        Do("click PoiSearchItem(Clone)/button");
+        Assert.True(Host.WaitUntil(() => Screen<UIHotspotCard>().Window.Status == UIWindow.State.Visible, 10), log.ToString());
+        Assert.NotEqual(UIWindow.State.Visible, Screen<UISearch>().Window.Status);
+        Assert.Contains("Panorama changed: Sala 2", log.ToString());
+        Assert.Equal("Vaso campaniforme", Label("Canvas/UIHotspotCard/titleLabel"));
+    }
+
+    // FilterSearch: no section gives every published result (in pages of four), a section its
+    // POIs, a sub-section only its own; an empty query sends nothing.
+    [Theory]
+    [InlineData(0, 0, "Bifaz,Raedera,Punta de flecha,Vaso campaniforme|Dama oferente")]
+    [InlineData(1, 0, "Bifaz,Raedera,Punta de flecha,Vaso campaniforme")]
+    [InlineData(1, 1, "Bifaz,Raedera,Punta de flecha")]
+    [InlineData(2, 2, "")]
+    public void SearchFiltersBySectionAndSubSection(int section, int child, string titles)
+    {
+        OpenTour();
+        Do("click Canvas/UIHeader/searchButton", "wait 1", "type Canvas/UISearch/searchField ", "wait 1");
+        Assert.DoesNotContain("GA event: Búsqueda", log.ToString());
+        Do("choose Canvas/UISearch/dropdown_01 " + section, "choose Canvas/UISearch/dropdown_02 " + child);
+        Search("a");
+        var found = string.Join(",", Screen<UISearch>().GetComponentsInChildren<PoiSearchItem>().Select(i => i.GetComponentInChildren<Text>().text));
+        if (titles.Contains('|'))
+        {
+            var pages = GameObject.Find("Canvas").GetComponentsInChildren<UIManPaginationItem>().ToList();
+            ClickNth("UIManPaginationItem(Clone)", pages.FindIndex(p => p.GetComponentInChildren<Text>().text == "2"));
+            Do("wait 0.5");
+            found += "|" + string.Join(",", Screen<UISearch>().GetComponentsInChildren<PoiSearchItem>().Select(i => i.GetComponentInChildren<Text>().text));
+        }
+        Assert.Equal(titles, found);
+    }
+
+    // V12: the header's language tab re-renders the shown texts, the card's included.
+    [Fact]
+    public void LanguageTabSwitchesEveryShownText()
+    {
+        OpenCard("Bifaz (300)");
+        ClickNth("UILanguageTab(Clone)", 1);
+        Do("wait 1");
+        Assert.Equal("en", LocaleManager.GetInstance().CurrentCulture.TwoLetterISOLanguageName);
+        Assert.Equal("Hand axe", Label("Canvas/UIHotspotCard/titleLabel"));
+        Assert.Equal("ROOM 1", Label("Canvas/UIHotspotCard/roomLabel"));
+        Assert.Equal("Palaeolithic", Label("Canvas/UIRoomSelector/subtitleLabel"));
+    }
+
+    // V13 and V14: a font-size tab sets the stored step; the about screen's logo opens its site
+    // and close hides it.
+    [Fact]
+    public void FontSizeTabAndAboutScreen()
+    {
+        OpenTour();
+        Do("click Canvas/UIHeader/accessibility/fontSize2", "wait 0.5");
+        Assert.Equal(2, AccessibilityController.GetInstance().FontSizeUnitsIncrement);
+        Do("click Canvas/UIHeader/infoButton", "wait 1");
+        var about = Screen<UIAboutScreen>();
+        Assert.Equal(UIWindow.State.Visible, about.Window.Status);
+        Do("click UIAboutScreen/logoManButton", "click UIAboutScreen/closeButton", "wait 1");
+        Assert.Contains("OpenURL: http://" + Part(about, "logoManURL").GetComponent<Text>().text + "/", log.ToString());
+        Assert.NotEqual(UIWindow.State.Visible, about.Window.Status);
+    }
+}
