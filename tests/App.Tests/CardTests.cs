@@ -149,10 +149,10 @@ public class CardTests : IDisposable
     public void PlainPanoramaExplorerShowsTilesAndCloses()
     {
         OpenCard("Bifaz (300)");
-        Do("click Canvas/UIHotspotCard/expandButton", "wait 2");
+        Do("click Canvas/UIHotspotCard/expandButton");
         var explore = Screen<UISpecialCardExplore>();
+        Assert.True(Host.WaitUntil(() => explore.GetComponentsInChildren<RawImage>().Count(r => r.texture != null) == 4, 10), log.ToString());
         Assert.Equal(UIWindow.State.Visible, explore.Window.Status);
-        Assert.Equal(4, explore.GetComponentsInChildren<RawImage>().Count(r => r.texture != null));
         Do("click Canvas/UISpecialCardExplore/closeButton", "wait 1");
         Assert.NotEqual(UIWindow.State.Visible, explore.Window.Status);
         Assert.Equal(0, explore.GetComponentsInChildren<RawImage>(true).Count(r => r.texture != null));

@@ -1,0 +1,212 @@
+using System;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The editor's jobs as its web page drives them (E2–E6): the page's SendMessage is the host's
+/// `send`, its callbacks the `ExternalEval:` lines.
+/// </summary>
+[Collection("Engine")]
+public class EditorTests : IDisposable
+{
+    private const string Send = "send CommunicationManager ";
+    private const string Hotspot = "Canvas/UIPanorama/hotspots/UIEditorManHotspot(Clone)";
+    private const string Editors = "Canvas/Editors/";
+
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "app-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly TextWriter output = Host.Out;
+    private readonly StringWriter hostOut = new StringWriter();
+    private readonly ContentFixture content = new ContentFixture();
+
+    public EditorTests()
+    {
+        Host.Reset();
+        Host.Out = hostOut;
+        Scenes.SetPaths(folder);
+        Application.platform = RuntimePlatform.WebGLPlayer;
+        // The app's config, its api path pointed at the fixture's server.
+        var config = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "config.xml");
+        File.WriteAllText(Path.Combine(folder, "config.xml"), File.ReadAllText(config).Replace("http://127.0.0.1:8765/api", content.Api));
+        Scenes.Build("editor");
+        Assert.True(Host.WaitUntil(() => hostOut.ToString().Contains("communication.initCallback();"), 10));
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Host.Out = output;
+        content.Dispose();
+        Directory.Delete(folder, true);
+    }
+
+    private static UILoadingScreen Overlay
+    {
+        get { return InterfaceManager.GetInstance().GetScreen<UILoadingScreen>(); }
+    }
+
+    private static string Status
+    {
+        get { return ManPanoramaHotspotEditor.GetInstance().Status.Text; }
+    }
+
+    private void Do(params string[] commands)
+    {
+        foreach (var command in commands)
+        {
+            Assert.True(Host.Execute(command));
+            Host.Wait(0.1f);
+        }
+    }
+
+    /// <summary>
+    /// The argument of the last callback of that name the page received.
+    /// </summary>
+    private JToken Callback(string name)
+    {
+        var prefix = "ExternalEval: communication." + name + "(";
+        var line = hostOut.ToString().Split('\n').Last(l => l.StartsWith(prefix));
+        return JToken.Parse(line.Substring(prefix.Length, line.LastIndexOf(");") - prefix.Length));
+    }
+
+    private static string Hotspots(params (uint index, uint nid, string title, float x)[] hotspots)
+    {
+        return new JArray(hotspots.Select(h => new JObject
+        {
+            ["index"] = h.index, ["size"] = 1,
+            ["initialPosition"] = new JObject { ["x"] = h.x, ["y"] = 0, ["z"] = h.x == 0 ? 0 : 0.9 },
+            ["endPosition"] = new JObject { ["x"] = h.x, ["y"] = h.x == 0 ? 0 : -0.2, ["z"] = h.x == 0 ? 0 : 0.9 },
+            ["node"] = new JObject { ["nid"] = h.nid, ["title"] = new JObject { ["es"] = h.title, ["en"] = h.title }, ["timestamp"] = 1 },
+        })).ToString(Newtonsoft.Json.Formatting.None);
+    }
+
+    /// <summary>
+    /// Every number of a (object or value) equals b's under the same keys.
+    /// </summary>
+    private static bool Same(JToken a, JToken b)
+    {
+        return a is JObject o ? o.Properties().All(p => b[p.Name] != null && Same(p.Value, b[p.Name])) : Math.Abs((double)a - (double)b) < 1e-4;
+    }
+
+    /// <summary>
+    /// The page's LoadPanorama with the served first panorama (its faces on the content server),
+    /// then LoadHotspots with the given list.
+    /// </summary>
+    private JObject Load(string hotspots)
+    {
+        var panorama = (JObject)JArray.Parse(content.Get("api_panorama_endpoint", "json", 1))[0];
+        panorama["hotspots"] = new JArray();
+        Do(Send + "LoadPanorama " + panorama.ToString(Newtonsoft.Json.Formatting.None));
+        Assert.True(Host.WaitUntil(() => ManPanoramaEditorViewer.GetInstance().Running, 10));
+        Do(Send + "LoadHotspots " + hotspots);
+        return panorama;
+    }
+
+    [Fact]
+    public void LoadShowsTheFacesArrowsAndHotspots()
+    {
+        Load(Hotspots((0, 300, "Vessel", 0.4f)));
+
+        var skybox = GameObject.Find("PanoramaCamera").GetComponent<Skybox>();
+        Assert.All(new[] { "_FrontTex", "_BackTex", "_LeftTex", "_RightTex", "_UpTex", "_DownTex" }, side => Assert.NotNull(skybox.material.GetTexture(side)));
+        Assert.False(Overlay.gameObject.activeSelf);
+        var panorama = InterfaceManager.GetInstance().GetScreen<UIPanorama>();
+        Assert.Equal(2, panorama.NavigationPool.GetUsedItems<UIPanoramaNavigationItem>().Count);
+        var hotspot = Assert.Single(panorama.HotspotPool.GetUsedItems<UIEditorManHotspot>());
+        Assert.Equal(300u, hotspot.Id);
+
+        Do(Send + "ShowOverlay");
+        Assert.True(Overlay.gameObject.activeSelf);
+        Do(Send + "HideOverlay", "wait 1");
+        Assert.False(Overlay.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HotspotsAreAddedMovedResizedAndRemoved()
+    {
+        var one = (0u, 300u, "Vessel", 0.4f);
+        Load(Hotspots(one));
+
+        // New: the page adds a hotspot with no position, last; two clicks place it, the slider sizes it.
+        Do("click " + Editors + "ManPanoramaHotspotEditor/newButton");
+        Assert.Contains("ExternalEval: communication.addHotspotCallback();", hostOut.ToString());
+        Do(Send + "LoadHotspots " + Hotspots(one, (1, 301, "Point", 0)));
+        Assert.Equal(LocaleManager.GetInstance().GetText("editor_hotspot_select_initial_position"), Status);
+        Do("click Canvas/PanoramaEditorViewer", "click Canvas/PanoramaEditorViewer", "choose " + Editors + "ManPanoramaHotspotEditor/sizeSlider 3",
+            "click " + Editors + "commonControls/acceptButton");
+        var added = Callback("updateHotspotCallback");
+        Assert.Equal(1, (int)added["index"]);
+        Assert.Equal(3, (int)added["size"]);
+        Assert.NotEqual(0f, (float)added["initialPosition"]["z"]);
+        Assert.Equal("Point", (string)added["node"]["title"]["en"]);
+
+        // Select and move the first one by its handle.
+        Do(Send + "LoadHotspots " + Hotspots(one), "click " + Hotspot);
+        Assert.Equal("Vessel (" + LocaleManager.GetInstance().GetText("editor_hotspot_selected") + ")", Status);
+        Do("click " + Editors + "ManPanoramaHotspotEditor/editButton", "drag " + Hotspot + "/target 40 0", "click " + Editors + "commonControls/acceptButton");
+        var moved = Callback("updateHotspotCallback");
+        Assert.Equal(0, (int)moved["index"]);
+        Assert.True((float)moved["initialPosition"]["x"] > 0.4f);
+        Assert.Equal(-0.2f, (float)moved["endPosition"]["y"], 3);
+        // The page's answer ends the busy overlay.
+        Assert.True(Overlay.gameObject.activeSelf);
+        Do(Send + "LoadHotspots " + Hotspots(one));
+        Assert.True(Host.WaitUntil(() => !Overlay.gameObject.activeSelf, 5));
+
+        Do("click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/removeButton");
+        Assert.Contains("ExternalEval: communication.removeHotspotCallback(0);", hostOut.ToString());
+        Assert.Equal(string.Empty, Status);
+    }
+
+    [Fact]
+    public void TheStartAndEndViewsAreSet()
+    {
+        var panorama = Load("[]");
+
+        Do("click " + Editors + "PanoramaRotationEditor/initialSetButton", "drag PanoramaCamera 200 0", "wait 2", "click " + Editors + "commonControls/acceptButton");
+        var rotations = Callback("setRotationsCallback")["data"];
+        Assert.NotEqual(0f, (float)rotations[0]["rotation"]["y"]);
+        Assert.Equal(ManPanoramaEditorViewer.GetInstance().CurrentZoom, (float)rotations[0]["zoom"]);
+        Assert.True(Same(panorama["endRotation"], rotations[1]));
+    }
+
+    [Fact]
+    public void TheArrowsArePlacedAndTurned()
+    {
+        var panorama = Load("[]");
+
+        // The backward arrow is the first; its slider starts at its turn (180°, two steps of 90°).
+        Do("click " + Editors + "PanoramaPositionEditor/initialSetButton");
+        Assert.Equal(2f, GameObject.Find(Editors + "PanoramaPositionEditor/rotationSlider").GetComponent<Slider>().value);
+        Do("drag Canvas/UIPanorama/arrows/UIManPanoramaNavigationItem(Clone) 40 10", "choose " + Editors + "PanoramaPositionEditor/rotationSlider 1",
+            "click " + Editors + "commonControls/acceptButton");
+        var positions = Callback("setPositionsCallback")["data"];
+        Assert.Equal(90f, (float)positions[0]["rotation"]);
+        Assert.False(Same(panorama["startPosition"]["position"], positions[0]["position"]));
+        Assert.True(Same(panorama["endPosition"], positions[1]));
+
+        // A cancelled turn is put back.
+        Do("click " + Editors + "PanoramaPositionEditor/endSetButton", "choose " + Editors + "PanoramaPositionEditor/rotationSlider 3",
+            "click " + Editors + "commonControls/cancelButton", "click " + Editors + "PanoramaPositionEditor/endSetButton", "click " + Editors + "commonControls/acceptButton");
+        Assert.True(Same(panorama["endPosition"], Callback("setPositionsCallback")["data"][1]));
+    }
+
+    [Fact]
+    public void TheViewButtonShowsThePoiCard()
+    {
+        // A POI the server doesn't have: the error shows in the status and the overlay goes.
+        Load(Hotspots((0, 999, "Missing", 0.4f)));
+        Do("click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/viewButton");
+        Assert.True(Host.WaitUntil(() => Status.Contains("404"), 10));
+        Assert.False(Overlay.gameObject.activeSelf);
+
+        Do(Send + "LoadHotspots " + Hotspots((0, 300, "Vessel", 0.4f)), "click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/viewButton");
+        Assert.True(Host.WaitUntil(() => InterfaceManager.GetInstance().GetScreen<UIHotspotCard>().gameObject.activeSelf && !Overlay.gameObject.activeSelf, 10));
+        Do("show");
+        Assert.Contains("Bifaz", hostOut.ToString());
+        Assert.Equal(100u, EditorAppLogic.GetInstance().CurrentPanoramaId);
+    }
+}
