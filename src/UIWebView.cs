@@ -14,6 +14,7 @@ public class UIWebView : UIBaseScreen
     [SerializeField] private Button closeButton;
     
     private Uri homeUrl;
+    private bool clearHistory;
     #endregion
 
     #region Functions
@@ -55,7 +56,10 @@ public class UIWebView : UIBaseScreen
         Plugin<WebView>.Instance.OnPageFinished += delegate (WebView sender, string url)
         {
             Plugin<WebView>.Instance.IsVisible = true;
-            Plugin<WebView>.Instance.ClearHistory();
+            // The first page of each visit starts a fresh history; later pages keep it for back and forward.
+            if (clearHistory)
+                Plugin<WebView>.Instance.ClearHistory();
+            clearHistory = false;
             Controller<InterfaceManager>.GetInstance().GetScreen<UILoadingScreen>().Hide();
         };
 
@@ -66,6 +70,7 @@ public class UIWebView : UIBaseScreen
     {
         // Create uri
         homeUrl = new Uri(url);
+        clearHistory = true;
 
         // Add allowed domain
         Plugin<WebView>.Instance.AddAllowedDomain(homeUrl);

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the content server (stubs/ContentServer) beside the program, then the named scene; stops the server on exit.
-# usage: start/run.sh main|mainMobile|editor [--platform NAME] [--url URL]
+# usage: start/run.sh main|mainMobile|editor [--platform NAME] [--url URL] [--installed PKG[,PKG]]
 set -euo pipefail
 cd "$(dirname "$0")/.."
 dotnet build App.sln -v q -nologo >&2

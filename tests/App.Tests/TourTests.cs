@@ -15,6 +15,11 @@ using Xunit;
 public class TourTests : IDisposable
 {
     private const string Home = "click Canvas/UIHomeScreen/button";
+    private const string Next = "click Canvas/UIPanoNavigator/nextButton";
+    private const string Previous = "click Canvas/UIPanoNavigator/previousButton";
+    private const string Tabs = "Canvas/UINavigation/defaultItemsContainer/items/";
+    private const string Route = "Canvas/UINavigation/routes/routesElement/content/routeButtons/[ Ruta de la piedra ] Route Button";
+    private const string Floors = "Canvas/UIMap/floorsContainer/";
 
     private readonly string folder = Path.Combine(Path.GetTempPath(), "tour-tests-" + Guid.NewGuid().ToString("N"));
     private readonly TextWriter output = Host.Out;
@@ -77,7 +82,7 @@ public class TourTests : IDisposable
         {
             var panorama = App.CurrentPanorama;
             Assert.True(Host.Execute(command));
-            if (command == Home || App.CurrentPanorama != panorama)
+            if (command == Home || App.CurrentPanorama != panorama && App.CurrentPanorama != null)
                 Loaded();
         }
     }
@@ -89,6 +94,187 @@ public class TourTests : IDisposable
     }
 
     private static uint Current { get { return App.CurrentPanorama.Id; } }
+
+    private static bool Interactable(string path)
+    {
+        return GameObject.Find(path).GetComponent<Button>().interactable;
+    }
+
+    private static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
+    }
+
+    private static UIPanoramaNavigationItem[] Arrows
+    {
+        get { return GameObject.Find("Canvas/UIPanorama/arrows").GetComponentsInChildren<UIPanoramaNavigationItem>(); }
+    }
+
+    [Fact]
+    public void FreeTourShowsTheFirstPanoramaWithItsPanels()
+    {
+        Start();
+        Do(Home);
+
+        Assert.Equal(100u, Current);
+        Assert.Same(App.FreeCourse, App.CurrentCourse);
+        Assert.Contains("GA event: Tipo de recorrido/Recorrido libre", log.ToString());
+        var input = Screen<UIPanorama>().InputController;
+        Assert.NotNull(input.GetComponent<Skybox>().material.GetTexture("_FrontTex"));
+        Assert.Equal(CameraClearFlags.Skybox, input.GetComponent<Camera>().clearFlags);
+        Assert.NotNull(GameObject.Find("Canvas/UIPanorama/hotspots/Bifaz (300)"));
+        Assert.Equal(2, Arrows.Length);
+        Assert.True(Shown<UIHeader>() && Shown<UINavigation>() && Shown<UIPanoNavigator>() && Shown<UIRoomSelector>());
+        Assert.False(Interactable("Canvas/UIPanoNavigator/previousButton"));
+        Assert.Equal("Prehistoria", Label("Canvas/UIRoomSelector/titleLabel"));
+    }
+
+    [Fact]
+    public void MoveStepsAcrossNavigationItemsAndStopsAtEitherEnd()
+    {
+        Start();
+        Do(Home, "click Canvas/Tutorial/skipButton", Next);
+        Assert.Equal(101u, Current);
+        // On out of Paleolítico into Neolítico, and on to the last panorama.
+        Do(Next);
+        Assert.Equal(102u, Current);
+        Assert.Equal("Neolítico", Label("Canvas/UIRoomSelector/subtitleLabel"));
+        Do(Next, Next);
+        Assert.Equal(104u, Current);
+        Assert.False(Interactable("Canvas/UIPanoNavigator/nextButton"));
+        Assert.True(Interactable("Canvas/UIPanoNavigator/previousButton"));
+
+        // Backward out of Íberos lands on the previous item's last panorama; so does the arrow.
+        Do(Previous, Previous);
+        Assert.Equal(102u, Current);
+        var back = Arrows.First(a => a.Direction == UIPanorama.NavigationDirection.Backward);
+        back.OnPointerClick(null);
+        Loaded();
+        Assert.Equal(101u, Current);
+
+        // The tabs go to their item's first panorama, and the panel follows.
+        Do("click " + Tabs + "Antigüedad");
+        Assert.Equal(103u, Current);
+        Assert.True(GameObject.Find(Tabs + "Antigüedad/toggle").GetComponent<Toggle>().isOn);
+        Do("click " + Tabs + "Prehistoria/content/children/Neolítico");
+        Assert.Equal(102u, Current);
+        Assert.True(GameObject.Find(Tabs + "Prehistoria/toggle").GetComponent<Toggle>().isOn);
+    }
+
+    [Fact]
+    public void LookingTurnsAndZoomsWithinTheRanges()
+    {
+        Start();
+        Do(Home, "click Canvas/Tutorial/skipButton");
+        var input = Screen<UIPanorama>().InputController;
+        var zoom = input.ZoomTarget;
+
+        Do("drag PanoramaCamera 200 0", "scroll 0.5");
+        Assert.True(input.RotationTargetY > 0);
+        Assert.True(input.ZoomTarget < zoom);
+        Do("scroll -100", "press Canvas/UIPanoNavigator/upButton", "wait 0.3", "release Canvas/UIPanoNavigator/upButton", "wait 0.3");
+        Assert.Equal(input.ZoomRange.Max, input.ZoomTarget, 3);
+        Assert.True(Host.WaitUntil(() => input.Zoom > input.ZoomRange.Max - 0.5f, 3));
+        Assert.Equal(input.Zoom, input.GetComponent<Camera>().fieldOfView, 3);
+        Assert.True(input.RotationY > 0);
+        Assert.InRange(input.RotationTargetX, input.VerticalRange.Min, -1);
+
+        Do("click Canvas/UIPanoNavigator/hotspotsButton");
+        Assert.False(Screen<UIPanorama>().HotspotsVisible);
+        Do("click Canvas/UIPanoNavigator/hotspotsButton");
+        Assert.True(Screen<UIPanorama>().HotspotsVisible);
+
+        // UI over the panorama takes its input: a drag over the navigation panel turns nothing.
+        var turn = input.RotationTargetY;
+        Do("drag Canvas/UINavigation 200 0");
+        Assert.Equal(turn, input.RotationTargetY);
+        Assert.True(input.IsEnabled);
+    }
+
+    [Fact]
+    public void RouteToursItsPanoramasAndTheFreeCourseReturns()
+    {
+        Start();
+        Do(Home, "click Canvas/Tutorial/skipButton", "click " + Route);
+        Loaded();
+
+        Assert.Equal(50u, App.CurrentRoute.Id);
+        Assert.Same(App.ThematicRoute, App.CurrentCourse);
+        Assert.Contains("GA event: Tipo de recorrido/Recorrido temático/Ruta de la piedra", log.ToString());
+        // Only the route's panoramas, in navigation order: Paleolítico holds 101 alone.
+        Assert.Equal(101u, Current);
+        Assert.Equal(new uint[] { 101 }, App.CurrentPanoramas.Select(p => p.Id));
+        Assert.False(Interactable("Canvas/UIPanoNavigator/previousButton"));
+        Assert.True(App.ThematicRoute.IsInCourse(App.GetRoom(3)));
+        Do(Next);
+        Assert.Equal(102u, Current);
+        Do(Next, Next);
+        Assert.Equal(104u, Current);
+        Assert.False(Interactable("Canvas/UIPanoNavigator/nextButton"));
+
+        // On a route a room opens the route's panorama in it.
+        Do("click Canvas/UIRoomSelector/mapButton", "wait 0.3", "click " + Floors + "floorButtons/Planta 0", "click " + Floors + "Planta 0/room1");
+        Assert.Equal(101u, Current);
+
+        Do("click Canvas/UINavigation/freeCourseButton");
+        Loaded();
+        Assert.Same(App.FreeCourse, App.CurrentCourse);
+        Assert.Null(App.CurrentRoute);
+        Assert.Equal(100u, Current);
+    }
+
+    [Fact]
+    public void MapSwitchesFloorsAndGoesToRooms()
+    {
+        Start();
+        Do(Home, "click Canvas/Tutorial/skipButton");
+        Assert.True(Shown<UIMap>());
+
+        Do("click " + Floors + "floorButtons/Planta 1");
+        Assert.True(GameObject.Find(Floors + "Planta 1/room3").activeInHierarchy);
+        Assert.Null(GameObject.Find(Floors + "Planta 0/room1"));
+        Do("click " + Floors + "Planta 1/room3");
+        Assert.Equal(103u, Current);
+        Assert.Equal(3, App.CurrentRoom.Number);
+        Assert.Equal("P1", App.CurrentFloor.Code);
+        // The map closes; opened again, it marks the current room.
+        Assert.True(Host.WaitUntil(() => !Shown<UIMap>(), 3));
+        Do("click Canvas/UIRoomSelector/mapButton", "wait 0.3");
+        var room = GameObject.Find(Floors + "Planta 1/room3").GetComponent<UIMapRoomButton>();
+        Assert.Same(room, room.Group.SelectedItem);
+        Assert.Contains("GA event: Sala/Sala 3", log.ToString());
+    }
+
+    [Fact]
+    public void BannerTutorialAndLeaving()
+    {
+        Start();
+        Do(Home);
+        Assert.True(Shown<Tutorial>());
+        Do("click Canvas/Tutorial/skipButton", "wait 1");
+        Assert.False(Shown<Tutorial>());
+
+        // A new section's first panorama brings the banner, which hides after its time.
+        Do(Next, Next);
+        Assert.True(Shown<UIBanner>());
+        Assert.Equal("Neolítico", Label("Canvas/UIBanner/subtitleLabel"));
+        Assert.False(Shown<Tutorial>());
+        Assert.True(Host.WaitUntil(() => !Shown<UIBanner>(), 10));
+
+        // The logo asks, and accepting returns home.
+        Do("click Canvas/UIHeader/logoButton", "wait 0.5");
+        Assert.True(Shown<UIManModalWindow>());
+        Do("click Canvas/UIManModalWindow/acceptButton", "wait 1");
+        Assert.Null(App.CurrentCourse);
+        Assert.True(Shown<UIHomeScreen>());
+        Assert.False(Shown<UIHeader>() || Shown<UIPanorama>() || Shown<UINavigation>());
+
+        // Escape asks to quit.
+        Do("key Escape", "wait 0.5", "click Canvas/UIManModalWindow/acceptButton");
+        Assert.Contains("Quit", log.ToString());
+        GameObject.Find("Controllers").SendMessage("OnApplicationPause", true);
+        Assert.Contains("GA session stop", log.ToString());
+    }
 
     [Fact]
     public void FirstLastAndLookupsFollowTheCourse()
@@ -110,15 +296,35 @@ public class TourTests : IDisposable
     }
 
     [Fact]
-    public void PinchZoomsOnceOnPhones()
+    public void PhonesSwipeTheTutorialOnceAndOpenTheMapFullScreen()
     {
         Start("mainMobile", RuntimePlatform.Android);
-        Do(Home, "click Canvas/MobileTutorial/skipButton");
+        Do(Home);
+        var pages = GameObject.Find("Canvas/MobileTutorial/pages").GetComponent<UITabGroup>();
+        Assert.True(Host.WaitUntil(() => pages.SelectedIndex == 0, 3));
+        Do("drag Canvas/MobileTutorial/pages -300 0", "drag Canvas/MobileTutorial/pages -300 0");
+        Assert.Equal(2, pages.SelectedIndex);
+        Do("click Canvas/MobileTutorial/skipButton", "wait 0.5");
+        Assert.False(Shown<MobileTutorial>());
         var input = Screen<UIPanorama>().InputController;
         var zoom = input.ZoomTarget;
-
-        Do("scroll 0.1", "wait 0.1");
+        Do("scroll 0.1");
         Assert.Equal(zoom - 0.1f * input.ZoomSpeed, input.ZoomTarget, 3);
+
+        Assert.False(Shown<UIRoomSelector>() || Shown<UIMap>());
+        Do("click Canvas/UIHeader/container0/UIRoomSelectorMobileButton", "wait 0.5");
+        Assert.True(Shown<UIMap>());
+        Assert.False(input.IsEnabled);
+        Do("click " + Floors + "floorButtons/Planta 1", "click " + Floors + "Planta 1/room3");
+        Assert.Equal(103u, Current);
+        Assert.True(Host.WaitUntil(() => !Shown<UIMap>(), 3));
+        Assert.True(input.IsEnabled);
+
+        // The next start, with the setting kept, goes without the tutorial.
+        Host.Reset();
+        Start("mainMobile", RuntimePlatform.Android);
+        Do(Home);
+        Assert.False(Shown<MobileTutorial>());
     }
 
     [Fact]

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using Calsazo.Plugins;
+using Calsazo.Window;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The rest of the viewer (issue 8): the web view, the companion app, settings and the cursor,
+/// through the start's scene and the host's typed input, against the content server in-process.
+/// </summary>
+[Collection("Engine")]
+public class ViewerTests : IDisposable
+{
+    private readonly string folder = Path.Combine(Path.GetTempPath(), "viewer-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly TextWriter output = Host.Out;
+    private readonly StringWriter log = new StringWriter();
+    private readonly ContentFixture content = new ContentFixture();
+    private readonly string config;
+
+    public ViewerTests()
+    {
+        Host.Reset();
+        Host.Out = log;
+        Scenes.SetPaths(folder);
+        // The shipped assets, with config's api pointed at the fixture's server.
+        var assets = Directory.CreateDirectory(Path.Combine(folder, "StreamingAssets")).FullName;
+        foreach (var file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
+        {
+            var copy = Path.Combine(assets, Path.GetRelativePath(Application.streamingAssetsPath, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        config = Path.Combine(assets, "config.xml");
+        File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "<path tag=\"api\">[^<]*", "<path tag=\"api\">" + content.Api));
+        Application.streamingAssetsPath = assets;
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Host.Out = output;
+        AndroidJavaObject.InstalledPackages.Clear();
+        content.Dispose();
+        Directory.Delete(folder, true);
+    }
+
+    private void Start(string scene, RuntimePlatform platform, string url)
+    {
+        Application.platform = platform;
+        Application.absoluteURL = url;
+        Scenes.Build(scene);
+        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
+        Host.Wait(0.5f);
+    }
+
+    private void Do(params string[] commands)
+    {
+        foreach (var command in commands)
+            Host.Execute(command);
+    }
+
+    private static T Screen<T>() where T : UIBaseScreen
+    {
+        return InterfaceManager.GetInstance().GetScreen<T>();
+    }
+
+    private static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
+    }
+
+    // V15: the card's link opens its page in the web view; a link in the page loads, back and
+    // forward move through them, home goes back to the first; a page of another domain is
+    // stopped with the modal, whose button goes home; close hides the view.
+    [Fact]
+    public void WebViewLoadsNavigatesRefusesOtherDomainsAndCloses()
+    {
+        // The app's one web view lives as long as the app: a fresh one for this scene.
+        typeof(Plugin<WebView>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new WebView());
+        var pages = new List<string>();
+        WebView.Instance.OnPageFinished += (sender, url) => pages.Add(url);
+        Start(R.Scene.mainMobile, RuntimePlatform.IPhonePlayer, "museum://tour?type=free&panorama=101&poi=302");
+        var view = Screen<UIWebView>();
+        Func<iOSWebView> native = () => (iOSWebView)typeof(WebView).GetField("impl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(WebView.Instance);
+        Func<string, bool> shows = url => Host.WaitUntil(() => pages.Count > 0 && pages[^1] == url && native().IsVisible
+            && Screen<UILoadingScreen>().Window.Status == UIWindow.State.Hidden, 5);
+
+        Do("click Canvas/UIHotspotCard/link/linkButton");
+        Assert.True(shows("https://www.example.org/poi/302"), log.ToString());
+        Assert.Equal("https://www.example.org", Label("Canvas/UIWebView/urlLabel"));
+        Assert.Equal(UIWindow.State.Visible, view.Window.Status);
+
+        // A link followed in the page.
+        WebView.Instance.LoadUrl("https://www.example.org/poi/302/more");
+        Assert.True(shows("https://www.example.org/poi/302/more"));
+        Do("click Canvas/UIWebView/backButton");
+        Assert.True(shows("https://www.example.org/poi/302"), string.Join(" ", pages));
+        Do("click Canvas/UIWebView/forwardButton");
+        Assert.True(shows("https://www.example.org/poi/302/more"), string.Join(" ", pages));
+        Do("click Canvas/UIWebView/homeButton");
+        Assert.True(shows("https://www.example.org/poi/302"));
+
+        var count = pages.Count;
+        WebView.Instance.LoadUrl("https://www.example.com/elsewhere");
+        var modal = Screen<UIManModalWindow>();
+        Assert.True(Host.WaitUntil(() => modal.Window.Status == UIWindow.State.Visible, 5), log.ToString());
+        Do("wait 0.2");
+        Assert.Equal(count, pages.Count);
+        Assert.Contains("https://www.example.org/poi/302", Label("Canvas/UIManModalWindow/messageLabel"));
+        Do("click Canvas/UIManModalWindow/acceptButton");
+        Assert.True(Host.WaitUntil(() => pages.Count > count, 5));
+        Assert.Equal("https://www.example.org/poi/302", pages[^1]);
+
+        Do("click Canvas/UIWebView/closeButton");
+        Assert.True(Host.WaitUntil(() => view.Window.Status == UIWindow.State.Hidden, 5));
+        Assert.False(native().IsVisible);
+    }
+
+    // V19: the home's open-app button launches the companion app when the phone has it, else opens
+    // its store page: Google Play's, or Samsung's with the Galaxy flag.
+    [Theory]
+    [InlineData(true, false, "OpenURL: companionapp://open")]
+    [InlineData(false, false, "OpenURL: https://play.google.com/store/apps/details?id=org.example.companionapp")]
+    [InlineData(false, true, "OpenURL: http://www.samsungapps.com/appquery/appDetail.as?appId=com.example.learningapp")]
+    public void OpenAppLaunchesTheCompanionOrOpensItsStore(bool installed, bool galaxy, string opened)
+    {
+        if (installed)
+            AndroidJavaObject.InstalledPackages.Add("org.example.companionapp");
+        File.WriteAllText(config, File.ReadAllText(config).Replace("<var name=\"is_galaxy\">false", "<var name=\"is_galaxy\">" + galaxy.ToString().ToLower()));
+        Start(R.Scene.mainMobile, RuntimePlatform.Android, "");
+        Do("click Canvas/UIHomeScreen/openAppButton");
+        Assert.Contains(opened, log.ToString());
+        Assert.Single(Regex.Matches(log.ToString(), "OpenURL"));
+    }
+
+    /// <summary>
+    /// The four setting widgets on objects of the canvas, as a scene places them, under one key each.
+    /// </summary>
+    private static void PlaceSettings()
+    {
+        var canvas = GameObject.Find("Canvas").transform;
+        foreach (var type in new[] { typeof(UIToggleSetting), typeof(UISliderSetting), typeof(UIDropdownSetting), typeof(UIInputFieldSetting) })
+        {
+            var widget = new GameObject(type.Name, typeof(RectTransform));
+            widget.transform.SetParent(canvas, false);
+            ((UIBaseSetting)widget.AddComponent(type)).Id = type.Name;
+        }
+        var slider = GameObject.Find("Canvas/UISliderSetting").GetComponent<Slider>();
+        slider.maxValue = 10;
+        GameObject.Find("Canvas/UIDropdownSetting").GetComponent<Dropdown>().options.AddRange(new[] { new Dropdown.OptionData("a"), new Dropdown.OptionData("b"), new Dropdown.OptionData("c") });
+        GameObject.Find("Canvas/UIInputFieldSetting").GetComponent<UIInputFieldSetting>().DefaultValue = "none";
+        Host.Frame(0.02f);
+    }
+
+    // V22: the setting widgets save what the visitor sets through SettingsController and load it
+    // again in the next run; the cursor changes over a CursorEnabler element and comes back when
+    // the pointer leaves it.
+    [Fact]
+    public void SettingsPersistAndTheCursorFollowsThePointer()
+    {
+        Start(R.Scene.main, RuntimePlatform.WebGLPlayer, "http://127.0.0.1:8765/tour");
+        PlaceSettings();
+        Assert.Equal("none", GameObject.Find("Canvas/UIInputFieldSetting").GetComponent<InputField>().text);
+        Do("click Canvas/UIToggleSetting", "choose Canvas/UIDropdownSetting 2", "type Canvas/UIInputFieldSetting hello");
+        GameObject.Find("Canvas/UISliderSetting").GetComponent<Slider>().value = 7.5f;
+        Assert.Equal(7.5f, SettingsController.GetInstance().GetValue("UISliderSetting", 0f));
+
+        Host.Reset();
+        var arrow = new Texture2D(8, 8, TextureFormat.RGB24, false);
+        var hand = new Texture2D(8, 8, TextureFormat.RGB24, false);
+        Scenes.Build(R.Scene.main);
+        var definitions = new[] { new CursorManager.CursorData { Cursor = arrow }, new CursorManager.CursorData { Cursor = hand } };
+        typeof(CursorManager).GetField("definitions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CursorManager.GetInstance(), definitions);
+        Assert.True(Host.WaitUntil(() => log.ToString().Split("AppLink").Length == 3, 20), log.ToString());
+        PlaceSettings();
+        Assert.True(GameObject.Find("Canvas/UIToggleSetting").GetComponent<Toggle>().isOn);
+        Assert.Equal(7.5f, GameObject.Find("Canvas/UISliderSetting").GetComponent<Slider>().value);
+        Assert.Equal(2, GameObject.Find("Canvas/UIDropdownSetting").GetComponent<Dropdown>().value);
+        Assert.Equal("hello", GameObject.Find("Canvas/UIInputFieldSetting").GetComponent<InputField>().text);
+
+        GameObject.Find("Canvas/UIHomeScreen/button").AddComponent<CursorEnabler>().Index = 1;
+        Do("press Canvas/UIHomeScreen/button");
+        Assert.Same(hand, Cursor.current);
+        // No definition is the default: the system cursor comes back.
+        Do("press Canvas/UIHomeScreen/openAppButton");
+        Assert.Null(Cursor.current);
+    }
+
+    // V22: a change of panorama puts the last frame behind the loading screen and takes it away
+    // once the new panorama has loaded.
+    [Fact]
+    public void PanoramaChangeShowsTheLastFrameBehindTheLoadingScreen()
+    {
+        Start(R.Scene.main, RuntimePlatform.WebGLPlayer, "http://127.0.0.1:8765/tour");
+        Do("click Canvas/UIHomeScreen/button");
+        Assert.True(Host.WaitUntil(() => GameObject.Find("Bifaz (300)") != null, 10), log.ToString());
+        var background = GameObject.Find("Canvas").transform.Find("loadPageBackground").GetComponent<RawImage>();
+        Assert.False(background.gameObject.activeSelf);
+        Do("click Canvas/UIPanoNavigator/nextButton");
+        Assert.True(Host.WaitUntil(() => background.gameObject.activeSelf && background.texture != null, 5), log.ToString());
+        Assert.Equal(UnityEngine.Screen.width, background.texture.width);
+        Assert.True(Host.WaitUntil(() => !background.gameObject.activeSelf && Screen<UILoadingScreen>().Window.Status == UIWindow.State.Hidden, 10), log.ToString());
+        Assert.True(background.texture == null);
+    }
+}
