@@ -48,6 +48,11 @@ namespace Calsazo.Media
         /// element's settings (part of its hash) may change after it is stored.
         /// </summary>
         private readonly List<FileBase> elements = new List<FileBase>();
+
+        /// <summary>
+        /// The last download handed out for each element.
+        /// </summary>
+        private readonly Dictionary<FileBase, DownloadRequest> downloading = new Dictionary<FileBase, DownloadRequest>(ReferenceEqualityComparer.Instance);
         #endregion
 
         #region Accessors
@@ -104,6 +109,12 @@ namespace Calsazo.Media
                 var stored = elements.OfType<File<TData, TSettings>>().FirstOrDefault(e => ReferenceEquals(e, element) || e.Equals(element));
                 if (stored != null && (stored.Loaded || stored.Running) && stored.Data.Timestamp >= element.Data.Timestamp)
                 {
+                    // One still loading: the queue waits for its download too.
+                    DownloadRequest running;
+                    if (!stored.Loaded && downloading.TryGetValue(stored, out running) && !running.IsDone && !running.IsCanceled)
+                    {
+                        downloads.Add(running);
+                    }
                     continue;
                 }
                 elements.Remove(stored);
@@ -113,6 +124,7 @@ namespace Calsazo.Media
                 var download = element.GetDownload();
                 if (download != null)
                 {
+                    downloading[element] = download;
                     downloads.Add(download);
                 }
             }
@@ -150,6 +162,7 @@ namespace Calsazo.Media
             {
                 stored.Dispose();
                 elements.Remove(stored);
+                downloading.Remove(stored);
             }
         }
         #endregion
