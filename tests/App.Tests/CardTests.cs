@@ -24,17 +24,7 @@ public class CardTests : IDisposable
         Host.Reset();
         Host.Out = log;
         Scenes.SetPaths(folder);
-        // The shipped assets, with config's api pointed at the fixture's server.
-        var assets = Directory.CreateDirectory(Path.Combine(folder, "StreamingAssets")).FullName;
-        foreach (var file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
-        {
-            var copy = Path.Combine(assets, Path.GetRelativePath(Application.streamingAssetsPath, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
-        var config = Path.Combine(assets, "config.xml");
-        File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "<path tag=\"api\">[^<]*", "<path tag=\"api\">" + content.Api));
-        Application.streamingAssetsPath = assets;
+        content.WriteConfig(folder);
     }
 
     public void Dispose()
@@ -87,9 +77,8 @@ public class CardTests : IDisposable
     /// </summary>
     private void ClickNth(string path, int index)
     {
-        var all = GameObject.Find("Canvas").GetComponentsInChildren<Transform>().Where(t => t.name == path).ToList();
-        all[index].name += "#" + index;
-        Do("click " + PathOf(all[index]));
+        var first = GameObject.Find("Canvas").GetComponentsInChildren<Transform>().First(t => t.name == path);
+        Do("click " + PathOf(first) + "#" + (index + 1));
     }
 
     private static GameObject Part(UIBaseScreen screen, string name)

@@ -46,6 +46,18 @@ public sealed class ContentFixture : IDisposable
         return Path.Combine(AppContext.BaseDirectory, "content", Regex.Replace(uri, "^.*?/media/", "media/"));
     }
 
+    /// <summary>
+    /// Writes the app's config, its api path pointed at this server, into the persistent data
+    /// folder, which the config loader reads first; returns its path.
+    /// </summary>
+    public string WriteConfig(string persistentDataPath)
+    {
+        var shipped = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "config.xml");
+        var config = Path.Combine(persistentDataPath, "config.xml");
+        File.WriteAllText(config, Regex.Replace(File.ReadAllText(shipped), "<path tag=\"api\">[^<]*", "<path tag=\"api\">" + Api));
+        return config;
+    }
+
     public void Dispose()
     {
         server.Stop();

@@ -28,9 +28,7 @@ public class EditorTests : IDisposable
         Host.Out = hostOut;
         Scenes.SetPaths(folder);
         Application.platform = RuntimePlatform.WebGLPlayer;
-        // The app's config, its api path pointed at the fixture's server.
-        var config = Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "config.xml");
-        File.WriteAllText(Path.Combine(folder, "config.xml"), File.ReadAllText(config).Replace("http://127.0.0.1:8765/api", content.Api));
+        content.WriteConfig(folder);
         Scenes.Build("editor");
         Assert.True(Host.WaitUntil(() => hostOut.ToString().Contains("communication.initCallback();"), 10));
     }

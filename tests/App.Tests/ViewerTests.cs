@@ -27,17 +27,7 @@ public class ViewerTests : IDisposable
         Host.Reset();
         Host.Out = log;
         Scenes.SetPaths(folder);
-        // The shipped assets, with config's api pointed at the fixture's server.
-        var assets = Directory.CreateDirectory(Path.Combine(folder, "StreamingAssets")).FullName;
-        foreach (var file in Directory.GetFiles(Application.streamingAssetsPath, "*", SearchOption.AllDirectories))
-        {
-            var copy = Path.Combine(assets, Path.GetRelativePath(Application.streamingAssetsPath, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
-        config = Path.Combine(assets, "config.xml");
-        File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "<path tag=\"api\">[^<]*", "<path tag=\"api\">" + content.Api));
-        Application.streamingAssetsPath = assets;
+        config = content.WriteConfig(folder);
     }
 
     public void Dispose()

@@ -158,11 +158,25 @@ namespace UnityEngine
             }
         }
 
+        // PATH#N: the N-th (from 1) of the active same-named objects there, such as a prefab's clones.
         static GameObject Target(string path)
         {
-            GameObject go = GameObject.Find(path);
+            int hash = path.LastIndexOf('#'), n;
+            GameObject go = hash > 0 && int.TryParse(path.Substring(hash + 1), out n) ? Nth(GameObject.Find(path.Substring(0, hash)), n) : GameObject.Find(path);
             if (go == null) Out.WriteLine("No object: " + path);
             return go;
+        }
+
+        static GameObject Nth(GameObject first, int n)
+        {
+            if (first == null || first.transform.parent == null) return n == 1 ? first : null;
+            Transform parent = first.transform.parent;
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                GameObject child = parent.GetChild(i).gameObject;
+                if (child.activeSelf && child.name == first.name && --n == 0) return child;
+            }
+            return null;
         }
 
         static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
