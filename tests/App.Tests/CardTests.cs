@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Calsazo.Window;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,29 +11,8 @@ using Xunit;
 /// host's typed input, against the content server in-process.
 /// </summary>
 [Collection("Engine")]
-public class CardTests : IDisposable
+public class CardTests : SceneTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "card-tests-" + Guid.NewGuid().ToString("N"));
-    private readonly TextWriter output = Host.Out;
-    private readonly StringWriter log = new StringWriter();
-    private readonly ContentFixture content = new ContentFixture();
-
-    public CardTests()
-    {
-        Host.Reset();
-        Host.Out = log;
-        Scenes.SetPaths(folder);
-        content.WriteConfig(folder);
-    }
-
-    public void Dispose()
-    {
-        Host.Reset();
-        Host.Out = output;
-        content.Dispose();
-        Directory.Delete(folder, true);
-    }
-
     private void Start(string scene = "main", RuntimePlatform platform = RuntimePlatform.WebGLPlayer, string url = "http://127.0.0.1:8765/tour")
     {
         Application.platform = platform;
@@ -42,22 +20,6 @@ public class CardTests : IDisposable
         Scenes.Build(scene);
         Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
         Host.Wait(1);
-    }
-
-    private void Do(params string[] commands)
-    {
-        foreach (var command in commands)
-            Host.Execute(command);
-    }
-
-    private static T Screen<T>() where T : UIBaseScreen
-    {
-        return InterfaceManager.GetInstance().GetScreen<T>();
-    }
-
-    private static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
     }
 
     private void Search(string query)

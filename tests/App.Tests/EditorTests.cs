@@ -11,39 +11,22 @@ using Xunit;
 /// `send`, its callbacks the `ExternalEval:` lines.
 /// </summary>
 [Collection("Engine")]
-public class EditorTests : IDisposable
+public class EditorTests : SceneTest
 {
     private const string Send = "send CommunicationManager ";
     private const string Hotspot = "Canvas/UIPanorama/hotspots/UIEditorManHotspot(Clone)";
     private const string Editors = "Canvas/Editors/";
 
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "app-tests-" + Guid.NewGuid().ToString("N"));
-    private readonly TextWriter output = Host.Out;
-    private readonly StringWriter hostOut = new StringWriter();
-    private readonly ContentFixture content = new ContentFixture();
-
     public EditorTests()
     {
-        Host.Reset();
-        Host.Out = hostOut;
-        Scenes.SetPaths(folder);
         Application.platform = RuntimePlatform.WebGLPlayer;
-        content.WriteConfig(folder);
         Scenes.Build("editor");
-        Assert.True(Host.WaitUntil(() => hostOut.ToString().Contains("communication.initCallback();"), 10));
-    }
-
-    public void Dispose()
-    {
-        Host.Reset();
-        Host.Out = output;
-        content.Dispose();
-        Directory.Delete(folder, true);
+        Assert.True(Host.WaitUntil(() => log.ToString().Contains("communication.initCallback();"), 10));
     }
 
     private static UILoadingScreen Overlay
     {
-        get { return InterfaceManager.GetInstance().GetScreen<UILoadingScreen>(); }
+        get { return Screen<UILoadingScreen>(); }
     }
 
     private static string Status
@@ -51,7 +34,7 @@ public class EditorTests : IDisposable
         get { return ManPanoramaHotspotEditor.GetInstance().Status.Text; }
     }
 
-    private void Do(params string[] commands)
+    protected override void Do(params string[] commands)
     {
         foreach (var command in commands)
         {
@@ -66,7 +49,7 @@ public class EditorTests : IDisposable
     private JToken Callback(string name)
     {
         var prefix = "ExternalEval: communication." + name + "(";
-        var line = hostOut.ToString().Split('\n').Last(l => l.StartsWith(prefix));
+        var line = log.ToString().Split('\n').Last(l => l.StartsWith(prefix));
         return JToken.Parse(line.Substring(prefix.Length, line.LastIndexOf(");") - prefix.Length));
     }
 
@@ -111,7 +94,7 @@ public class EditorTests : IDisposable
         var skybox = GameObject.Find("PanoramaCamera").GetComponent<Skybox>();
         Assert.All(new[] { "_FrontTex", "_BackTex", "_LeftTex", "_RightTex", "_UpTex", "_DownTex" }, side => Assert.NotNull(skybox.material.GetTexture(side)));
         Assert.False(Overlay.gameObject.activeSelf);
-        var panorama = InterfaceManager.GetInstance().GetScreen<UIPanorama>();
+        var panorama = Screen<UIPanorama>();
         Assert.Equal(2, panorama.NavigationPool.GetUsedItems<UIPanoramaNavigationItem>().Count);
         var hotspot = Assert.Single(panorama.HotspotPool.GetUsedItems<UIEditorManHotspot>());
         Assert.Equal(300u, hotspot.Id);
@@ -130,7 +113,7 @@ public class EditorTests : IDisposable
 
         // New: the page adds a hotspot with no position, last; two clicks place it, the slider sizes it.
         Do("click " + Editors + "ManPanoramaHotspotEditor/newButton");
-        Assert.Contains("ExternalEval: communication.addHotspotCallback();", hostOut.ToString());
+        Assert.Contains("ExternalEval: communication.addHotspotCallback();", log.ToString());
         Do(Send + "LoadHotspots " + Hotspots(one, (1, 301, "Point", 0)));
         Assert.Equal(LocaleManager.GetInstance().GetText("editor_hotspot_select_initial_position"), Status);
         Do("click Canvas/PanoramaEditorViewer", "click Canvas/PanoramaEditorViewer", "choose " + Editors + "ManPanoramaHotspotEditor/sizeSlider 3",
@@ -155,7 +138,7 @@ public class EditorTests : IDisposable
         Assert.True(Host.WaitUntil(() => !Overlay.gameObject.activeSelf, 5));
 
         Do("click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/removeButton");
-        Assert.Contains("ExternalEval: communication.removeHotspotCallback(0);", hostOut.ToString());
+        Assert.Contains("ExternalEval: communication.removeHotspotCallback(0);", log.ToString());
         Assert.Equal(string.Empty, Status);
     }
 
@@ -202,9 +185,9 @@ public class EditorTests : IDisposable
         Assert.False(Overlay.gameObject.activeSelf);
 
         Do(Send + "LoadHotspots " + Hotspots((0, 300, "Vessel", 0.4f)), "click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/viewButton");
-        Assert.True(Host.WaitUntil(() => InterfaceManager.GetInstance().GetScreen<UIHotspotCard>().gameObject.activeSelf && !Overlay.gameObject.activeSelf, 10));
+        Assert.True(Host.WaitUntil(() => Screen<UIHotspotCard>().gameObject.activeSelf && !Overlay.gameObject.activeSelf, 10));
         Do("show");
-        Assert.Contains("Bifaz", hostOut.ToString());
+        Assert.Contains("Bifaz", log.ToString());
         Assert.Equal(100u, EditorAppLogic.GetInstance().CurrentPanoramaId);
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Calsazo.Window;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +11,7 @@ using Xunit;
 /// analytics and the media cache, through the start's scene and the host's typed input.
 /// </summary>
 [Collection("Engine")]
-public class TourTests : IDisposable
+public class TourTests : SceneTest
 {
     private const string Home = "click Canvas/UIHomeScreen/button";
     private const string Next = "click Canvas/UIPanoNavigator/nextButton";
@@ -21,33 +20,7 @@ public class TourTests : IDisposable
     private const string Route = "Canvas/UINavigation/routes/routesElement/content/routeButtons/[ Ruta de la piedra ] Route Button";
     private const string Floors = "Canvas/UIMap/floorsContainer/";
 
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "tour-tests-" + Guid.NewGuid().ToString("N"));
-    private readonly TextWriter output = Host.Out;
-    private StringWriter log = new StringWriter();
-    private readonly ContentFixture content = new ContentFixture();
-
-    public TourTests()
-    {
-        Host.Reset();
-        Host.Out = log;
-        Scenes.SetPaths(folder);
-        content.WriteConfig(folder);
-    }
-
-    public void Dispose()
-    {
-        Host.Reset();
-        Host.Out = output;
-        content.Dispose();
-        Directory.Delete(folder, true);
-    }
-
     private static AppLogic App { get { return AppLogic.GetInstance(); } }
-
-    private static T Screen<T>() where T : UIBaseScreen
-    {
-        return InterfaceManager.GetInstance().GetScreen<T>();
-    }
 
     private static bool Shown<T>() where T : UIBaseScreen
     {
@@ -66,7 +39,7 @@ public class TourTests : IDisposable
     /// <summary>
     /// Runs the commands; a move waits until the panorama it opens has loaded.
     /// </summary>
-    private void Do(params string[] commands)
+    protected override void Do(params string[] commands)
     {
         foreach (var command in commands)
         {
@@ -88,11 +61,6 @@ public class TourTests : IDisposable
     private static bool Interactable(string path)
     {
         return GameObject.Find(path).GetComponent<Button>().interactable;
-    }
-
-    private static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
     }
 
     private static UIPanoramaNavigationItem[] Arrows

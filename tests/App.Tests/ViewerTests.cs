@@ -14,29 +14,12 @@ using Xunit;
 /// through the start's scene and the host's typed input, against the content server in-process.
 /// </summary>
 [Collection("Engine")]
-public class ViewerTests : IDisposable
+public class ViewerTests : SceneTest
 {
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "viewer-tests-" + Guid.NewGuid().ToString("N"));
-    private readonly TextWriter output = Host.Out;
-    private readonly StringWriter log = new StringWriter();
-    private readonly ContentFixture content = new ContentFixture();
-    private readonly string config;
-
-    public ViewerTests()
+    public override void Dispose()
     {
-        Host.Reset();
-        Host.Out = log;
-        Scenes.SetPaths(folder);
-        config = content.WriteConfig(folder);
-    }
-
-    public void Dispose()
-    {
-        Host.Reset();
-        Host.Out = output;
+        base.Dispose();
         AndroidJavaObject.InstalledPackages.Clear();
-        content.Dispose();
-        Directory.Delete(folder, true);
     }
 
     private void Start(string scene, RuntimePlatform platform, string url)
@@ -46,22 +29,6 @@ public class ViewerTests : IDisposable
         Scenes.Build(scene);
         Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
         Host.Wait(0.5f);
-    }
-
-    private void Do(params string[] commands)
-    {
-        foreach (var command in commands)
-            Host.Execute(command);
-    }
-
-    private static T Screen<T>() where T : UIBaseScreen
-    {
-        return InterfaceManager.GetInstance().GetScreen<T>();
-    }
-
-    private static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<Text>().text;
     }
 
     // V15: the card's link opens its page in the web view; a link in the page loads, back and

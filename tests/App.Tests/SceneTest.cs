@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// A test of a scene built through the start's set-up: a fresh host whose output is the log, a
+/// temporary persistent data folder holding the config pointed at the content server in-process.
+/// </summary>
+[Collection("Engine")]
+public abstract class SceneTest : IDisposable
+{
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "app-tests-" + Guid.NewGuid().ToString("N"));
+    protected readonly ContentFixture content = new ContentFixture();
+    protected readonly string config;
+    protected StringWriter log = new StringWriter();
+    private readonly TextWriter output = Host.Out;
+
+    protected SceneTest()
+    {
+        Host.Reset();
+        Host.Out = log;
+        Scenes.SetPaths(folder);
+        config = content.WriteConfig(folder);
+    }
+
+    public virtual void Dispose()
+    {
+        Host.Reset();
+        Host.Out = output;
+        content.Dispose();
+        Directory.Delete(folder, true);
+    }
+
+    protected virtual void Do(params string[] commands)
+    {
+        foreach (var command in commands)
+            Host.Execute(command);
+    }
+
+    protected static T Screen<T>() where T : UIBaseScreen
+    {
+        return InterfaceManager.GetInstance().GetScreen<T>();
+    }
+
+    protected static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<Text>().text;
+    }
+}
