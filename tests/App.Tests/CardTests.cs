@@ -64,7 +64,7 @@ public class CardTests : SceneTest
     }
 
     // V8: the card's texts and room colour, the carousel of two images and a video; picking the
-    // video, play and pause, expand (normal image) and restore, close.
+    // video, play and pause, expand (normal image) and restore, close; a caption shows only expanded.
     [Fact]
     public void HotspotCardShowsItsMediaAndClosesAgain()
     {
@@ -72,7 +72,6 @@ public class CardTests : SceneTest
         var card = Screen<UIHotspotCard>();
         Assert.Equal("Bifaz", Label("Canvas/UIHotspotCard/titleLabel"));
         Assert.Equal("SALA 1", Label("Canvas/UIHotspotCard/roomLabel"));
-        Assert.Equal("Cara A", Label("Canvas/UIHotspotCard/selectedImageDescriptionText"));
         Assert.Equal(3, card.GetComponentsInChildren<UICarouselItem>().Length);
         Assert.Contains("GA event: Punto de interés/Bifaz", log.ToString());
 
@@ -93,6 +92,13 @@ public class CardTests : SceneTest
 
         Do("click Canvas/UIHotspotCard/closeButton", "wait 1");
         Assert.False(card.gameObject.activeInHierarchy && card.Window.Status == UIWindow.State.Visible);
+
+        var caption = Part(card, "selectedImageDescriptionText");
+        Do("click Canvas/UIPanorama/hotspots/Raedera (301)");
+        Assert.True(Host.WaitUntil(() => card.Window.Status == UIWindow.State.Visible, 10), log.ToString());
+        Assert.False(caption.activeInHierarchy);
+        Do("click Canvas/UIHotspotCard/expandButton", "wait 2");
+        Assert.Equal("Borde retocado", Label("Canvas/UIHotspotCard/selectedImageDescriptionGO/selectedImageDescriptionText"));
     }
 
     // V9: expanding an image whose POI has a plain panorama shows its tiles; close removes them.
@@ -104,6 +110,13 @@ public class CardTests : SceneTest
         var explore = Screen<UISpecialCardExplore>();
         Assert.True(Host.WaitUntil(() => explore.GetComponentsInChildren<RawImage>().Count(r => r.texture != null) == 4, 10), log.ToString());
         Assert.Equal(UIWindow.State.Visible, explore.Window.Status);
+        // Pan and zoom move the tiles.
+        var tile = explore.GetComponentInChildren<RawImage>().transform;
+        var place = tile.position;
+        var scale = tile.lossyScale;
+        Do("scroll 0.5", "wait 0.5", "drag Canvas/UISpecialCardExplore/gesture 50 20", "wait 0.5");
+        Assert.NotEqual(place, tile.position);
+        Assert.NotEqual(scale, tile.lossyScale);
         Do("click Canvas/UISpecialCardExplore/closeButton", "wait 1");
         Assert.NotEqual(UIWindow.State.Visible, explore.Window.Status);
         Assert.Equal(0, explore.GetComponentsInChildren<RawImage>(true).Count(r => r.texture != null));
@@ -203,14 +216,17 @@ public class CardTests : SceneTest
         Assert.Equal("Palaeolithic", Label("Canvas/UIRoomSelector/subtitleLabel"));
     }
 
-    // V13 and V14: a font-size tab sets the stored step; the about screen's logo opens its site
-    // and close hides it.
+    // V13 and V14: a font-size tab sets the stored step, which the card's title follows; the about
+    // screen's logo opens its site and close hides it.
     [Fact]
     public void FontSizeTabAndAboutScreen()
     {
-        OpenTour();
+        OpenCard("Bifaz (300)");
+        var title = GameObject.Find("Canvas/UIHotspotCard/titleLabel").GetComponent<Text>();
+        var size = title.fontSize;
         Do("click Canvas/UIHeader/accessibility/fontSize2", "wait 0.5");
         Assert.Equal(2, AccessibilityController.GetInstance().FontSizeUnitsIncrement);
+        Assert.Equal(size + 2, title.fontSize);
         Do("click Canvas/UIHeader/infoButton", "wait 1");
         var about = Screen<UIAboutScreen>();
         Assert.Equal(UIWindow.State.Visible, about.Window.Status);

@@ -111,12 +111,14 @@ public class EditorTests : SceneTest
         var one = (0u, 300u, "Vessel", 0.4f);
         Load(Hotspots(one));
 
-        // New: the page adds a hotspot with no position, last; two clicks place it, the slider sizes it.
+        // New: the page adds a hotspot with no position, last; two clicks place it, the slider, shown
+        // with its field while editing, sizes it.
+        Assert.Null(GameObject.Find(Editors + "ManPanoramaHotspotEditor/sizeSliderField/sizeSlider"));
         Do("click " + Editors + "ManPanoramaHotspotEditor/newButton");
         Assert.Contains("ExternalEval: communication.addHotspotCallback();", log.ToString());
         Do(Send + "LoadHotspots " + Hotspots(one, (1, 301, "Point", 0)));
         Assert.Equal(LocaleManager.GetInstance().GetText("editor_hotspot_select_initial_position"), Status);
-        Do("click Canvas/PanoramaEditorViewer", "click Canvas/PanoramaEditorViewer", "choose " + Editors + "ManPanoramaHotspotEditor/sizeSlider 3",
+        Do("click Canvas/PanoramaEditorViewer", "click Canvas/PanoramaEditorViewer", "choose " + Editors + "ManPanoramaHotspotEditor/sizeSliderField/sizeSlider 3",
             "click " + Editors + "commonControls/acceptButton");
         var added = Callback("updateHotspotCallback");
         Assert.Equal(1, (int)added["index"]);
@@ -161,8 +163,8 @@ public class EditorTests : SceneTest
 
         // The backward arrow is the first; its slider starts at its turn (180°, two steps of 90°).
         Do("click " + Editors + "PanoramaPositionEditor/initialSetButton");
-        Assert.Equal(2f, GameObject.Find(Editors + "PanoramaPositionEditor/rotationSlider").GetComponent<Slider>().value);
-        Do("drag Canvas/UIPanorama/arrows/UIManPanoramaNavigationItem(Clone) 40 10", "choose " + Editors + "PanoramaPositionEditor/rotationSlider 1",
+        Assert.Equal(2f, GameObject.Find(Editors + "PanoramaPositionEditor/rotationSliderField/rotationSlider").GetComponent<Slider>().value);
+        Do("drag Canvas/UIPanorama/arrows/UIManPanoramaNavigationItem(Clone) 40 10", "choose " + Editors + "PanoramaPositionEditor/rotationSliderField/rotationSlider 1",
             "click " + Editors + "commonControls/acceptButton");
         var positions = Callback("setPositionsCallback")["data"];
         Assert.Equal(90f, (float)positions[0]["rotation"]);
@@ -170,7 +172,7 @@ public class EditorTests : SceneTest
         Assert.True(Same(panorama["endPosition"], positions[1]));
 
         // A cancelled turn is put back.
-        Do("click " + Editors + "PanoramaPositionEditor/endSetButton", "choose " + Editors + "PanoramaPositionEditor/rotationSlider 3",
+        Do("click " + Editors + "PanoramaPositionEditor/endSetButton", "choose " + Editors + "PanoramaPositionEditor/rotationSliderField/rotationSlider 3",
             "click " + Editors + "commonControls/cancelButton", "click " + Editors + "PanoramaPositionEditor/endSetButton", "click " + Editors + "commonControls/acceptButton");
         Assert.True(Same(panorama["endPosition"], Callback("setPositionsCallback")["data"][1]));
     }
@@ -189,5 +191,7 @@ public class EditorTests : SceneTest
         Do("show");
         Assert.Contains("Bifaz", log.ToString());
         Assert.Equal(100u, EditorAppLogic.GetInstance().CurrentPanoramaId);
+        Do("click Canvas/UIHotspotCard/social/socialButton");
+        Assert.Contains("FB share: http://127.0.0.1:8765/tour?lang=es&type=free&panorama=100&poi=300 Bifaz", log.ToString());
     }
 }

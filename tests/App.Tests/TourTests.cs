@@ -18,7 +18,8 @@ public class TourTests : SceneTest
     private const string Previous = "click Canvas/UIPanoNavigator/previousButton";
     private const string Tabs = "Canvas/UINavigation/defaultItemsContainer/items/";
     private const string Route = "Canvas/UINavigation/routes/routesElement/content/routeButtons/[ Ruta de la piedra ] Route Button";
-    private const string Floors = "Canvas/UIMap/floorsContainer/";
+    // Windowed in the room selector, full screen on a container of its own.
+    private const string Floors = "UIMap/floorsContainer/";
 
     private static AppLogic App { get { return AppLogic.GetInstance(); } }
 
@@ -126,6 +127,8 @@ public class TourTests : SceneTest
         Do(Home, "click Canvas/Tutorial/skipButton");
         var input = Screen<UIPanorama>().InputController;
         var zoom = input.ZoomTarget;
+        var hotspot = GameObject.Find("Canvas/UIPanorama/hotspots/Bifaz (300)/target").transform;
+        var size = hotspot.localScale.x;
 
         Do("drag PanoramaCamera 200 0", "scroll 0.5");
         Assert.True(input.RotationTargetY > 0);
@@ -134,6 +137,8 @@ public class TourTests : SceneTest
         Assert.Equal(input.ZoomRange.Max, input.ZoomTarget, 3);
         Assert.True(Host.WaitUntil(() => input.Zoom > input.ZoomRange.Max - 0.5f, 3));
         Assert.Equal(input.Zoom, input.GetComponent<Camera>().fieldOfView, 3);
+        // Zoomed out, the hotspots shrink.
+        Assert.True(hotspot.localScale.x < size, size + " " + hotspot.localScale.x);
         Assert.True(input.RotationY > 0);
         Assert.InRange(input.RotationTargetX, input.VerticalRange.Min, -1);
 
@@ -226,6 +231,7 @@ public class TourTests : SceneTest
         Assert.Null(App.CurrentCourse);
         Assert.True(Shown<UIHomeScreen>());
         Assert.False(Shown<UIHeader>() || Shown<UIPanorama>() || Shown<UINavigation>());
+        Assert.False(Screen<UIMap>().gameObject.activeInHierarchy);
 
         // Escape asks to quit.
         Do("key Escape", "wait 0.5", "click Canvas/UIManModalWindow/acceptButton");

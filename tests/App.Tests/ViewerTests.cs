@@ -115,8 +115,8 @@ public class ViewerTests : SceneTest
     }
 
     // V22: the setting widgets save what the visitor sets through SettingsController and load it
-    // again in the next run; the cursor changes over a CursorEnabler element and comes back when
-    // the pointer leaves it.
+    // again in the next run; the cursor turns into the scene's hand over a hotspot and comes back
+    // when the pointer leaves it.
     [Fact]
     public void SettingsPersistAndTheCursorFollowsThePointer()
     {
@@ -128,11 +128,7 @@ public class ViewerTests : SceneTest
         Assert.Equal(7.5f, SettingsController.GetInstance().GetValue("UISliderSetting", 0f));
 
         Host.Reset();
-        var arrow = new Texture2D(8, 8, TextureFormat.RGB24, false);
-        var hand = new Texture2D(8, 8, TextureFormat.RGB24, false);
         Scenes.Build(R.Scene.main);
-        var definitions = new[] { new CursorManager.CursorData { Cursor = arrow }, new CursorManager.CursorData { Cursor = hand } };
-        typeof(CursorManager).GetField("definitions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CursorManager.GetInstance(), definitions);
         Assert.True(Host.WaitUntil(() => log.ToString().Split("AppLink").Length == 3, 20), log.ToString());
         PlaceSettings();
         Assert.True(GameObject.Find("Canvas/UIToggleSetting").GetComponent<Toggle>().isOn);
@@ -140,11 +136,12 @@ public class ViewerTests : SceneTest
         Assert.Equal(2, GameObject.Find("Canvas/UIDropdownSetting").GetComponent<Dropdown>().value);
         Assert.Equal("hello", GameObject.Find("Canvas/UIInputFieldSetting").GetComponent<InputField>().text);
 
-        GameObject.Find("Canvas/UIHomeScreen/button").AddComponent<CursorEnabler>().Index = 1;
-        Do("press Canvas/UIHomeScreen/button");
-        Assert.Same(hand, Cursor.current);
+        Do("click Canvas/UIHomeScreen/button");
+        Assert.True(Host.WaitUntil(() => GameObject.Find("Bifaz (300)") != null, 10), log.ToString());
+        Do("press Canvas/UIPanorama/hotspots/Bifaz (300)");
+        Assert.Equal("hand", Cursor.current.name);
         // No definition is the default: the system cursor comes back.
-        Do("press Canvas/UIHomeScreen/openAppButton");
+        Do("press Canvas/UIHeader/logoButton");
         Assert.Null(Cursor.current);
     }
 
