@@ -1,6 +1,6 @@
 // Stands in for the BestHTTP library: HTTPRequest, HTTPResponse, HTTPProxy, HTTPMethods, HTTPRequestStates.
 // Send hands the request on to HttpClient; the request is an IEnumerator that a coroutine runs until the answer
-// arrived, and the answer is taken in on that (main) thread.
+// arrived, and the answer is taken in on that (main) thread, never in the frame that sent it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,6 +46,7 @@ namespace BestHTTP
     readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
     Task<HttpAnswer> task;
     CancellationTokenSource cancel;
+    int sentFrame;
 
     public HTTPRequest(Uri uri, HTTPMethods methodType) { Uri = uri; method = methodType; }
 
@@ -63,6 +64,7 @@ namespace BestHTTP
         type = "application/x-www-form-urlencoded";
       }
       cancel = new CancellationTokenSource();
+      sentFrame = UnityEngine.Time.frameCount;
       task = HttpHandOn.Start(method.ToString().ToUpperInvariant(), Uri, headers, body, type, Proxy?.Address, cancel.Token);
       State = HTTPRequestStates.Processing;
       return this;
@@ -72,7 +74,7 @@ namespace BestHTTP
     public bool MoveNext()
     {
       if (State != HTTPRequestStates.Processing) return false;
-      if (!task.IsCompleted) return true;
+      if (!task.IsCompleted || UnityEngine.Time.frameCount == sentFrame) return true;
       var answer = task.Result;
       if (answer.Exception != null)
       {

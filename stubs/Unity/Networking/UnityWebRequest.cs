@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.Networking.UnityWebRequest (the 2017.1 API the app calls), its upload and download
 // handlers and IMultipartFormSection. Send hands the request on to HttpClient; the answer becomes visible on the
-// main loop, when the returned AsyncOperation (yielded in a coroutine) or isDone is polled.
+// main loop, when the returned AsyncOperation (yielded in a coroutine) or isDone is polled, and as in Unity never in the
+// frame that sent it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,6 +67,7 @@ namespace UnityEngine.Networking
     CancellationTokenSource cancel;
     UnityWebRequestAsyncOperation operation;
     bool done;
+    int sentFrame;
 
     public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
@@ -129,6 +131,7 @@ namespace UnityEngine.Networking
     {
       if (operation != null) return operation;
       cancel = new CancellationTokenSource();
+      sentFrame = Time.frameCount;
       task = HttpHandOn.Start(method, new Uri(url), headers, uploadHandler?.payload,
         uploadHandler == null ? null : uploadHandler.type ?? "application/octet-stream", null, cancel.Token);
       return operation = new UnityWebRequestAsyncOperation(this);
@@ -139,7 +142,7 @@ namespace UnityEngine.Networking
     {
       get
       {
-        if (done || task == null || !task.IsCompleted) return done;
+        if (done || task == null || !task.IsCompleted || Time.frameCount == sentFrame) return done;
         var answer = task.Result;
         done = true;
         if (answer.Exception != null) { error = answer.Exception.Message; return true; }
