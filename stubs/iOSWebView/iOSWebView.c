@@ -3,7 +3,8 @@
    A view keeps its state (URL history, loading, visibility, settings) and calls back by the names it was
    given through the player's UnitySendMessage(listener, callback, message). There is no page engine: a
    load starts at once and finishes on the next tick of the player (UnityStandIn_Update, once a frame),
-   unless stopped first; scripts are not run. Built by iOSWebView.targets into libiOSWebView.so. */
+   unless stopped first; only a finished load enters the history (a new page) or moves in it (back,
+   forward). Scripts are not run. Built by iOSWebView.targets into libiOSWebView.so. */
 #include <stdlib.h>
 #include <string.h>
 
@@ -13,8 +14,8 @@ enum { INIT, STARTED, ERROR, PROGRESS, FINISHED, BACK, FORWARD, JS, JS_EVALUATED
 enum { HISTORY = 64, SCHEMES = 8 };
 
 typedef struct View {
-    char *listener, *callbacks[CALLBACKS], *history[HISTORY], *schemes[SCHEMES], *userAgent;
-    int count, index, schemeCount, loading, loadTick;
+    char *listener, *callbacks[CALLBACKS], *history[HISTORY], *schemes[SCHEMES], *userAgent, *loadingUrl;
+    int count, index, target, schemeCount, loading, loadTick;
     int visible, cancelable, interactable, logConsole, insets[4], scroll[2];
     float color[4];
     struct View *next;
@@ -35,11 +36,35 @@ static void send(View *v, int callback, const char *message)
 
 static const char *current(View *v) { return v->index >= 0 ? v->history[v->index] : NULL; }
 
-static void start(View *v)
+/* A load of the history entry target, or of a new page (target -1). */
+static void start(View *v, int target, const char *url)
 {
     v->loading = 1;
     v->loadTick = ticks;
-    send(v, STARTED, current(v));
+    v->target = target;
+    set(&v->loadingUrl, url);
+    send(v, STARTED, url);
+}
+
+/* A new page drops the forward history and becomes the current entry. */
+static void finish(View *v)
+{
+    v->loading = 0;
+    if (v->target >= 0)
+    {
+        v->index = v->target;
+        return;
+    }
+    while (v->count > v->index + 1) free(v->history[--v->count]);
+    if (v->count == HISTORY)
+    {
+        free(v->history[0]);
+        memmove(v->history, v->history + 1, (HISTORY - 1) * sizeof(char *));
+        v->count--;
+    }
+    v->history[v->count++] = v->loadingUrl;
+    v->loadingUrl = NULL;
+    v->index = v->count - 1;
 }
 
 /* The player's side: it hands in UnitySendMessage when it loads the library, and ticks it once a frame. */
@@ -50,7 +75,7 @@ void UnityStandIn_Update(void)
     for (View *v = views; v; v = v->next)
         if (v->loading && v->loadTick < ticks)
         {
-            v->loading = 0;
+            finish(v);
             send(v, FINISHED, current(v));
         }
     ticks++;
@@ -113,17 +138,17 @@ void Calsazo_WebView_SetLogConsoleMessages(View *v, int value) { v->logConsole =
 
 void Calsazo_WebView_Forward(View *v)
 {
-    if (v->index < v->count - 1) { v->index++; start(v); }
+    if (v->index < v->count - 1) start(v, v->index + 1, v->history[v->index + 1]);
 }
 
 void Calsazo_WebView_Back(View *v)
 {
-    if (v->index > 0) { v->index--; start(v); }
+    if (v->index > 0) start(v, v->index - 1, v->history[v->index - 1]);
 }
 
 void Calsazo_WebView_Reload(View *v)
 {
-    if (v->index >= 0) start(v);
+    if (v->index >= 0) start(v, v->index, current(v));
 }
 
 void Calsazo_WebView_Stop(View *v) { v->loading = 0; }
@@ -140,7 +165,7 @@ void Calsazo_WebView_EvaluateJavascript(View *v, const char *script) { }
 void Calsazo_WebView_ExecuteJavascript(View *v, const char *script) { }
 
 /* An address with a registered scheme is a message from the page's script, not a page: it goes to the
-   JavaScript callback. Otherwise it drops the forward history, becomes the current entry and loads. */
+   JavaScript callback. Otherwise it loads as a new page. */
 void Calsazo_WebView_LoadUrl(View *v, const char *url)
 {
     const char *colon = strchr(url, ':');
@@ -150,16 +175,7 @@ void Calsazo_WebView_LoadUrl(View *v, const char *url)
             send(v, JS, url);
             return;
         }
-    while (v->count > v->index + 1) free(v->history[--v->count]);
-    if (v->count == HISTORY)
-    {
-        free(v->history[0]);
-        memmove(v->history, v->history + 1, (HISTORY - 1) * sizeof(char *));
-        v->count--;
-    }
-    v->history[v->count++] = copy(url);
-    v->index = v->count - 1;
-    start(v);
+    start(v, -1, url);
 }
 
 void Calsazo_WebView_LoadHtml(View *v, const char *baseUrl, const char *html) { Calsazo_WebView_LoadUrl(v, baseUrl); }
@@ -191,4 +207,29 @@ void Calsazo_WebView_RemoveUrlScheme(View *v, const char *name)
             v->schemes[i] = v->schemes[--v->schemeCount];
             return;
         }
+}
+
+/* The host's side: the page of the view on screen with its place in the history (`show`), and a link of that
+   page followed as a tap on it does (`follow`): it loads as any load, calling back. */
+const char *UnityStandIn_Shown(int *page, int *pages)
+{
+    for (View *v = views; v; v = v->next)
+        if (v->visible && v->index >= 0)
+        {
+            *page = v->index + 1;
+            *pages = v->count;
+            return current(v);
+        }
+    return NULL;
+}
+
+int UnityStandIn_Follow(const char *url)
+{
+    for (View *v = views; v; v = v->next)
+        if (v->visible)
+        {
+            Calsazo_WebView_LoadUrl(v, url);
+            return 1;
+        }
+    return 0;
 }
