@@ -91,8 +91,7 @@ public class EditorTests : SceneTest
     {
         Load(Hotspots((0, 300, "Vessel", 0.4f)));
 
-        var skybox = GameObject.Find("PanoramaCamera").GetComponent<Skybox>();
-        Assert.All(new[] { "_FrontTex", "_BackTex", "_LeftTex", "_RightTex", "_UpTex", "_DownTex" }, side => Assert.NotNull(skybox.material.GetTexture(side)));
+        Assert.Contains("PanoramaCamera/skybox: Front 8x8, Back 8x8, Left 8x8, Right 8x8, Up 8x8, Down 8x8", Output("show"));
         Assert.False(Overlay.gameObject.activeSelf);
         var panorama = Screen<UIPanorama>();
         Assert.Equal(2, panorama.NavigationPool.GetUsedItems<UIPanoramaNavigationItem>().Count);
@@ -111,17 +110,20 @@ public class EditorTests : SceneTest
         var one = (0u, 300u, "Vessel", 0.4f);
         Load(Hotspots(one));
 
-        // New: the page adds a hotspot with no position, last; two clicks place it, the slider sizes it.
+        // New: the page adds a hotspot with no position, last; two clicks place its start and end
+        // where they land on the viewer (whose corner is 50 px left and below the hotspots' origin);
+        // the slider sizes it.
         Do("click " + Editors + "ManPanoramaHotspotEditor/newButton");
         Assert.Contains("ExternalEval: communication.addHotspotCallback();", log.ToString());
         Do(Send + "LoadHotspots " + Hotspots(one, (1, 301, "Point", 0)));
         Assert.Equal(LocaleManager.GetInstance().GetText("editor_hotspot_select_initial_position"), Status);
-        Do("click Canvas/PanoramaEditorViewer", "click Canvas/PanoramaEditorViewer", "choose " + Editors + "ManPanoramaHotspotEditor/sizeSlider 3",
+        Do("click Canvas/PanoramaEditorViewer 30 70", "click Canvas/PanoramaEditorViewer 80 20", "choose " + Editors + "ManPanoramaHotspotEditor/sizeSlider 3",
             "click " + Editors + "commonControls/acceptButton");
+        Assert.Contains("anchoredPosition (-20.0, 20.0)", Output("inspect " + Hotspot + "#2"));
+        Assert.Contains("anchoredPosition (50.0, -50.0)", Output("inspect " + Hotspot + "#2/end"));
         var added = Callback("updateHotspotCallback");
         Assert.Equal(1, (int)added["index"]);
         Assert.Equal(3, (int)added["size"]);
-        Assert.NotEqual(0f, (float)added["initialPosition"]["z"]);
         Assert.Equal("Point", (string)added["node"]["title"]["en"]);
 
         // Select and move the first one by its handle.
@@ -164,6 +166,8 @@ public class EditorTests : SceneTest
         Assert.Equal(2f, GameObject.Find(Editors + "PanoramaPositionEditor/rotationSlider").GetComponent<Slider>().value);
         Do("drag Canvas/UIPanorama/arrows/UIManPanoramaNavigationItem(Clone) 40 10", "choose " + Editors + "PanoramaPositionEditor/rotationSlider 1",
             "click " + Editors + "commonControls/acceptButton");
+        // It lands where it was dragged to, from its place behind the camera at the origin.
+        Assert.Contains("anchoredPosition (40.0, 10.0)", Output("inspect Canvas/UIPanorama/arrows/UIManPanoramaNavigationItem(Clone)"));
         var positions = Callback("setPositionsCallback")["data"];
         Assert.Equal(90f, (float)positions[0]["rotation"]);
         Assert.False(Same(panorama["startPosition"]["position"], positions[0]["position"]));

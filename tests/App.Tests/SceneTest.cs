@@ -39,6 +39,16 @@ public abstract class SceneTest : IDisposable
             Host.Execute(command);
     }
 
+    /// <summary>
+    /// What one command (show, inspect) prints.
+    /// </summary>
+    protected string Output(string command)
+    {
+        var start = log.GetStringBuilder().Length;
+        Host.Execute(command);
+        return log.ToString().Substring(start);
+    }
+
     protected static T Screen<T>() where T : UIBaseScreen
     {
         return InterfaceManager.GetInstance().GetScreen<T>();

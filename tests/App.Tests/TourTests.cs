@@ -77,9 +77,8 @@ public class TourTests : SceneTest
         Assert.Equal(100u, Current);
         Assert.Same(App.FreeCourse, App.CurrentCourse);
         Assert.Contains("GA event: Tipo de recorrido/Recorrido libre", log.ToString());
-        var input = Screen<UIPanorama>().InputController;
-        Assert.NotNull(input.GetComponent<Skybox>().material.GetTexture("_FrontTex"));
-        Assert.Equal(CameraClearFlags.Skybox, input.GetComponent<Camera>().clearFlags);
+        Assert.Contains("PanoramaCamera/skybox: Front 8x8, Back 8x8, Left 8x8, Right 8x8, Up 8x8, Down 8x8", Output("show"));
+        Assert.Equal(CameraClearFlags.Skybox, Screen<UIPanorama>().InputController.GetComponent<Camera>().clearFlags);
         Assert.NotNull(GameObject.Find("Canvas/UIPanorama/hotspots/Bifaz (300)"));
         Assert.Equal(2, Arrows.Length);
         Assert.True(Shown<UIHeader>() && Shown<UINavigation>() && Shown<UIPanoNavigator>() && Shown<UIRoomSelector>());
@@ -227,11 +226,13 @@ public class TourTests : SceneTest
         Assert.True(Shown<UIHomeScreen>());
         Assert.False(Shown<UIHeader>() || Shown<UIPanorama>() || Shown<UINavigation>());
 
-        // Escape asks to quit.
-        Do("key Escape", "wait 0.5", "click Canvas/UIManModalWindow/acceptButton");
-        Assert.Contains("Quit", log.ToString());
-        GameObject.Find("Controllers").SendMessage("OnApplicationPause", true);
-        Assert.Contains("GA session stop", log.ToString());
+        // Going to the background stops the analytics session, coming back starts it; Escape asks to
+        // quit, and the end stops it again.
+        Do("pause true");
+        Assert.EndsWith("GA session stop", log.ToString().TrimEnd());
+        Do("pause false", "key Escape", "wait 0.5", "click Canvas/UIManModalWindow/acceptButton");
+        Host.Wait(0.1f);
+        Assert.EndsWith("GA session start\nGA session stop\nQuit", log.ToString().TrimEnd());
     }
 
     [Fact]

@@ -31,51 +31,43 @@ public class ViewerTests : SceneTest
         Host.Wait(0.5f);
     }
 
-    // V15: the card's link opens its page in the web view; a link in the page loads, back and
-    // forward move through them, home goes back to the first; a page of another domain is
+    // V15: the card's link opens its page in the web view; a link followed in the page loads, back
+    // and forward move through them, home loads the first again; a page of another domain is
     // stopped with the modal, whose button goes home; close hides the view.
     [Fact]
     public void WebViewLoadsNavigatesRefusesOtherDomainsAndCloses()
     {
         // The app's one web view lives as long as the app: a fresh one for this scene.
         typeof(Plugin<WebView>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new WebView());
-        var pages = new List<string>();
-        WebView.Instance.OnPageFinished += (sender, url) => pages.Add(url);
         Start(R.Scene.mainMobile, RuntimePlatform.IPhonePlayer, "museum://tour?type=free&panorama=101&poi=302");
-        var view = Screen<UIWebView>();
-        Func<iOSWebView> native = () => (iOSWebView)typeof(WebView).GetField("impl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(WebView.Instance);
-        Func<string, bool> shows = url => Host.WaitUntil(() => pages.Count > 0 && pages[^1] == url && native().IsVisible
-            && Screen<UILoadingScreen>().Window.Status == UIWindow.State.Hidden, 5);
+        Func<string, bool> shows = page => Host.WaitUntil(() => Screen<UILoadingScreen>().Window.Status == UIWindow.State.Hidden
+            && Output("show").Contains("WebView: https://www.example." + page + "\n"), 5);
 
         Do("click Canvas/UIHotspotCard/link/linkButton");
-        Assert.True(shows("https://www.example.org/poi/302"), log.ToString());
+        Assert.True(shows("org/poi/302 page 1/1"), log.ToString());
         Assert.Equal("https://www.example.org", Label("Canvas/UIWebView/urlLabel"));
-        Assert.Equal(UIWindow.State.Visible, view.Window.Status);
+        Assert.Equal(UIWindow.State.Visible, Screen<UIWebView>().Window.Status);
 
-        // A link followed in the page.
-        WebView.Instance.LoadUrl("https://www.example.org/poi/302/more");
-        Assert.True(shows("https://www.example.org/poi/302/more"));
+        Do("follow https://www.example.org/poi/302/more");
+        Assert.True(shows("org/poi/302/more page 2/2"));
         Do("click Canvas/UIWebView/backButton");
-        Assert.True(shows("https://www.example.org/poi/302"), string.Join(" ", pages));
+        Assert.True(shows("org/poi/302 page 1/2"));
         Do("click Canvas/UIWebView/forwardButton");
-        Assert.True(shows("https://www.example.org/poi/302/more"), string.Join(" ", pages));
+        Assert.True(shows("org/poi/302/more page 2/2"));
         Do("click Canvas/UIWebView/homeButton");
-        Assert.True(shows("https://www.example.org/poi/302"));
+        Assert.True(shows("org/poi/302 page 3/3"));
 
-        var count = pages.Count;
-        WebView.Instance.LoadUrl("https://www.example.com/elsewhere");
+        Do("follow https://www.example.com/elsewhere");
         var modal = Screen<UIManModalWindow>();
         Assert.True(Host.WaitUntil(() => modal.Window.Status == UIWindow.State.Visible, 5), log.ToString());
-        Do("wait 0.2");
-        Assert.Equal(count, pages.Count);
+        Assert.True(shows("org/poi/302 page 3/3"));
         Assert.Contains("https://www.example.org/poi/302", Label("Canvas/UIManModalWindow/messageLabel"));
         Do("click Canvas/UIManModalWindow/acceptButton");
-        Assert.True(Host.WaitUntil(() => pages.Count > count, 5));
-        Assert.Equal("https://www.example.org/poi/302", pages[^1]);
+        Assert.True(shows("org/poi/302 page 4/4"));
 
         Do("click Canvas/UIWebView/closeButton");
-        Assert.True(Host.WaitUntil(() => view.Window.Status == UIWindow.State.Hidden, 5));
-        Assert.False(native().IsVisible);
+        Assert.True(Host.WaitUntil(() => Screen<UIWebView>().Window.Status == UIWindow.State.Hidden, 5));
+        Assert.DoesNotContain("WebView:", Output("show"));
     }
 
     // V19: the home's open-app button launches the companion app when the phone has it, else opens
@@ -129,7 +121,7 @@ public class ViewerTests : SceneTest
 
         Host.Reset();
         var arrow = new Texture2D(8, 8, TextureFormat.RGB24, false);
-        var hand = new Texture2D(8, 8, TextureFormat.RGB24, false);
+        var hand = new Texture2D(8, 8, TextureFormat.RGB24, false) { name = "hand" };
         Scenes.Build(R.Scene.main);
         var definitions = new[] { new CursorManager.CursorData { Cursor = arrow }, new CursorManager.CursorData { Cursor = hand } };
         typeof(CursorManager).GetField("definitions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CursorManager.GetInstance(), definitions);
@@ -142,10 +134,10 @@ public class ViewerTests : SceneTest
 
         GameObject.Find("Canvas/UIHomeScreen/button").AddComponent<CursorEnabler>().Index = 1;
         Do("press Canvas/UIHomeScreen/button");
-        Assert.Same(hand, Cursor.current);
+        Assert.EndsWith("Cursor: hand", Output("show").TrimEnd());
         // No definition is the default: the system cursor comes back.
         Do("press Canvas/UIHomeScreen/openAppButton");
-        Assert.Null(Cursor.current);
+        Assert.DoesNotContain("Cursor:", Output("show"));
     }
 
     // V22: a change of panorama puts the last frame behind the loading screen and takes it away
@@ -160,7 +152,7 @@ public class ViewerTests : SceneTest
         Assert.False(background.gameObject.activeSelf);
         Do("click Canvas/UIPanoNavigator/nextButton");
         Assert.True(Host.WaitUntil(() => background.gameObject.activeSelf && background.texture != null, 5), log.ToString());
-        Assert.Equal(UnityEngine.Screen.width, background.texture.width);
+        Assert.Contains("texture 1280x720", Output("inspect Canvas/loadPageBackground"));
         Assert.True(Host.WaitUntil(() => !background.gameObject.activeSelf && Screen<UILoadingScreen>().Window.Status == UIWindow.State.Hidden, 10), log.ToString());
         Assert.True(background.texture == null);
     }

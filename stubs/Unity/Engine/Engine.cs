@@ -19,7 +19,7 @@ namespace UnityEngine
 
         internal sealed class Messages
         {
-            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause;
+            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationQuit;
         }
 
         static readonly Dictionary<Type, Messages> messageCache = new Dictionary<Type, Messages>();
@@ -35,7 +35,8 @@ namespace UnityEngine
                         Awake = Message(type, "Awake", 0), OnEnable = Message(type, "OnEnable", 0),
                         Start = Message(type, "Start", 0), Update = Message(type, "Update", 0),
                         LateUpdate = Message(type, "LateUpdate", 0), OnDisable = Message(type, "OnDisable", 0),
-                        OnDestroy = Message(type, "OnDestroy", 0), OnApplicationPause = Message(type, "OnApplicationPause", 1)
+                        OnDestroy = Message(type, "OnDestroy", 0), OnApplicationPause = Message(type, "OnApplicationPause", 1),
+                        OnApplicationQuit = Message(type, "OnApplicationQuit", 0)
                     };
                 return m;
             }
@@ -227,6 +228,15 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (mb.messages.OnApplicationPause != null && mb.awoken && !mb.destroyed)
                     Invoke(mb.messages.OnApplicationPause, mb, new object[] { paused });
+        }
+
+        // The player's end: OnApplicationQuit to every behaviour, then every object is destroyed (OnDisable, OnDestroy).
+        internal static void Quit()
+        {
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.messages.OnApplicationQuit != null && mb.awoken && !mb.destroyed) Invoke(mb.messages.OnApplicationQuit, mb);
+            foreach (GameObject root in roots.ToArray())
+                if (!root.destroyed) DestroyNow(root);
         }
 
         // Coroutines -----------------------------------------------------------------------------------

@@ -19,10 +19,11 @@ namespace UnityEngine
 
         internal static readonly Stopwatch clock = Stopwatch.StartNew();
         internal static bool quitRequested;
+        static bool ended;
         const float FrameTime = 1f / 60f;
         static double nextFrameAt;
 
-        static partial void PointerClick(GameObject target);
+        static partial void PointerClick(GameObject target, Vector2? point);
         static partial void PointerPress(GameObject target);
         static partial void PointerRelease(GameObject target);
         static partial void PointerDrag(GameObject target, Vector2 delta);
@@ -32,6 +33,7 @@ namespace UnityEngine
         static partial void TypeText(GameObject target, string text);
         static partial void Choose(GameObject target, int value);
         static partial void Show();
+        static partial void Inspect(GameObject target, string path);
 
         public static void Reset()
         {
@@ -39,7 +41,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             PlayerPrefs.Unload();
-            quitRequested = false;
+            quitRequested = ended = false;
             OnReset?.Invoke();
         }
 
@@ -105,9 +107,20 @@ namespace UnityEngine
             Engine.RunUpdates(true);
             Engine.RunCoroutines(true);
             Engine.ProcessDestroys();
+            if (quitRequested) End();
         }
 
         public static void ApplicationPause(bool paused) { Engine.ApplicationPause(paused); }
+
+        // The player ends as Unity ends it: OnApplicationQuit, then every object's OnDisable and OnDestroy, then the
+        // host's Quit.
+        static void End()
+        {
+            if (ended) return;
+            ended = quitRequested = true;
+            Engine.Quit();
+            Out.WriteLine("Quit");
+        }
 
         // One frame of 1/60 s; in real time it waits for its turn, otherwise it sleeps briefly so other threads run.
         static void Tick()
@@ -156,25 +169,39 @@ namespace UnityEngine
                 else if (lines.IsCompleted) break;
                 else Tick();
             }
+            End();
         }
 
-        // PATH#N: the N-th (from 1) of the active same-named objects there, such as a prefab's clones.
-        static GameObject Target(string path)
+        // PATH as GameObject.Find takes it (inactive objects too where asked); PATH#N on a segment: the N-th (from 1) of
+        // the active same-named objects there, such as a prefab's clones.
+        static GameObject Target(string path, bool inactive = false)
         {
-            int hash = path.LastIndexOf('#'), n;
-            GameObject go = hash > 0 && int.TryParse(path.Substring(hash + 1), out n) ? Nth(GameObject.Find(path.Substring(0, hash)), n) : GameObject.Find(path);
-            if (go == null) Out.WriteLine("No object: " + path);
-            return go;
-        }
-
-        static GameObject Nth(GameObject first, int n)
-        {
-            if (first == null || first.transform.parent == null) return n == 1 ? first : null;
-            Transform parent = first.transform.parent;
-            for (int i = 0; i < parent.childCount; i++)
+            string[] parts = path.Split('/');
+            int[] nth = new int[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
-                GameObject child = parent.GetChild(i).gameObject;
-                if (child.activeSelf && child.name == first.name && --n == 0) return child;
+                int hash = parts[i].LastIndexOf('#');
+                if (hash > 0 && int.TryParse(parts[i].Substring(hash + 1), out nth[i])) parts[i] = parts[i].Substring(0, hash);
+            }
+            foreach (GameObject go in Engine.AllObjects(inactive))
+            {
+                Transform t = go.transform;
+                int i = parts.Length - 1;
+                while (i >= 0 && t != null && t.name == parts[i] && (nth[i] <= 0 || Nth(t.parent, parts[i], nth[i]) == t.gameObject)) { t = t.parent; i--; }
+                if (i < 0) return go;
+            }
+            Out.WriteLine("No object: " + path);
+            return null;
+        }
+
+        // Among the children of parent (the roots where it is null).
+        static GameObject Nth(Transform parent, string name, int n)
+        {
+            int count = parent == null ? Engine.roots.Count : parent.childCount;
+            for (int i = 0; i < count; i++)
+            {
+                GameObject child = parent == null ? Engine.roots[i] : parent.GetChild(i).gameObject;
+                if (child.activeSelf && child.name == name && --n == 0) return child;
             }
             return null;
         }
@@ -195,9 +222,18 @@ namespace UnityEngine
                 switch (command)
                 {
                     case "quit":
+                        End();
                         return false;
                     case "click":
-                        if ((target = Target(rest)) != null) PointerClick(target);
+                        // click PATH X Y: at that point of the object's rect, from its bottom-left corner.
+                        Vector2? point = null;
+                        if (words.Length > 2 && float.TryParse(words[^2], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                            && float.TryParse(words[^1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                        {
+                            point = new Vector2(x, y);
+                            rest = string.Join(" ", words, 0, words.Length - 2);
+                        }
+                        if ((target = Target(rest)) != null) PointerClick(target, point);
                         break;
                     case "press":
                         if ((target = Target(rest)) != null) PointerPress(target);
@@ -249,6 +285,15 @@ namespace UnityEngine
                         break;
                     case "show":
                         Show();
+                        break;
+                    case "inspect":
+                        if ((target = Target(rest, true)) != null) Inspect(target, rest);
+                        break;
+                    case "pause":
+                        ApplicationPause(bool.Parse(rest));
+                        break;
+                    case "follow":
+                        if (!iOSInternal.Follow(rest)) Out.WriteLine("follow: no web view shown");
                         break;
                     default:
                         Out.WriteLine("Unknown command: " + line);

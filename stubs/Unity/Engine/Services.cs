@@ -123,11 +123,8 @@ namespace UnityEngine
         public static void OpenURL(string url) { Host.Out.WriteLine("OpenURL: " + url); }
         public static void ExternalEval(string script) { Host.Out.WriteLine("ExternalEval: " + script); }
 
-        public static void Quit()
-        {
-            Host.Out.WriteLine("Quit");
-            Host.quitRequested = true;
-        }
+        // The player ends after this frame (Host.End).
+        public static void Quit() { Host.quitRequested = true; }
     }
 
     // Kept in PlayerPrefs.json under persistentDataPath: read when first used there, written by Save and on Host.Reset.

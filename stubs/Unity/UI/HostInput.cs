@@ -1,9 +1,12 @@
 // Stands in for the event system's input module and for the screen: the host's pointer, typing and choosing
-// commands reach the UI handlers through ExecuteEvents as Unity's StandaloneInputModule sends them, and `show` is
-// the plain renderer (HOST_API.md, PLAN.md "Host input and output").
+// commands reach the UI handlers through ExecuteEvents as Unity's StandaloneInputModule sends them, and `show` and
+// `inspect` are the plain renderer (HOST_API.md, PLAN.md "Host input and output").
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityEngine.Video;
 
 namespace UnityEngine
 {
@@ -12,21 +15,26 @@ namespace UnityEngine
         static GameObject hovered;           // the object the pointer is over: the last one a pointer command named
         static PointerEventData pressData;   // the press of `press`, until `release`
 
-        // The pointer reaches active objects under no CanvasGroup that blocks raycasts.
+        // The pointer reaches active objects under no CanvasGroup that blocks raycasts, unless all the graphics they
+        // draw (theirs and their children's) are no raycast targets, as Unity's raycaster skips those.
         static bool Reachable(GameObject target, string command)
         {
             bool ok = target.activeInHierarchy;
             for (Transform t = target.transform; ok && t != null; t = t.parent)
                 foreach (CanvasGroup group in t.GetComponents<CanvasGroup>())
                     if (group.enabled && !group.blocksRaycasts) ok = false;
-            if (!ok) Out.WriteLine(command + ": " + target.name + " is inactive or blocked");
+            Graphic[] graphics = target.GetComponentsInChildren<Graphic>();
+            if (ok && graphics.Length > 0 && Array.TrueForAll(graphics, g => !g.enabled || !g.raycastTarget)) ok = false;
+            if (!ok) Out.WriteLine(command + ": " + target.name + " is inactive, blocked or no raycast target");
             return ok;
         }
 
-        // The pointer goes to the target's pivot: exit to the objects it leaves, enter to those it comes into.
-        static PointerEventData Pointer(GameObject target)
+        // The pointer goes to the target's pivot, or to a point of its rect from the rect's bottom-left corner: exit
+        // to the objects it leaves, enter to those it comes into.
+        static PointerEventData Pointer(GameObject target, Vector2? point = null)
         {
             Vector3 p = target.transform.position;
+            if (point != null && target.transform is RectTransform rect) p = rect.TransformPoint(rect.rect.min + point.Value);
             PointerEventData data = new PointerEventData(EventSystem.current) { position = new Vector2(p.x, p.y) };
             data.pressPosition = data.position;
             data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = data.position };
@@ -51,9 +59,9 @@ namespace UnityEngine
         }
 
         // Down bubbles to the first handler; that object (or else the click handler) becomes the pressed one.
-        static PointerEventData Down(GameObject target)
+        static PointerEventData Down(GameObject target, Vector2? point = null)
         {
-            PointerEventData data = Pointer(target);
+            PointerEventData data = Pointer(target, point);
             GameObject handler = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             data.pointerPress = handler != null ? handler : ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             return data;
@@ -68,9 +76,9 @@ namespace UnityEngine
             data.pointerPress = null;
         }
 
-        static partial void PointerClick(GameObject target)
+        static partial void PointerClick(GameObject target, Vector2? point)
         {
-            if (Reachable(target, "click")) Up(target, Down(target), true);
+            if (Reachable(target, "click")) Up(target, Down(target, point), true);
         }
 
         static partial void PointerPress(GameObject target)
@@ -145,12 +153,16 @@ namespace UnityEngine
 
         // The plain renderer: each screen (an active child of an enabled Canvas, not faded out by a CanvasGroup), then
         // below it, indented by depth, every shown object that has a Text to show or is a control, as
-        // "path [control]: text".
+        // "path [control]: text"; each enabled camera where the walk meets it; the iPhone's web view while it shows;
+        // the cursor while one is set.
         static partial void Show()
         {
             int lines = 0;
             foreach (GameObject root in Engine.roots.ToArray())
                 lines += ShowTree(root.transform, "", -1);
+            string page = iOSInternal.Shown();
+            if (page != null) { Out.WriteLine("WebView: " + page); lines++; }
+            if (Cursor.current != null) { Out.WriteLine("Cursor: " + Cursor.current.name); lines++; }
             if (lines == 0) Out.WriteLine("(nothing shown)");
         }
 
@@ -163,6 +175,8 @@ namespace UnityEngine
             if (canvas != null && !canvas.enabled) return 0;
             if (depth < 0 && canvas != null) depth = 0;
             int lines = 0;
+            Camera camera = go.GetComponent<Camera>();
+            if (camera != null && camera.enabled) lines += ShowCamera(path, camera);
             if (depth >= 0)
             {
                 CanvasGroup group = go.GetComponent<CanvasGroup>();
@@ -193,6 +207,50 @@ namespace UnityEngine
             if (kind != null && control != null && !(control.enabled && control.IsInteractable())) kind += ", not interactable";
             if (kind == null && text.Length == 0) return null;
             return (kind == null ? "" : " [" + kind + "]") + (text.Length == 0 ? "" : ": " + text.Replace("\r", "").Replace("\n", " | "));
+        }
+
+        // "path [Camera]: rotation (X, Y, Z) fov F", then the size of each face of its skybox.
+        static int ShowCamera(string path, Camera camera)
+        {
+            Out.WriteLine(path + " [Camera]: rotation " + camera.transform.eulerAngles + " fov " + F1(camera.fieldOfView));
+            Skybox skybox = camera.GetComponent<Skybox>();
+            if (skybox == null || !skybox.enabled || skybox.material == null) return 1;
+            Out.WriteLine(path + "/skybox: " + string.Join(", ", Array.ConvertAll(new[] { "Front", "Back", "Left", "Right", "Up", "Down" },
+                side => side + " " + Size(skybox.material.GetTexture("_" + side + "Tex")))));
+            return 2;
+        }
+
+        static string F1(float value) { return value.ToString("F1", CultureInfo.InvariantCulture); }
+
+        static string Size(Texture texture) { return texture == null ? "none" : texture.width + "x" + texture.height; }
+
+        static string Drawn(Graphic graphic)
+        {
+            Color32 c = graphic.color;
+            return "color #" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2") + c.a.ToString("X2") + ", raycastTarget " + graphic.raycastTarget;
+        }
+
+        // The drawn state of one object: whether it is active, then a line for each of its components that draws or
+        // places it.
+        static partial void Inspect(GameObject target, string path)
+        {
+            Out.WriteLine(path + ": " + (target.activeInHierarchy ? "active" : "inactive"));
+            foreach (Component c in target.components.ToArray())
+            {
+                string line = c switch
+                {
+                    RectTransform r => "RectTransform: anchoredPosition " + r.anchoredPosition + ", sizeDelta " + r.sizeDelta + ", localScale " + r.localScale
+                        + ", localEulerAngles " + r.localEulerAngles + ", pivot " + r.pivot,
+                    CanvasGroup g => "CanvasGroup: alpha " + F1(g.alpha),
+                    Image i => "Image: " + Drawn(i) + ", sprite " + Size(i.sprite == null ? null : i.sprite.texture),
+                    RawImage i => "RawImage: " + Drawn(i) + ", texture " + Size(i.texture) + ", uvRect " + new Vector4(i.uvRect.x, i.uvRect.y, i.uvRect.width, i.uvRect.height),
+                    Text text => "Text: " + Drawn(text) + ", fontSize " + text.fontSize,
+                    LayoutElement e => "LayoutElement: preferred " + new Vector2(e.preferredWidth, e.preferredHeight),
+                    VideoPlayer v => "VideoPlayer: url " + v.url + ", prepared " + v.isPrepared + ", playing " + v.isPlaying,
+                    _ => null
+                };
+                if (line != null) Out.WriteLine("  " + line);
+            }
         }
     }
 }
