@@ -230,6 +230,8 @@ public abstract class PanoramaEditorViewer<T, U, V, W, X> : Controller<T>, IPano
     {
         data = JsonConvert.DeserializeObject<X>(json);
         
+        // The panorama shown before is hidden first, which disposes it, so the new one loads.
+        InterfaceManager.GetInstance().GetScreen<UIPanorama>().Hide();
         // The editor always opens as if moving forward, so the view starts at the start rotation.
         InterfaceManager.GetInstance().GetScreen<UIPanorama>().Show(data, UIPanorama.NavigationDirection.Forward);
     }

@@ -106,6 +106,21 @@ public class EditorTests : SceneTest
     }
 
     [Fact]
+    public void ASecondPanoramaReplacesTheFirst()
+    {
+        Load("[]");
+        var second = (JObject)JArray.Parse(content.Get("api_panorama_endpoint", "json", 1))[1];
+        second["startRotation"]["rotation"]["y"] = 90;
+        Do(Send + "LoadPanorama " + second.ToString(Newtonsoft.Json.Formatting.None));
+
+        var panorama = Screen<UIPanorama>();
+        Assert.True(Host.WaitUntil(() => panorama.Loaded, 10));
+        Assert.Equal(2, panorama.NavigationPool.GetUsedItems<UIPanoramaNavigationItem>().Count);
+        Assert.Equal(90f, panorama.InputController.RotationY);
+        Assert.NotNull(GameObject.Find("PanoramaCamera").GetComponent<Skybox>().material.GetTexture("_FrontTex"));
+    }
+
+    [Fact]
     public void HotspotsAreAddedMovedResizedAndRemoved()
     {
         var one = (0u, 300u, "Vessel", 0.4f);
