@@ -155,6 +155,9 @@ public class UIAnimatedWindow : UIWindow
 		Target.GameObject.SetActive(true);
 
 		CallShowStartedHandler();
+		// A show-started handler may have hidden the window already.
+		if (Status != State.Showing)
+			return;
 
 		// With no enabled effects, the window becomes visible at once because no completion will
 		// ever arrive.

@@ -277,6 +277,9 @@ public class TourTests : SceneTest
         Assert.Equal(103u, Current);
         Assert.True(Host.WaitUntil(() => !Shown<UIMap>(), 3));
         Assert.True(input.IsEnabled);
+        // A second tap opens it again.
+        Do("click Canvas/UIHeader/container0/UIRoomSelectorMobileButton", "wait 0.5");
+        Assert.True(Shown<UIMap>());
 
         // The next start, with the setting kept, goes without the tutorial.
         Host.Reset();
