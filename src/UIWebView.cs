@@ -68,6 +68,13 @@ public class UIWebView : UIBaseScreen
 
     public void Show(string url)
     {
+        // Only the iPhone has a native web view; elsewhere the page opens as the about screen's logos do.
+        if (Application.platform != RuntimePlatform.IPhonePlayer)
+        {
+            Application.OpenURL(url);
+            return;
+        }
+
         // Create uri
         homeUrl = new Uri(url);
         clearHistory = true;

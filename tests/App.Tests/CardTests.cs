@@ -120,6 +120,10 @@ public class CardTests : SceneTest
         Assert.Equal("Punta de flecha", Label("Canvas/UIHotspotCard/titleLabel"));
         Do("click Canvas/UIHotspotCard/social/socialButton", "wait 1");
         Assert.Contains("FB share: http://127.0.0.1:8765/tour?lang=es&type=route&id=50&panorama=101&poi=302 Punta de flecha", log.ToString());
+        // V8 off the iPhone: the link opens its page outside the app.
+        Do("click Canvas/UIHotspotCard/link/linkButton");
+        Assert.Contains("OpenURL: https://www.example.org/poi/302", log.ToString());
+        Assert.False(Screen<UIWebView>().gameObject.activeSelf);
     }
 
     // Deep-link parsing and its fallbacks: a POI opens its card; a missing type or panorama, an
