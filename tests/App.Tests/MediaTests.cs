@@ -160,6 +160,26 @@ public class MediaTests : IDisposable
     }
 
     [Fact]
+    public void AnAudioKeptInMemoryGetsTheClipOfItsFile()
+    {
+        // Half a second of 16-bit stereo at 8000 Hz, as a WAV file.
+        var file = Path.Combine(folder, "bell.wav");
+        using (var writer = new BinaryWriter(File.Create(file)))
+        {
+            writer.Write("RIFF"u8.ToArray()); writer.Write(36 + 16000); writer.Write("WAVEfmt "u8.ToArray());
+            writer.Write(16); writer.Write((short)1); writer.Write((short)2); writer.Write(8000); writer.Write(32000); writer.Write((short)4); writer.Write((short)16);
+            writer.Write("data"u8.ToArray()); writer.Write(16000); writer.Write(new byte[16000]);
+        }
+        var audio = new AudioData { Id = 4, UriString = new Uri(file).AbsoluteUri, Timestamp = 1 };
+        var settings = new AudioSettings(MediaLibrary.LoadMode.Memory, false, false, AudioSettings.BestAudioType);
+
+        Assert.True(Run(library.Load(audio, settings)));
+
+        var clip = library.Resolve(audio, settings).AudioClip;
+        Assert.Equal("bell 0.5", clip.name + " " + clip.length);
+    }
+
+    [Fact]
     public void APanoramaLoadsItsFacesForTheSkyboxAndDisposeUnloadsThem()
     {
         var panorama = new JsonNetSerializer().FromJson<List<ManPanoramaData>>(content.Get("api_panorama_endpoint", "json", 1))[0];

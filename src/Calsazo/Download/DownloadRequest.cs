@@ -145,11 +145,10 @@ namespace Calsazo.Download {
     }
 
     /// <summary>
-    /// Unity decodes audio only while it downloads it (WWW or DownloadHandlerAudioClip), never from
-    /// bytes at hand, so a finished download cannot give a clip.
+    /// Builds a clip named after the file from the downloaded audio, as WWW does once done.
     /// </summary>
     public AudioClip GetAudioClip(bool threeD, AudioType audioType) {
-      throw new NotSupportedException("Audio clips can't be built from downloaded bytes: " + uri);
+      return AudioClip.Create(System.IO.Path.GetFileNameWithoutExtension(uri.LocalPath), Bytes);
     }
 
     /// <summary>
