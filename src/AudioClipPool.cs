@@ -15,9 +15,6 @@ public class AudioClipPool : PooleableBaseBehaviour
 
 	#endregion
 
-	// The scheduled return of each source lent with returnOnComplete, cancelled if it comes back first.
-	readonly Dictionary<AudioSource, Coroutine> pendingReturns = new Dictionary<AudioSource, Coroutine>();
-
 	/// <summary>
 	/// The sample object is only a template. The pool clones it, so each pooled item gets its own
 	/// AudioSource holding audioClip. Set audioClip before the pool is built.
@@ -55,7 +52,7 @@ public class AudioClipPool : PooleableBaseBehaviour
 		if (returnOnComplete)
 		{
 			// The return is scheduled after clip.length seconds even when autoPlay is false.
-			pendingReturns[item] = this.Invoke(() =>
+			this.Invoke(() =>
 			{
 				Return(item);
 				if(returnCallback != null)
@@ -69,12 +66,6 @@ public class AudioClipPool : PooleableBaseBehaviour
 	
 	public virtual void Return(AudioSource item)
 	{
-		Coroutine pending;
-		if (pendingReturns.TryGetValue(item, out pending))
-		{
-			pendingReturns.Remove(item);
-			StopCoroutine(pending);
-		}
 		// Stopping first keeps a returned source from playing on after it goes back to the pool.
 		item.Stop();
 		DoReturn(item.gameObject);

@@ -10,17 +10,17 @@ public static class MonoBehaviourExtensions
     /// <summary>
     /// Runs the action after the given number of frames.
     /// </summary>
-    public static Coroutine InvokeAfterFrames(this MonoBehaviour behaviour, Action action, int frames)
+    public static void InvokeAfterFrames(this MonoBehaviour behaviour, Action action, int frames)
     {
-        return behaviour.StartCoroutine(AfterFrames(action, frames));
+        behaviour.StartCoroutine(AfterFrames(action, frames));
     }
 
     /// <summary>
     /// Runs the action after the given seconds.
     /// </summary>
-    public static Coroutine Invoke(this MonoBehaviour behaviour, Action action, float seconds)
+    public static void Invoke(this MonoBehaviour behaviour, Action action, float seconds)
     {
-        return behaviour.StartCoroutine(AfterSeconds(action, seconds));
+        behaviour.StartCoroutine(AfterSeconds(action, seconds));
     }
 
     static IEnumerator AfterFrames(Action action, int frames)

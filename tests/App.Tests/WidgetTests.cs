@@ -447,15 +447,6 @@ public class WidgetTests : IDisposable
         Assert.True(source.isPlaying && source.clip == sounds.AudioClip && sounds.UsedItemCount == 1);
         Host.Wait(0.6f);
         Assert.Equal("1 0 False False", string.Join(" ", returned, sounds.UsedItemCount, source.gameObject.activeSelf, source.isPlaying));
-        // Handed back early and lent again, a source is not taken back by its first clip's end.
-        sounds.Get(true, true, () => returned++);
-        Host.Wait(0.3f);
-        sounds.Return(source);
-        Assert.Same(source, sounds.Get(false, false, null));
-        Host.Wait(0.3f);
-        Assert.Equal("1 1 False", string.Join(" ", returned, sounds.UsedItemCount, source.isPlaying));
-        sounds.Return(source);
-        Assert.Empty(sounds.GetUsedItems());
     }
 
     public class BigRow : Row { }
