@@ -16,6 +16,8 @@ public class UIWindowListener : MonoBehaviour
     private List<GameObject> toggleGameObjects = new List<GameObject>();
 
     private UIWindow window;
+
+    private bool initialized;
     #endregion
 
     #region Public Methods
@@ -25,11 +27,16 @@ public class UIWindowListener : MonoBehaviour
     }
 
     /// <summary>
-    /// Subscribes on every enable, matching the unsubscribe in OnDisable. A window shows its object
-    /// before it raises its show start, so a hidden, inactive window still forwards its next show.
+    /// The first enable is skipped because Start subscribes after the first frame. Later re-enables
+    /// subscribe here, matching the unsubscribe in OnDisable.
     /// </summary>
     private void OnEnable()
     {
+        if (!initialized)
+        {
+            return;
+        }
+
         window.OnShowStarted += window_OnShowStarted;
         window.OnHideStarted += window_OnHideStarted;
     }
@@ -38,6 +45,17 @@ public class UIWindowListener : MonoBehaviour
     {
         window.OnShowStarted -= window_OnShowStarted;
         window.OnHideStarted -= window_OnHideStarted;
+    }
+
+    private IEnumerator Start()
+    {
+        // Show and hide starts during the first frame are not forwarded to the linked objects.
+        yield return new WaitForEndOfFrame();
+
+        window.OnShowStarted += window_OnShowStarted;
+        window.OnHideStarted += window_OnHideStarted;
+
+        initialized = true;
     }
 
     private void window_OnShowStarted(UIWindow sender)

@@ -76,6 +76,9 @@ public class WindowTests : IDisposable
 
         Assert.True(probe.Window.Initialized);
         Assert.Equal(UIWindow.State.Hidden, probe.Window.Status);
+        // Its object stays active through the first frame, so the behaviours beside it start too.
+        Assert.True(probe.gameObject.activeSelf);
+        Host.Frame(1 / 60f);
         Assert.False(probe.gameObject.activeSelf);
         Assert.Empty(probe.Log);
 

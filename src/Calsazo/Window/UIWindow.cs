@@ -41,9 +41,9 @@ namespace Calsazo.Window
         public bool StartsVisible { get { return startsVisible; } set { startsVisible = value; } }
 
         /// <summary>
-        /// A hidden window also deactivates its target.
+        /// A hidden window also deactivates its target, once it is initialized (see CallInitHandler).
         /// </summary>
-        public bool DisableOnHidden { get { return disableOnHidden; } }
+        public bool DisableOnHidden { get { return disableOnHidden && Initialized; } }
 
         public virtual bool IsBusy { get; set; }
 
@@ -119,6 +119,9 @@ namespace Calsazo.Window
         protected void CallInitHandler()
         {
             Initialized = true;
+            // A window hidden at its start stays active through that frame, so the behaviours beside
+            // it start too (UIWindowListener subscribes at its end); the next frame deactivates it.
+            this.InvokeAfterFrames(() => { if (Status == State.Hidden) Hide(); }, 1);
             if (OnInit != null)
                 OnInit(this);
         }
