@@ -84,7 +84,7 @@ public class UINavigation : UIToggleScreen
 
 	private void UINavigation_OnNavigationItemChanged(NavigationChildItemData obj)
 	{
-		this.Invoke(() => routesAccordion.Refresh(), 1);
+		Controller<AppLogic>.GetInstance().Invoke(() => routesAccordion.Refresh(), 1);
 	}
 
 	protected override void ShowStarted(UIWindow sender)
