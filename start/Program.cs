@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// dotnet run --project start -- main|mainMobile|editor [--platform NAME] [--url URL] [--installed PKG[,PKG]]
+/// dotnet run --project start -- main|mainMobile|editor|widgets [--platform NAME] [--url URL] [--installed PKG[,PKG]]
 /// Sets up the scene, then runs frames in real time and reads the host's commands from standard
 /// input. APP_PERSISTENT_DATA_PATH overrides the persistent data folder.
 /// </summary>
@@ -13,7 +13,7 @@ public static class Program
     {
         if (args.Length == 0 || Array.IndexOf(Scenes.Names, args[0]) < 0)
         {
-            Console.Error.WriteLine("usage: start main|mainMobile|editor [--platform NAME] [--url URL] [--installed PKG[,PKG]]");
+            Console.Error.WriteLine("usage: start main|mainMobile|editor|widgets [--platform NAME] [--url URL] [--installed PKG[,PKG]]");
             return 2;
         }
         var scene = args[0];

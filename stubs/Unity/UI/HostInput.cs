@@ -78,7 +78,23 @@ namespace UnityEngine
 
         static partial void PointerClick(GameObject target, Vector2? point)
         {
-            if (Reachable(target, "click")) Up(target, Down(target, point), true);
+            if (Reachable(target, "click") && Hit(target, point)) Up(target, Down(target, point), true);
+        }
+
+        // At a point, a raycast filter of the object or of a parent (a mask's clear pixels) may let the pointer
+        // through, as Unity's raycaster asks them.
+        static bool Hit(GameObject target, Vector2? point)
+        {
+            if (point == null || !(target.transform is RectTransform rect)) return true;
+            Vector3 p = rect.TransformPoint(rect.rect.min + point.Value);
+            for (Transform t = target.transform; t != null; t = t.parent)
+                foreach (ICanvasRaycastFilter filter in t.GetComponents<ICanvasRaycastFilter>())
+                    if (!filter.IsRaycastLocationValid(new Vector2(p.x, p.y), null))
+                    {
+                        Out.WriteLine("click: " + target.name + " lets the pointer through there");
+                        return false;
+                    }
+            return true;
         }
 
         static partial void PointerPress(GameObject target)
@@ -240,12 +256,14 @@ namespace UnityEngine
                 string line = c switch
                 {
                     RectTransform r => "RectTransform: anchoredPosition " + r.anchoredPosition + ", sizeDelta " + r.sizeDelta + ", localScale " + r.localScale
-                        + ", localEulerAngles " + r.localEulerAngles + ", pivot " + r.pivot,
+                        + ", localEulerAngles " + r.localEulerAngles + ", pivot " + r.pivot + ", anchors " + new Vector4(r.anchorMin.x, r.anchorMin.y, r.anchorMax.x, r.anchorMax.y),
                     CanvasGroup g => "CanvasGroup: alpha " + F1(g.alpha),
                     Image i => "Image: " + Drawn(i) + ", sprite " + Size(i.sprite == null ? null : i.sprite.texture),
                     RawImage i => "RawImage: " + Drawn(i) + ", texture " + Size(i.texture) + ", uvRect " + new Vector4(i.uvRect.x, i.uvRect.y, i.uvRect.width, i.uvRect.height),
                     Text text => "Text: " + Drawn(text) + ", fontSize " + text.fontSize,
                     LayoutElement e => "LayoutElement: preferred " + new Vector2(e.preferredWidth, e.preferredHeight),
+                    HorizontalOrVerticalLayoutGroup g => "LayoutGroup: padding (" + g.padding.left + ", " + g.padding.right + ", " + g.padding.top + ", "
+                        + g.padding.bottom + "), spacing " + F1(g.spacing),
                     VideoPlayer v => "VideoPlayer: url " + v.url + ", prepared " + v.isPrepared + ", playing " + v.isPlaying,
                     _ => null
                 };
