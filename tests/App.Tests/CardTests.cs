@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Calsazo.Window;
@@ -205,6 +206,39 @@ public class CardTests : SceneTest
             found += "|" + string.Join(",", Screen<UISearch>().GetComponentsInChildren<PoiSearchItem>().Select(i => i.GetComponentInChildren<Text>().text));
         }
         Assert.Equal(titles, found);
+    }
+
+    // The search's pagination shows the pages around the current one between its start, previous,
+    // next and end items, with an ellipsis for the rest; a clicked item's page becomes current.
+    [Fact]
+    public void PaginationShowsThePagesAroundTheCurrentOne()
+    {
+        OpenTour();
+        Do("click Canvas/UIHeader/searchButton", "wait 1");
+        Search("a");
+        var pagination = Screen<UISearch>().GetComponentInChildren<UIPagination>();
+        var pages = new List<int>();
+        pagination.OnPageChanged += (sender, page) => pages.Add(page);
+        Func<List<UIManPaginationItem>> items = () => pagination.GetComponentsInChildren<UIManPaginationItem>().ToList();
+        Func<string> labels = () => string.Join(" ", items().Select(i => i.Label.text)) + " | " + ((UIPaginationItem)pagination.GetComponent<UITabGroup>().SelectedItem).Label.text;
+        Action<string> click = label =>
+        {
+            ClickNth("UIManPaginationItem(Clone)", items().FindIndex(i => i.Label.text == label));
+            Do("wait 0.05");
+        };
+
+        // As the search sets it up for its results.
+        pagination.Dispose();
+        pagination.Init(40);
+        Do("wait 0.1");
+        Assert.Equal("« ‹ 1 2 3 4 5 … 9 10 › » | 1", labels());
+        click("5");
+        Assert.Equal("« ‹ 1 2 3 4 5 6 7 8 9 10 › » | 5", labels());
+        click("»");
+        Assert.Equal("« ‹ 1 2 … 6 7 8 9 10 › » | 10", labels());
+        click("…");
+        click("‹");
+        Assert.Equal(new[] { 0, 4, 9, 8 }, pages);
     }
 
     // V12: the header's language tab re-renders the shown texts, the card's included.

@@ -12,16 +12,22 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
     protected readonly string folder = Path.Combine(Path.GetTempPath(), "app-tests-" + Guid.NewGuid().ToString("N"));
-    protected readonly ContentFixture content = new ContentFixture();
+    protected readonly ContentFixture content;
     protected readonly string config;
     protected StringWriter log = new StringWriter();
     private readonly TextWriter output = Host.Out;
 
-    protected SceneTest()
+    /// <summary>
+    /// Without the content server where the scene needs none.
+    /// </summary>
+    protected SceneTest(bool server = true)
     {
         Host.Reset();
         Host.Out = log;
         Scenes.SetPaths(folder);
+        if (!server)
+            return;
+        content = new ContentFixture();
         config = content.WriteConfig(folder);
     }
 
@@ -29,7 +35,7 @@ public abstract class SceneTest : IDisposable
     {
         Host.Reset();
         Host.Out = output;
-        content.Dispose();
+        content?.Dispose();
         Directory.Delete(folder, true);
     }
 

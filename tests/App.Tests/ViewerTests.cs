@@ -87,47 +87,12 @@ public class ViewerTests : SceneTest
         Assert.Single(Regex.Matches(log.ToString(), "OpenURL"));
     }
 
-    /// <summary>
-    /// The four setting widgets on objects of the canvas, as a scene places them, under one key each.
-    /// </summary>
-    private static void PlaceSettings()
-    {
-        var canvas = GameObject.Find("Canvas").transform;
-        foreach (var type in new[] { typeof(UIToggleSetting), typeof(UISliderSetting), typeof(UIDropdownSetting), typeof(UIInputFieldSetting) })
-        {
-            var widget = new GameObject(type.Name, typeof(RectTransform));
-            widget.transform.SetParent(canvas, false);
-            ((UIBaseSetting)widget.AddComponent(type)).Id = type.Name;
-        }
-        var slider = GameObject.Find("Canvas/UISliderSetting").GetComponent<Slider>();
-        slider.maxValue = 10;
-        GameObject.Find("Canvas/UIDropdownSetting").GetComponent<Dropdown>().options.AddRange(new[] { new Dropdown.OptionData("a"), new Dropdown.OptionData("b"), new Dropdown.OptionData("c") });
-        GameObject.Find("Canvas/UIInputFieldSetting").GetComponent<UIInputFieldSetting>().DefaultValue = "none";
-        Host.Frame(0.02f);
-    }
-
-    // V22: the setting widgets save what the visitor sets through SettingsController and load it
-    // again in the next run; the cursor turns into the scene's hand over a hotspot and comes back
-    // when the pointer leaves it.
+    // V22: the cursor turns into the scene's hand over a hotspot and comes back when the pointer
+    // leaves it (the setting widgets: WidgetTests).
     [Fact]
-    public void SettingsPersistAndTheCursorFollowsThePointer()
+    public void TheCursorFollowsThePointer()
     {
         Start(R.Scene.main, RuntimePlatform.WebGLPlayer, "http://127.0.0.1:8765/tour");
-        PlaceSettings();
-        Assert.Equal("none", GameObject.Find("Canvas/UIInputFieldSetting").GetComponent<InputField>().text);
-        Do("click Canvas/UIToggleSetting", "choose Canvas/UIDropdownSetting 2", "type Canvas/UIInputFieldSetting hello");
-        GameObject.Find("Canvas/UISliderSetting").GetComponent<Slider>().value = 7.5f;
-        Assert.Equal(7.5f, SettingsController.GetInstance().GetValue("UISliderSetting", 0f));
-
-        Host.Reset();
-        Scenes.Build(R.Scene.main);
-        Assert.True(Host.WaitUntil(() => log.ToString().Split("AppLink").Length == 3, 20), log.ToString());
-        PlaceSettings();
-        Assert.True(GameObject.Find("Canvas/UIToggleSetting").GetComponent<Toggle>().isOn);
-        Assert.Equal(7.5f, GameObject.Find("Canvas/UISliderSetting").GetComponent<Slider>().value);
-        Assert.Equal(2, GameObject.Find("Canvas/UIDropdownSetting").GetComponent<Dropdown>().value);
-        Assert.Equal("hello", GameObject.Find("Canvas/UIInputFieldSetting").GetComponent<InputField>().text);
-
         Do("click Canvas/UIHomeScreen/button");
         Assert.True(Host.WaitUntil(() => GameObject.Find("Bifaz (300)") != null, 10), log.ToString());
         Do("press Canvas/UIPanorama/hotspots/Bifaz (300)");

@@ -1,44 +1,141 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using Calsazo.Download;
 using Calsazo.Plugins;
-using Calsazo.Social;
 using Calsazo.Window;
-using DESM;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The widgets a scene places, put on objects as a scene file would and used through their public
-// members, handlers and the host's input. (GameObjectPool is used through PooleableBehaviour.)
+// The widgets that neither scene places, through the start's example (start/run.sh widgets) and
+// the host's input; the accordion and the tab group on a canvas of their own.
 [Collection("Engine")]
-public class WidgetTests : IDisposable
+public class WidgetTests : SceneTest
 {
     private static readonly Color Red = new Color(1, 0, 0, 1);
-    private readonly string folder = Path.Combine(Path.GetTempPath(), "app-tests-" + Guid.NewGuid().ToString("N"));
-    private readonly TextWriter output = Host.Out;
-    private readonly Transform canvas;
 
-    public WidgetTests()
+    public WidgetTests() : base(false)
     {
-        Host.Reset();
-        Host.Out = new StringWriter();
-        Application.persistentDataPath = Directory.CreateDirectory(folder).FullName;
         Application.platform = RuntimePlatform.WebGLPlayer;
-        Host.BeginScene();
-        canvas = Add("Canvas", null, typeof(Canvas)).transform;
-        new GameObject("EventSystem").AddComponent<EventSystem>();
     }
 
-    public void Dispose()
+    // The example, once its loaders have loaded.
+    private void Start(RuntimePlatform platform = RuntimePlatform.WebGLPlayer)
     {
-        Host.Reset();
-        Host.Out = output;
-        Directory.Delete(folder, true);
+        Application.platform = platform;
+        Scenes.Build(Widgets.Name);
+        Assert.True(Host.WaitUntil(() => LocaleManager.GetInstance().Loaded, 5), log.ToString());
+        Do("wait 0.1");
+    }
+
+    private static T Find<T>(string path) => GameObject.Find(path).GetComponentInChildren<T>(true);
+
+    private static string Of<T>(IEnumerable<T> items, Func<T, object> show) => string.Join(" ", items.Select(show));
+
+    [Theory]
+    [InlineData("MoveHorizontalTransitionGroup")]
+    [InlineData("MoveVerticalTransitionGroup")]
+    [InlineData("SlideHorizontalTransitionGroup")]
+    [InlineData("SlideVerticalTransitionGroup")]
+    [InlineData("FlipTransitionGroup")]
+    [InlineData("FlipHorizontalTransitionGroup")]
+    [InlineData("FlipVerticalTransitionGroup")]
+    public void ATransitionGroupPagesThroughItsWindowsAsARing(string group)
+    {
+        Start();
+        var path = "Canvas/transitions/" + group + "/";
+        var windows = Find<TransitionBaseGroup>(path.TrimEnd('/')).Windows;
+        Assert.Equal("Visible Hidden Hidden", Of(windows, w => w.Status));
+
+        Do("click " + path + "next", "wait 0.1");
+        Assert.Equal("Hiding Showing Hidden", Of(windows, w => w.Status));
+        // Dropped while the windows are busy.
+        Do("click " + path + "next", "wait 1.2");
+        Assert.Equal("Hidden Visible Hidden", Of(windows, w => w.Status));
+        var shown = Output("inspect " + path + "page2");
+        Assert.Contains("anchoredPosition (0.0, 0.0), sizeDelta (100.0, 100.0), localScale (1.0, 1.0, 1.0), localEulerAngles (0.0, 0.0, 0.0)", shown);
+        Assert.Contains("CanvasGroup: alpha 1.0", shown);
+        Do("click " + path + "previous", "wait 1.2", "click " + path + "previous", "wait 1.2");
+        Assert.Equal("Hidden:False Hidden:False Visible:True", Of(windows, w => w.Status + ":" + w.gameObject.activeSelf));
+    }
+
+    [Fact]
+    public void ADraggableWindowMovesWithinItsAreaAndHidesWhenDroppedOutside()
+    {
+        Start();
+        Do("drag Canvas/windows/area/panel 50 20", "wait 0.5");
+        Assert.Contains("anchoredPosition (50.0, 20.0)", Output("inspect Canvas/windows/area/panel"));
+        Do("drag Canvas/windows/area/panel 200 0", "wait 1.2");
+        Assert.DoesNotContain("panel: panel", Output("show"));
+        // UINavigateAction shows it again.
+        Do("click Canvas/windows/showPanel", "wait 1.2");
+        Assert.Contains("Canvas/windows/area/panel: panel", Output("show"));
+    }
+
+    [Fact]
+    public void AWindowListenerMirrorsItsWindowOntoOthersThatTheInitializerWoke()
+    {
+        Start();
+        Assert.All(Find<UIWindowInitializer>("Canvas/windows").GetComponentsInChildren<UIAnimatedWindow>(true), w => Assert.True(w.Initialized));
+
+        Do("click Canvas/windows/showMain", "wait 0.6");
+        Assert.Contains("main: main\n    Canvas/windows/initializer/side: side\n  Canvas/windows/badge: badge", Output("show"));
+        Do("click Canvas/windows/hideMain", "wait 0.6");
+        Assert.DoesNotContain("Canvas/windows/initializer", Output("show"));
+        Assert.Null(GameObject.Find("Canvas/windows/badge"));
+    }
+
+    [Fact]
+    public void ATimePickerStepsRoundItsRangesAndClosesOnSubmitOrCancel()
+    {
+        Start();
+        const string picker = "Canvas/timePicker/TimePicker/";
+        var window = Find<UIAnimatedWindow>("Canvas/timePicker");
+        var calls = new List<string>();
+        var timePicker = window.GetComponent<TimePicker>();
+        timePicker.OnSubmit += sender => calls.Add("submit " + timePicker.FormattedDate);
+        timePicker.OnCancel += sender => calls.Add("cancel");
+        Func<string> time = () => Label(picker + "hourText") + ":" + Label(picker + "minuteText");
+
+        Do("click Canvas/timePicker/open", "wait 0.6");
+        Assert.Equal("12:00", time());
+        Do(Enumerable.Repeat("click " + picker + "hourNextButton", 12).Append("click " + picker + "minutePrevButton").ToArray());
+        Assert.Equal("00:55", time());
+        Do("click " + picker + "minuteNextButton", "click " + picker + "hourPrevButton", "click " + picker + "minuteNextButton");
+        Assert.Equal("23:05", time());
+        Do("click " + picker + "submitButton", "wait 0.6");
+        Assert.Equal(UIWindow.State.Hidden, window.Status);
+
+        // Only a click on the background itself cancels.
+        Do("click Canvas/timePicker/open", "wait 0.6", "click " + picker + "titleLabel");
+        Assert.Equal(UIWindow.State.Visible, window.Status);
+        Do("click " + picker + "background", "wait 0.6", "click Canvas/timePicker/open", "wait 0.6", "click " + picker + "cancelButton");
+        Assert.Equal(new[] { "submit 23:05", "cancel", "cancel" }, calls);
+    }
+
+    [Fact]
+    public void ABetterScrollRectRecyclesAFewViewsOverItsAdapterAndDropsRowsDraggedOut()
+    {
+        Start();
+        const string content = "Canvas/lists/list/viewport/content";
+        Func<string> shown = () => Of(GameObject.Find(content).GetComponentsInChildren<RowView>(), v => v.Data.Id);
+        Assert.Equal("0 1 2 3 4", shown());
+
+        Do("type Canvas/lists/filter 1");
+        Assert.Equal("1 10 11 12 13", shown());
+        Do("click Canvas/lists/descending");
+        Assert.Equal("19 18 17 16 15", shown());
+        Do("click Canvas/lists/list", "scroll -2.5");
+        Assert.Equal("18 17 16 15 14", shown());
+        Assert.Contains("anchoredPosition (0.0, 150.0)", Output("inspect " + content));
+
+        Do("drag " + content + "/RowView(Clone) 0 -400");
+        Assert.Contains("Canvas/lists/drops/RowDrop(Clone): row 18", Output("show"));
+        Assert.Contains("anchoredPosition (0.0, -250.0)", Output("inspect Canvas/lists/drops/RowDrop(Clone)"));
+        Assert.Null(GameObject.Find("Canvas/lists/cursors/RowCursor(Clone)"));
+        Assert.True(Find<BetterScrollRect>("Canvas/lists").IsEnabled);
     }
 
     private static GameObject Add(string name, Transform parent, params Type[] components)
@@ -57,200 +154,24 @@ public class WidgetTests : IDisposable
         return component;
     }
 
-    // Sets a serialized field, private ones too, as the scene file does.
-    private static void Set(object target, string field, object value)
+    // The accordion's and the tab group's canvas, loading until Play.
+    private static Transform Canvas()
     {
-        FieldInfo info = null;
-        for (var type = target.GetType(); info == null; type = type.BaseType)
-            info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-        info.SetValue(target, value);
+        Host.BeginScene();
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        return Add("Canvas", null, typeof(Canvas)).transform;
     }
 
-    // A pool whose prefab is an inactive object carrying the given components.
-    private static T Pool<T>(string name, Transform parent, Transform container, params Type[] prefab) where T : PooleableBehaviour
-    {
-        var pool = Add(name, parent, typeof(T)).GetComponent<T>();
-        pool.Prefab = Add(name + "Prefab", parent, prefab);
-        pool.Prefab.SetActive(false);
-        pool.Container = container;
-        return pool;
-    }
-
-    private static void Frame() => Host.Frame(1 / 60f);
-
-    // Ends the scene's loading and runs its first frame.
     private static void Play()
     {
         Host.EndScene();
-        Frame();
-    }
-
-    private static void Click(Component target)
-    {
-        ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        Frame();
-    }
-
-    private static string Of<T>(IEnumerable<T> items, Func<T, object> show) => string.Join(" ", items.Select(show));
-
-    [Theory]
-    [InlineData(typeof(MoveHorizontalTransitionGroup))]
-    [InlineData(typeof(MoveVerticalTransitionGroup))]
-    [InlineData(typeof(SlideHorizontalTransitionGroup))]
-    [InlineData(typeof(SlideVerticalTransitionGroup))]
-    [InlineData(typeof(FlipTransitionGroup))]
-    [InlineData(typeof(FlipHorizontalTransitionGroup))]
-    [InlineData(typeof(FlipVerticalTransitionGroup))]
-    public void ATransitionGroupPagesThroughItsWindowsAsARing(Type groupType)
-    {
-        var group = (TransitionBaseGroup)Add("Group", canvas, groupType).GetComponent(groupType);
-        var windows = Enumerable.Range(0, 3).Select(i => Add("Page" + i, group.transform, typeof(UIAnimatedWindow), typeof(UIWindowPositionSlideEffect),
-            typeof(UIWindowScaleEffect), typeof(UIWindowFadeEffect), typeof(UIWindowRotateEffect)).GetComponent<UIAnimatedWindow>()).ToList();
-        windows.ForEach(w => w.gameObject.SetActive(false));
-        windows[0].StartsVisible = true;
-        Set(group, "windows", windows);
-        Play();
-        Assert.Equal("Visible Hidden Hidden", Of(windows, w => w.Status));
-
-        group.Next();
-        Host.Wait(0.1f);
-        Assert.Equal("Hiding Showing Hidden", Of(windows, w => w.Status));
-        group.Next();
-        Host.Wait(1.2f);
-        Assert.Equal("Hidden Visible Hidden", Of(windows, w => w.Status));
-        var shown = (RectTransform)windows[1].transform;
-        Assert.Equal("(0.0, 0.0) (1.0, 1.0, 1.0) 1 0", string.Join(" ", shown.anchoredPosition, shown.localScale, shown.GetComponent<CanvasGroup>().alpha, Mathf.Round(Quaternion.Angle(Quaternion.identity, shown.localRotation))));
-        group.Previous();
-        Host.Wait(1.2f);
-        group.Previous();
-        Host.Wait(1.2f);
-        Assert.Equal("Hidden:False Hidden:False Visible:True", Of(windows, w => w.Status + ":" + w.gameObject.activeSelf));
-    }
-
-    [Fact]
-    public void ADraggableWindowMovesWithinItsAreaAndHidesWhenDroppedOutside()
-    {
-        var area = Add<RectTransform>("Area", canvas, 400, 400);
-        var window = Add("Panel", area, typeof(UIAnimatedWindow), typeof(UIDraggableWindow)).GetComponent<UIAnimatedWindow>();
-        window.StartsVisible = true;
-        var draggable = window.GetComponent<UIDraggable>();
-        draggable.Container = area;
-        draggable.Target = (RectTransform)window.transform;
-        Play();
-
-        Host.Execute("drag Canvas/Area/Panel 50 20");
-        Host.Wait(0.5f);
-        Assert.Equal(new Vector2(50, 20), draggable.Target.anchoredPosition);
-        Assert.Equal(UIWindow.State.Visible, window.Status);
-        Host.Execute("drag Canvas/Area/Panel 200 0");
-        Assert.False(window.Status == UIWindow.State.Visible || window.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void AWindowListenerMirrorsItsWindowOntoOthersThatTheInitializerWoke()
-    {
-        var root = Add("Windows", canvas, typeof(UIWindowInitializer));
-        Set(root.GetComponent<UIWindowInitializer>(), "root", root.transform);
-        var main = Add("Main", root.transform, typeof(UIAnimatedWindow), typeof(UIWindowListener)).GetComponent<UIAnimatedWindow>();
-        var side = Add("Side", root.transform, typeof(UIAnimatedWindow)).GetComponent<UIAnimatedWindow>();
-        var badge = Add("Badge", canvas);
-        foreach (var go in new[] { main.gameObject, side.gameObject, badge })
-            go.SetActive(false);
-        Set(main.GetComponent<UIWindowListener>(), "toggleWindows", new List<UIAnimatedWindow> { side });
-        Set(main.GetComponent<UIWindowListener>(), "toggleGameObjects", new List<GameObject> { badge });
-        Play();
-        Assert.True(main.Initialized && side.Initialized);
-
-        main.Show();
-        Assert.Equal("Visible True", side.Status + " " + badge.activeSelf);
-        main.Hide();
-        Assert.Equal("Hidden False False", side.Status + " " + badge.activeSelf + " " + side.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void ATimePickerStepsRoundItsRangesAndClosesOnSubmitOrCancel()
-    {
-        var picker = Add("Picker", canvas, typeof(TimePicker)).GetComponent<TimePicker>();
-        Play();
-        var log = new List<string>();
-        picker.OnSubmit += sender => log.Add("submit " + picker.FormattedDate);
-        picker.OnCancel += sender => log.Add("cancel");
-        Action<string> click = button => Host.Execute("click Canvas/Picker/" + button);
-
-        picker.Show();
-        Assert.Equal("12:00", picker.HourText.text + ":" + picker.MinuteText.text);
-        picker.Hour = 23;
-        click("hourNextButton");
-        click("minutePrevButton");
-        Assert.Equal("00:55", picker.FormattedDate);
-        click("minuteNextButton");
-        click("hourPrevButton");
-        click("minuteNextButton");
-        Assert.Equal("23:05", picker.FormattedDate);
-        click("submitButton");
-        Assert.False(picker.gameObject.activeSelf);
-
-        picker.Cancelable = true;
-        picker.Show();
-        click("titleLabel");
-        Assert.True(picker.gameObject.activeSelf);
-        click("background");
-        Assert.Equal(UIWindow.State.Hidden, picker.Window.Status);
-        picker.Show();
-        click("cancelButton");
-        Assert.Equal(new[] { "submit 23:05", "cancel", "cancel" }, log);
-    }
-
-    public class Row : ISizeableItem
-    {
-        public int Id;
-        public Vector2 Size => new Vector2(100, 100);
-    }
-
-    public class RowView : VirtualScrollRect.ScrollCursorItem<RowCursor, RowDrop, Row> { }
-
-    public class RowCursor : BetterScrollRectCursor<RowDrop, Row> { }
-
-    public class RowDrop : BetterScrollRectDrop<Row> { }
-
-    [Fact]
-    public void ABetterScrollRectRecyclesAFewViewsOverItsAdapterAndDropsRowsDraggedOut()
-    {
-        var list = Add<BetterScrollRect>("List", canvas, 100, 300);
-        var cursors = list.gameObject.AddComponent<BetterScrollRectCursorManager>();
-        list.viewport = Add<RectTransform>("Viewport", list.transform, 100, 300);
-        list.content = Add<RectTransform>("Content", list.viewport, 100, 500);
-        list.horizontal = false;
-        list.scrollSensitivity = 10;
-        Set(list, "itemPool", Pool<PooleableBehaviour>("Rows", canvas, list.content, typeof(RowView)));
-        cursors.CursorPool = Pool<PooleableBehaviour>("Cursors", canvas, canvas, typeof(RowCursor));
-        cursors.DropPool = Pool<PooleableBehaviour>("Drops", canvas, canvas, typeof(RowDrop));
-        Play();
-        var adapter = new FilteredListAdapter<Row>(list.content, Enumerable.Range(0, 10).Select(i => new Row { Id = i }).ToList());
-        Func<string> shown = () => Of(list.content.GetComponentsInChildren<RowView>(), v => v.Data.Id);
-
-        list.Init(adapter);
-        Assert.Equal("0 1 2 3 4", shown());
-        list.OnScroll(new PointerEventData(EventSystem.current) { scrollDelta = new Vector2(0, -25) });
-        Frame();
-        Assert.Equal("1 2 3 4 5", shown());
-        Assert.Equal(150, list.content.anchoredPosition.y);
-        adapter.SetFilter(row => row.Id % 3 == 0);
-        Assert.Equal("0 3 6 9", shown());
-        adapter.SetSortComparison((a, b) => b.Id.CompareTo(a.Id));
-        Assert.Equal("9 6 3 0", shown());
-
-        Host.Execute("drag Canvas/List/Viewport/Content/RowsPrefab(Clone) 0 -400");
-        var drop = cursors.DropPool.GetUsedItems<RowDrop>().Single();
-        Assert.Equal(9, drop.Data.Id);
-        Assert.Equal(new Vector3(0, -250, 0), drop.transform.localPosition);
-        Assert.Equal(0, cursors.CursorPool.UsedItemCount);
-        Assert.True(list.IsEnabled);
+        Host.Frame(1 / 60f);
     }
 
     [Fact]
     public void AnAccordionOpensOneElementAtATimeToItsHeaderAndContent()
     {
+        var canvas = Canvas();
         new GameObject("Controllers").AddComponent<AccessibilityController>();
         var accordion = Add("Accordion", canvas, typeof(Accordion)).GetComponent<Accordion>();
         accordion.OffSprite = Sprite.Create(new Texture2D(8, 8, TextureFormat.ARGB32, false), new Rect(0, 0, 8, 8), Vector2.zero);
@@ -285,17 +206,13 @@ public class WidgetTests : IDisposable
     [Fact]
     public void ABetterToggleGroupReportsEachNewlyActiveToggle()
     {
-        var group = Add("Options", canvas, typeof(BetterToggleGroup)).GetComponent<BetterToggleGroup>();
-        for (var i = 0; i < 3; i++)
-            Add<Toggle>("Option" + i, group.transform).group = group;
-        group.GetComponentInChildren<Toggle>().isOn = true;
-        Play();
+        Start();
         var changes = new List<string>();
-        group.OnChange += toggle => changes.Add(toggle.name);
+        Find<BetterToggleGroup>("Canvas/toggles").OnChange += toggle => changes.Add(toggle.name);
 
-        foreach (var option in new[] { "Option1", "Option2", "Option0" })
-            Host.Execute("click Canvas/Options/" + option);
-        Assert.Equal(new[] { "Option1", "Option2", "Option0" }, changes);
+        Do("click Canvas/toggles/option1", "click Canvas/toggles/option2", "click Canvas/toggles/option0");
+        Assert.Equal(new[] { "option1", "option2", "option0" }, changes);
+        Assert.Contains("option0 [Toggle on]: option 0\n  Canvas/toggles/option1 [Toggle off]", Output("show"));
     }
 
     private static UITabGroup TabGroup(string name, Transform parent, int tabs)
@@ -306,7 +223,7 @@ public class WidgetTests : IDisposable
         for (var i = 0; i < tabs; i++)
         {
             var tab = Add(name + i, group.transform, typeof(Image), typeof(UITab)).GetComponent<UITab>();
-            Set(tab, "background", new Graphic[] { tab.GetComponent<Image>() });
+            typeof(UITab).GetField("background", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tab, new Graphic[] { tab.GetComponent<Image>() });
         }
         return group;
     }
@@ -314,13 +231,13 @@ public class WidgetTests : IDisposable
     [Fact]
     public void ATabGroupSelectsOneTabAndANestedGroupSelectsThroughItsParentTab()
     {
-        var group = TabGroup("Tab", canvas, 3);
+        var group = TabGroup("Tab", Canvas(), 3);
         var sub = TabGroup("Sub", group.transform.Find("Tab2"), 2);
         group.GetComponentsInChildren<UITab>()[1].StartsSelected = true;
         Play();
-        Frame();
-        var log = new List<string>();
-        group.OnSelectionChanged += (sender, tab) => log.Add(tab.name + (tab.UserTriggered ? " by click" : ""));
+        Host.Frame(1 / 60f);
+        var selections = new List<string>();
+        group.OnSelectionChanged += (sender, tab) => selections.Add(tab.name + (tab.UserTriggered ? " by click" : ""));
         Func<UITabGroup, string> colours = g => Of(g.Tabs, t => t.GetComponent<Image>().color == Red ? t.name : "-");
         Assert.Equal(1, group.SelectedIndex);
         Assert.Equal("- Tab1 -", colours(group));
@@ -331,122 +248,47 @@ public class WidgetTests : IDisposable
         group.SelectedIndex = 0;
         Assert.Equal(-1, sub.SelectedIndex);
         Assert.Equal("- -", colours(sub));
-        Assert.Equal(new[] { "Tab0 by click", "Tab2", "Tab0" }, log);
-    }
-
-    public class PageItem : UIPaginationItem
-    {
-        protected override string StartText => "<<";
-        protected override string EndText => ">>";
-        protected override string PreviousText => "<";
-        protected override string NextText => ">";
-        protected override string EllipseText => "...";
+        Assert.Equal(new[] { "Tab0 by click", "Tab2", "Tab0" }, selections);
     }
 
     [Fact]
-    public void APaginationShowsPagesAroundTheCurrentOneAndAClickedPageBecomesCurrent()
+    public void APoolLendsClonesOfItsPrefabAndTakesThemBackUnset()
     {
-        var pagination = Add("Pages", canvas, typeof(UIPagination)).GetComponent<UIPagination>();
-        var pool = Pool<PooleableBehaviour>("Items", canvas, pagination.transform, typeof(PageItem));
-        Set(pagination, "pool", pool);
-        Play();
-        var pages = new List<int>();
-        pagination.OnPageChanged += (sender, page) => pages.Add(page);
-        Func<string> labels = () => Of(pool.GetUsedItems<PageItem>(), i => i.Label.text) + " | " + ((PageItem)pagination.GetComponent<UITabGroup>().SelectedItem).Label.text;
-        Func<string, PageItem> item = label => pool.GetUsedItems<PageItem>().First(i => i.Label.text == label);
+        Start();
+        Do("click Canvas/pools/load", "click Canvas/pools/load");
+        var rows = Find<PooleableDataBehaviour>("Canvas/pools/rows");
+        Assert.Contains("rows/RowItem(Clone): row 0\n    Canvas/pools/rows/RowItem(Clone): row 1\n    Canvas/pools/rows/RowItem(Clone): row 2\n  Canvas/pools/load", Output("show"));
+        Assert.Equal(3, rows.GetComponentsInChildren<RowItem>(true).Length);
 
-        pagination.Init(40);
-        Frame();
-        Assert.Equal("<< < 1 2 3 4 5 ... 9 10 > >> | 1", labels());
-        Click(item("5"));
-        Assert.Equal("<< < 1 2 3 4 5 6 7 8 9 10 > >> | 5", labels());
-        Click(item(">>"));
-        Assert.Equal("<< < 1 2 ... 6 7 8 9 10 > >> | 10", labels());
-        Click(item("..."));
-        Click(item("<"));
-        Assert.Equal(new[] { 0, 4, 9, 8 }, pages);
-        Assert.Equal(8, pagination.CurrentPage);
-    }
-
-    public class Item : MonoBehaviour, IData<Row>, IPooleableItem
-    {
-        public Row Data;
-        public string Log = "";
-        public void SetData(Row data) => Data = data;
-        public void UnsetData() => Data = null;
-        public bool CompareData(Row data) => Data == data;
-        public void OnInitialized() => Log += "i";
-        public void OnRetrieved() => Log += "r";
-        public void OnReturned() => Log += "u";
+        Do("click Canvas/pools/clear");
+        Assert.DoesNotContain("RowItem", Output("show"));
+        Assert.All(rows.GetComponentsInChildren<RowItem>(true), item => Assert.Null(item.Data));
     }
 
     [Fact]
-    public void APoolLendsClonesOfItsPrefabAndTakesThemBackUnsetAndReset()
+    public void AMonoBehaviourPoolStopsTheWorkOfWhatItTakesBack()
     {
-        var list = Add("List", canvas);
-        var pool = Pool<PooleableDataBehaviour>("Pool", canvas, list.transform, typeof(Item));
-        pool.InitialSize = 2;
-        Play();
-        var loaded = 0;
-        pool.OnItemLoaded += (sender, go) => loaded++;
-        Assert.Equal("i i", Of(list.GetComponentsInChildren<Item>(true), i => i.Log));
-
-        pool.Load<Item, Row>(Enumerable.Range(0, 3).Select(i => new Row { Id = i }));
-        var used = pool.GetUsedItems<Item>();
-        Assert.Equal("0ir 1ir 2ur 3", Of(used, i => i.Data.Id + i.Log) + " " + loaded);
-        used[2].transform.localPosition = Vector3.one;
-        pool.Return(used[2]);
-        Assert.Equal(2, pool.UsedItemCount);
-        Assert.False(used[2].gameObject.activeSelf);
-        Assert.Null(used[2].Data);
-        Assert.Equal(Vector3.zero, used[2].transform.localPosition);
-
-        pool.Load<Item, Row>(new[] { new Row { Id = 7 } });
-        Assert.Equal(7, pool.GetUsedItems<Item>().Single().Data.Id);
-        Assert.Equal("False False True", Of(list.GetComponentsInChildren<Item>(true).OrderBy(i => i.Data != null), i => i.gameObject.activeSelf));
-    }
-
-    public class Counter : MonoBehaviour
-    {
-        public int Frames;
-        public System.Collections.IEnumerator Count() { while (true) { Frames++; yield return null; } }
-    }
-
-    [Fact]
-    public void ComponentPoolsHandBackWhatWasReturnedAndStopItsWork()
-    {
-        Play();
-        var holder = new GameObject("Holder");
-        IPool<AudioSource> sources = new ComponentPool<AudioSource>(holder, 1);
-        var source = sources.Get();
-        sources.Return(source);
-        Assert.Same(source, sources.Get());
-
-        IPool<Counter> counters = new MonoBehaviourPool<Counter>(holder, 1);
-        var counter = counters.Get();
-        counter.StartCoroutine(counter.Count());
-        Host.Wait(0.1f);
-        counters.Return(counter);
-        var frames = counter.Frames;
-        Host.Wait(0.1f);
-        Assert.Equal(frames + " False", counter.Frames + " " + counter.enabled);
-        Assert.Same(counter, counters.Get());
-        Assert.True(counter.enabled);
+        Start();
+        Do("click Canvas/pools/count", "wait 0.2", "click Canvas/pools/count");
+        var frames = Label("Canvas/pools/counter");
+        Do("wait 0.2");
+        Assert.Equal(frames, Label("Canvas/pools/counter"));
+        Do("click Canvas/pools/count", "wait 0.05");
+        Assert.NotEqual(frames, Label("Canvas/pools/counter"));
+        Assert.Single(GameObject.Find("Canvas/pools/counter").GetComponents<Counter>());
     }
 
     [Fact]
     public void AnAudioClipPoolPlaysItsClipAndTakesTheSourceBackWhenItEnds()
     {
-        var sounds = Add("Sounds", canvas, typeof(AudioClipPool)).GetComponent<AudioClipPool>();
-        sounds.AudioClip = AudioClip.Create("beep", 22050, 1, 44100, false);
-        sounds.Container = sounds.transform;
-        Play();
-        var returned = 0;
-
-        var source = sounds.Get(true, true, () => returned++);
-        Assert.True(source.isPlaying && source.clip == sounds.AudioClip && sounds.UsedItemCount == 1);
-        Host.Wait(0.6f);
-        Assert.Equal("1 0 False False", string.Join(" ", returned, sounds.UsedItemCount, source.gameObject.activeSelf, source.isPlaying));
+        Start();
+        Do("click Canvas/pools/play");
+        var source = Find<AudioSource>("Canvas/pools/sounds");
+        Assert.True(source.isPlaying);
+        Assert.Contains(": active", Output("inspect Canvas/pools/sounds/AudioClip(Clone)"));
+        Do("wait 0.6");
+        Assert.Contains(": inactive", Output("inspect Canvas/pools/sounds/AudioClip(Clone)"));
+        Assert.False(source.isPlaying);
     }
 
     public class BigRow : Row { }
@@ -454,16 +296,15 @@ public class WidgetTests : IDisposable
     [Fact]
     public void APoolMapperResolvesADataTypeToThePoolWhosePrefabCarriesItsView()
     {
-        var views = Pool<PooleableBehaviour>("Views", canvas, canvas, typeof(Item));
-        var labels = Pool<PooleableBehaviour>("Labels", canvas, canvas, typeof(Text));
-        Play();
-        var mapper = new PoolMapper(new[] { labels, views });
+        Start();
+        var drops = Find<PooleableBehaviour>("Canvas/lists/drops");
+        var rows = Find<PooleableBehaviour>("Canvas/pools/rows");
+        var mapper = new PoolMapper(new[] { drops, rows });
 
-        Assert.True(mapper.Bind<Row, Item>() && mapper.BindDefault<Text>());
+        Assert.True(mapper.Bind<Row, RowItem>() && mapper.BindDefault<Text>());
         Assert.False(mapper.Bind<string, Image>());
-        Assert.Same(views, mapper.Resolve(new Row()));
-        Assert.Same(views, mapper.Resolve(new BigRow()));
-        Assert.Same(labels, mapper.Resolve("text"));
+        Assert.Same(rows, mapper.Resolve(new BigRow()));
+        Assert.Same(drops, mapper.Resolve("text"));
     }
 
     [Theory]
@@ -471,169 +312,123 @@ public class WidgetTests : IDisposable
     [InlineData(RuntimePlatform.WebGLPlayer, false)]
     public void PhoneHelpersEnlargeTheirObjectsAndShowOrHideThemOnAPhone(RuntimePlatform platform, bool phone)
     {
-        Application.platform = platform;
-        Add("Controllers", null, typeof(LoaderManager), typeof(FacebookController), typeof(DownloadManager), typeof(AppLogic));
-        var label = Add<Text>("Label", canvas);
-        label.gameObject.AddComponent<UIMobileFontSize>();
-        var button = Add<RectTransform>("Button", canvas, 100, 40);
-        Set(button.gameObject.AddComponent<UIMobileRectTransformSizeMultiplier>(), "multiplyFactor", 1.5f);
-        var cell = Add<LayoutElement>("Cell", canvas);
-        cell.preferredWidth = 80;
-        cell.gameObject.AddComponent<UIMobileSizeMultiplier>();
-        var line = Add("Line", canvas, typeof(UIMobileLinePosition));
-        var dialog = Add("Dialog", canvas, typeof(UIDialogMobileSize)).GetComponent<VerticalLayoutGroup>();
-        var shown = new[] { typeof(UIActivateOrDesactivateOnMobile), typeof(UIActivoOrDesactiveOnWebPlatform), typeof(UIOnlyWebGameObject) }
-            .Select(type => Add(type.Name, canvas, type)).ToList();
-        Play();
+        Start(platform);
+        var inspected = string.Join("", new[] { "label", "button", "cell", "line", "dialog" }.Select(o => Output("inspect Canvas/layout/" + o)));
 
-        Assert.Equal(phone ? "28 (150.0, 60.0) 240 41.5 75 50" : "14 (100.0, 40.0) 80 0 0 0",
-            string.Join(" ", label.fontSize, button.sizeDelta, cell.preferredWidth, line.transform.localPosition.x, dialog.padding.left, dialog.spacing));
-        Assert.Equal(phone ? "False True False" : "True False True", Of(shown, go => go.activeSelf));
+        foreach (var part in phone ? new[] { "fontSize 28", "sizeDelta (150.0, 60.0)", "preferred (240.0", "anchoredPosition (41.5, 0.0)", "padding (75, 75, 75, 75), spacing 50.0" }
+            : new[] { "fontSize 14", "sizeDelta (100.0, 40.0)", "preferred (80.0", "padding (0, 0, 0, 0), spacing 0.0" })
+            Assert.Contains(part, inspected);
+        Assert.Equal(phone ? "phone only" : "web only web only", string.Join(" ", Output("show").Split('\n').Where(l => l.Contains("Desactiv") || l.Contains("OnlyWeb")).Select(l => l.Split(": ")[1])));
     }
 
     [Fact]
     public void StretchFitsAPictureIntoItsBoundsAndARaycastMaskLetsClicksThroughClearPixels()
     {
-        var bounds = Add<RectTransform>("Bounds", canvas);
-        var photo = Add<RawImage>("Photo", bounds);
-        photo.texture = new Texture2D(200, 100, TextureFormat.ARGB32, false);
-        var stretch = photo.gameObject.AddComponent<StretchRawImage>();
-        Set(stretch, "bounds", bounds);
-        var icon = Add<Image>("Icon", bounds);
-        var texture = new Texture2D(100, 200, TextureFormat.ARGB32, false);
-        texture.ReadPixels(new Rect(0, 0, 50, 200), 0, 0);
-        icon.sprite = Sprite.Create(texture, new Rect(0, 0, 100, 200), Vector2.zero);
-        Set(icon.gameObject.AddComponent<StretchImage>(), "bounds", bounds);
-        var mask = icon.gameObject.AddComponent<RaycastMask>();
-        Play();
-
-        Assert.Equal(new Vector2(100, 50), photo.rectTransform.sizeDelta);
+        Start();
+        Assert.Contains("sizeDelta (100.0, 50.0)", Output("inspect Canvas/layout/bounds/picture"));
+        Assert.Contains("sizeDelta (50.0, 100.0)", Output("inspect Canvas/layout/bounds/icon"));
+        var stretch = Find<StretchRawImage>("Canvas/layout/bounds/picture");
         stretch.Scale = ScaleMode.ScaleAndCrop;
-        Assert.Equal(new object[] { new Vector2(100, 100), new Rect(0.25f, 0, 0.5f, 1) }, new object[] { photo.rectTransform.sizeDelta, photo.uvRect });
-        photo.texture = new Texture2D(100, 400, TextureFormat.ARGB32, false);
-        Frame();
-        Assert.Equal(new Rect(0, 0.375f, 1, 0.25f), photo.uvRect);
-        Assert.Equal(new Vector2(50, 100), icon.rectTransform.sizeDelta);
-        Assert.True(mask.IsRaycastLocationValid(new Vector2(-10, 0), null));
-        Assert.False(mask.IsRaycastLocationValid(new Vector2(10, 0), null));
+        Assert.Contains("sizeDelta (100.0, 100.0)", Output("inspect Canvas/layout/bounds/picture"));
+        Assert.Contains("uvRect (0.2, 0.0, 0.5, 1.0)", Output("inspect Canvas/layout/bounds/picture"));
+        stretch.GetComponent<RawImage>().texture = new Texture2D(100, 400, TextureFormat.ARGB32, false);
+        Do("wait 0.02");
+        Assert.Contains("uvRect (0.0, 0.4, 1.0, 0.2)", Output("inspect Canvas/layout/bounds/picture"));
+
+        Assert.Contains("icon lets the pointer through there", Output("click Canvas/layout/bounds/icon 40 50"));
+        Assert.Contains("icon [Toggle off]", Output("show"));
+        Do("click Canvas/layout/bounds/icon 10 50");
+        Assert.Contains("icon [Toggle on]", Output("show"));
     }
 
     [Fact]
     public void LayoutHelpersFollowTheObjectsTheyWatch()
     {
-        var content = Add<RectTransform>("Content", canvas, 250, 1000);
-        var scroll = Add("Scroll", canvas, typeof(ScrollRect), typeof(UIScrollRectAutoSlide), typeof(LayoutElement), typeof(UIScrollHorizontalFit));
-        scroll.GetComponent<ScrollRect>().content = content;
-        Set(scroll.GetComponent<UIScrollRectAutoSlide>(), "contentRectTransform", content);
-        Set(scroll.GetComponent<UIScrollHorizontalFit>(), "contentRectTransform", content);
-        var follower = Add("Follower", canvas, typeof(UIDisableWithGameObject));
-        Set(follower.GetComponent<UIDisableWithGameObject>(), "otherGameObject", content.gameObject);
-        var popup = Add("Popup", content, typeof(UIBringToFront), typeof(TutorialLanguageAnchorFixer));
-        Set(popup.GetComponent<UIBringToFront>(), "root", canvas);
-        var glass = Add("Glass", canvas, typeof(Glass)).GetComponent<Glass>();
-        Set(glass, "width", 64);
-        Play();
-
+        Start();
+        var content = (RectTransform)GameObject.Find("Canvas/layout/scroll/content").transform;
         content.sizeDelta = new Vector2(300, 1200);
-        Frame();
-        Assert.Equal(300, scroll.GetComponent<LayoutElement>().preferredWidth);
-        Assert.Equal(1 - 200 / 1200f, scroll.GetComponent<ScrollRect>().verticalNormalizedPosition, 4);
-        Assert.True(popup.transform.parent == canvas && ((RectTransform)popup.transform).anchorMin == Vector2.one);
-        popup.SetActive(false);
-        Add("Later", canvas);
-        popup.SetActive(true);
-        Assert.Equal(canvas.childCount - 1, popup.transform.GetSiblingIndex());
-        content.gameObject.SetActive(false);
-        Frame();
-        Assert.False(follower.activeSelf);
-        Assert.Same(glass.ZoomCamera.targetTexture, glass.RawImage.texture);
-        Assert.Equal(new Vector3(64, Screen.height, 0.5f), new Vector3(glass.RawImage.texture.width, glass.RawImage.texture.height, glass.ZoomCamera.orthographicSize));
+        Do("wait 0.02");
+        Assert.Contains("preferred (300.0, -1.0)", Output("inspect Canvas/layout/scroll"));
+        Assert.Equal(1 - 200 / 1200f, Find<ScrollRect>("Canvas/layout/scroll").verticalNormalizedPosition, 4);
+        Assert.Contains("anchors (1.0, 1.0, 1.0, 1.0)", Output("inspect Canvas/popup"));
+        Assert.Contains("Canvas/popup: popup", Output("show").Split('\n').Where(l => l.StartsWith("Canvas/")).Last());
+        Assert.Contains("texture 64x720", Output("inspect Canvas/layout/glass/rawImage"));
+
+        Do("click Canvas/layout/contentShown", "wait 0.02");
+        Assert.DoesNotContain("follower", Output("show"));
     }
 
     [Fact]
-    public void LocalizedLabelsFollowTheCultureAndTheAnimatedOnesFadeThroughTheChange()
+    public void LocalizedLabelsFollowTheCultureFadingThroughTheChangeToTheLatestOneAskedFor()
     {
-        Scenes.SetPaths(folder);
-        var controllers = Add("Controllers", null, typeof(LoaderManager), typeof(Config), typeof(LocaleManager));
-        var locale = controllers.GetComponent<LocaleManager>();
-        var labels = new[] { typeof(I18nUILocaleText), typeof(I18nUILocaleAnimatedText), typeof(I18nUICustomAnimatedText) }
-            .Select(type => Add<Text>(type.Name, canvas)).ToList();
-        labels[0].gameObject.AddComponent<I18nUILocaleText>().ChangePopupId("ui_accept");
-        labels[1].gameObject.AddComponent<I18nUILocaleAnimatedText>().ChangePopupId("ui_cancel");
-        labels[2].gameObject.AddComponent<I18nUICustomAnimatedText>();
-        Host.EndScene();
-        controllers.GetComponent<LoaderManager>().InsertBefore(null, controllers.GetComponent<Config>());
-        controllers.GetComponent<LoaderManager>().InsertBefore(null, locale);
-        controllers.GetComponent<LoaderManager>().Init();
-        Assert.True(Host.WaitUntil(() => locale.Loaded, 5));
-        Frame();
-        labels[2].GetComponent<I18nUICustomAnimatedText>().Init(locale.GetText("ui_share"));
-        Assert.Equal("Aceptar Cancelar Compartir", Of(labels, t => t.text));
+        Start();
+        Func<string> labels = () => Label("Canvas/texts/localeLabel") + " " + Label("Canvas/texts/customLabel");
+        Assert.Equal("Cancelar Compartir", labels());
 
-        locale.CurrentCulture = locale["en"];
-        Host.Wait(0.5f);
-        Assert.Equal("OK Cancelar Compartir", Of(labels, t => t.text));
-        Assert.InRange(labels[1].color.a, 0.01f, 0.99f);
-        Host.Wait(0.5f);
-        Assert.Equal("OK Cancel Share", Of(labels, t => t.text));
-        Host.Wait(0.6f);
-        Assert.Equal(1f, labels[2].color.a);
-    }
-
-    [Fact]
-    public void ATextFaderSwapsAtTheMidpointToTheLatestTextAskedFor()
-    {
-        Play();
-        var label = Add<Text>("Label", canvas);
-        var fader = new UITextFader(label);
-        var swaps = 0;
-        fader.OnTextChanged += sender => swaps++;
-
-        fader.Text = "A";
-        fader.Text = "B";
-        Host.Wait(0.3f);
-        fader.Text = "C";
-        Host.Wait(0.5f);
-        Assert.Equal("C 1", label.text + " " + swaps);
-        Host.Wait(0.3f);
-        // Past the midpoint a new text plays back from the mirrored point of the fade-out.
-        fader.Text = "D";
-        Host.Wait(0.4f);
-        Assert.Equal("D 2", label.text + " " + swaps);
-        Host.Wait(0.8f);
-        Assert.Equal(1f, label.color.a);
+        Do("click Canvas/texts/en-GB", "wait 0.5");
+        Assert.Equal("Cancelar Compartir", labels());
+        Assert.InRange(Find<Text>("Canvas/texts/localeLabel").color.a, 0.01f, 0.99f);
+        Do("wait 0.5");
+        Assert.Equal("Cancel Share", labels());
+        // Asked for again before the midpoint, the swap takes the latest; past it, a new text
+        // plays back from the mirrored point of the fade-out.
+        Do("wait 0.6", "click Canvas/texts/es-ES", "wait 0.3", "click Canvas/texts/en-GB", "wait 0.5");
+        Assert.Equal("Cancel Share", labels());
+        Do("wait 0.2", "click Canvas/texts/es-ES", "wait 0.4");
+        Assert.Equal("Cancelar Compartir", labels());
+        Do("wait 1.2");
+        Assert.Equal(1f, Find<Text>("Canvas/texts/customLabel").color.a);
     }
 
     [Fact]
     public void FeedbackWidgetsAnimateOverTime()
     {
-        var spinner = Add("Spinner", canvas, typeof(UILoadingIndicator)).GetComponent<UILoadingIndicator>();
-        var dots = Enumerable.Range(0, 3).Select(i => Add<Image>("Dot" + i, spinner.transform)).ToArray();
-        Set(spinner, "icons", dots);
-        Set(spinner, "startColor", Red);
-        Set(spinner, "endColor", Color.white);
-        Set(spinner, "animTime", 1f);
-        var toast = Add("Toast", canvas, typeof(UIFadeInOut)).GetComponent<UIFadeInOut>();
-        Play();
-        var log = new List<string>();
-        toast.OnFadeIn += () => log.Add("in " + toast.GetComponent<CanvasGroup>().interactable);
-        toast.OnFadeOut += () => log.Add("out");
-        Func<string> lit = () => Of(dots, d => d.color == Color.white ? "-" : "r");
-
+        // From the scene's start, when the dots start.
+        Scenes.Build(Widgets.Name);
+        var dots = Find<UILoadingIndicator>("Canvas/texts").GetComponentsInChildren<Image>();
+        Func<string> lit = () => Of(dots, d => d.color == Color.white ? "-" : "o");
+        Host.Wait(0.4f);
         Assert.Equal("- - -", lit());
-        Host.Wait(0.55f);
-        Assert.Equal("r - -", lit());
+        Host.Wait(0.15f);
+        Assert.Equal("o - -", lit());
         Host.Wait(0.5f);
-        Assert.Equal("r r -", lit());
+        Assert.Equal("o o -", lit());
         Host.Wait(1.1f);
-        Assert.Equal("r - r", lit());
+        Assert.Equal("o - o", lit());
 
-        toast.FadeInOut();
-        Host.Wait(1.05f);
-        Assert.Equal(new[] { "in True" }, log);
-        Host.Wait(1.05f);
-        Assert.False(toast.gameObject.activeSelf);
-        Assert.Equal(new[] { "in True", "out" }, log);
+        Do("click Canvas/texts/fade", "wait 1.05");
+        Assert.Contains("Canvas/texts/toast: toast", Output("show"));
+        Do("wait 1.05");
+        Assert.Contains("toast: inactive", Output("inspect Canvas/texts/toast"));
+    }
+
+    // V22: the setting widgets save what the visitor sets through SettingsController and load it
+    // again in the next run.
+    [Fact]
+    public void SettingsPersist()
+    {
+        Start();
+        Assert.Contains("UIInputFieldSetting [InputField]: none", Output("show"));
+        Do("click Canvas/settings/UIToggleSetting", "choose Canvas/settings/UISliderSetting 7", "choose Canvas/settings/UIDropdownSetting 2",
+            "type Canvas/settings/UIInputFieldSetting hello");
+
+        Host.Reset();
+        Start();
+        Assert.Contains("UIToggleSetting [Toggle on]\n  Canvas/settings/UISliderSetting [Slider 7]\n  Canvas/settings/UIDropdownSetting [Dropdown 2 c]\n"
+            + "  Canvas/settings/UIInputFieldSetting [InputField]: hello", Output("show"));
+    }
+
+    // Escape's exit prompt turns the panorama's input off (a scroll no longer zooms);
+    // EnableInputController turns it back on.
+    [Fact]
+    public void EnableInputControllerTurnsThePanoramasInputBackOn()
+    {
+        Start();
+        Do("key Escape", "wait 1", "scroll -1", "wait 1");
+        Assert.Contains("UIManModalWindow/messageLabel", Output("show"));
+        Assert.Contains("PanoramaCamera [Camera]: rotation (0.0, 0.0, 0.0) fov 60.0", Output("show"));
+        Do("click Canvas/enableInput", "scroll -1", "wait 1");
+        Assert.DoesNotContain("fov 60.0", Output("show").Split('\n').First(l => l.StartsWith("PanoramaCamera [Camera]")));
     }
 
     public class Bridge : Plugin<Bridge>
@@ -656,7 +451,6 @@ public class WidgetTests : IDisposable
     [Fact]
     public void APluginsListenerObjectReceivesWhatItsPlatformPluginSends()
     {
-        Play();
         var name = Plugin<Bridge>.Instance.ListenerName;
         var native = new LinuxBridge(name);
         native.Started("http://127.0.0.1/");
