@@ -13,7 +13,7 @@ using static SceneCanvas;
 /// The widgets' one short example (start/run.sh widgets): one of each widget that neither scene
 /// places, on one canvas, wired as a scene builder wires it, a group for each job. The widgets'
 /// own code does the work; the rows, views and cursors that a caller subclasses are the small
-/// classes below, the pictures and the clip blank placeholders.
+/// classes below, and the pictures and the clip are blank placeholders made here.
 /// </summary>
 public static class Widgets
 {
@@ -31,6 +31,7 @@ public static class Widgets
         timePicker.Cancelable = true;
         Child<Button>(picker, "open").onClick.AddListener(timePicker.Show);
         var drops = Lists(Child(canvas, "lists"));
+        // Three options, the first on.
         var toggles = Child<BetterToggleGroup>(canvas, "toggles");
         for (var i = 0; i < 3; i++)
         {
