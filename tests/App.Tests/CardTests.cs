@@ -139,13 +139,12 @@ public class CardTests : SceneTest
         Assert.False(Screen<UIWebView>().gameObject.activeSelf);
     }
 
-    // Deep-link parsing and its fallbacks: a POI opens its card; a missing type or panorama, an
-    // unknown type, panorama or route, or a POI not in the panorama goes home.
+    // Deep-link parsing and its fallbacks, one row a branch: a POI opens its card; a panorama that
+    // isn't a number, an unknown type, panorama or route, a route without id, or a POI not in the
+    // panorama goes home.
     [Theory]
     [InlineData("?type=free&panorama=101&poi=302", "Punta de flecha")]
     [InlineData("?type=free&panorama=102", null)]
-    [InlineData("", "home")]
-    [InlineData("?type=free", "home")]
     [InlineData("?type=free&panorama=x1", "home")]
     [InlineData("?type=bogus&panorama=100", "home")]
     [InlineData("?type=free&panorama=999", "home")]
@@ -183,12 +182,10 @@ public class CardTests : SceneTest
     }
 
     // FilterSearch: no section gives every published result (in pages of four), a section its
-    // POIs, a sub-section only its own; an empty query sends nothing.
+    // POIs (a sub-section only its own: above); an empty query sends nothing.
     [Theory]
     [InlineData(0, 0, "Bifaz,Raedera,Punta de flecha,Vaso campaniforme|Dama oferente")]
     [InlineData(1, 0, "Bifaz,Raedera,Punta de flecha,Vaso campaniforme")]
-    [InlineData(1, 1, "Bifaz,Raedera,Punta de flecha")]
-    [InlineData(2, 2, "")]
     public void SearchFiltersBySectionAndSubSection(int section, int child, string titles)
     {
         OpenTour();

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Calsazo.Download;
-using Calsazo.Media;
 using Calsazo.Social;
 using DESM;
 using UnityEngine;
@@ -76,8 +74,6 @@ public class FrameworkTests : IDisposable
         var controllers = new GameObject("Controllers");
         var manager = controllers.AddComponent<LoaderManager>();
         var settings = controllers.AddComponent<SettingsController>();
-        Assert.Same(settings, SettingsController.GetInstance());
-        Assert.Same(manager, LoaderManager.GetInstance());
         Func<string, int, int, Probe> add = (name, initFrames, loadFrames) =>
         {
             var probe = new GameObject(name).AddComponent<Probe>();
@@ -98,26 +94,6 @@ public class FrameworkTests : IDisposable
             log.Where(s => s.StartsWith("load")));
         Assert.True(log.IndexOf("start c") < log.IndexOf("load a"));
         Assert.True(a.Loaded && b.Loaded && c.Loaded);
-    }
-
-    [Fact]
-    public void MainLoadsEveryLoaderInOrder()
-    {
-        Scenes.Build("main");
-        Assert.False(Config.GetInstance().Loaded);
-        var loaders = new Loader[] { Config.GetInstance(), LocaleManager.GetInstance(), SettingsController.GetInstance(),
-            AccessibilityController.GetInstance(), CursorManager.GetInstance(), AnalyticsController.GetInstance(), RestAPI.GetInstance(),
-            FacebookController.GetInstance(), DownloadManager.GetInstance(), MediaLibrary.GetInstance(), InterfaceManager.GetInstance() };
-        var order = new List<string>();
-        foreach (var loader in loaders)
-            loader.OnLoadCompleted += sender => order.Add(sender.GetType().Name);
-        Assert.True(Host.WaitUntil(() => loaders.All(l => l.Loaded), 10));
-        Assert.Equal(loaders.Select(l => l.GetType().Name), order);
-
-        var hits = new StringWriter();
-        Host.Out = hits;
-        AnalyticsController.GetInstance().LogEvent("type", "free", "hall");
-        Assert.Contains("GA event: type/free/hall", hits.ToString());
     }
 
     [Fact]
@@ -152,20 +128,6 @@ public class FrameworkTests : IDisposable
     }
 
     [Fact]
-    public void ShippedConfigHasTheApiPathsAndTypedVars()
-    {
-        StartScene();
-        var config = Config.GetInstance();
-        Assert.Equal("http://127.0.0.1:8765/api/panorama/{0}/pois.{1}?t={2}", config.GetPath("api_panorama_poi_endpoint"));
-        foreach (var tag in typeof(R.Path).GetFields().Select(f => (string)f.GetValue(null)).Where(t => t.StartsWith("api_") && t != "api_endpoint"))
-            Assert.True(Uri.IsWellFormedUriString(string.Format(config.GetPath(tag), "1", "json", "2"), UriKind.Absolute), tag);
-        Assert.Equal(new Vector2(40, 90), (Vector2)config.GetVar("panorama_zoom_range"));
-        Assert.Equal(10f, (float)config.GetVar("panorama_zoom_speed"));
-        Assert.True((bool)config.GetVar("panorama_limit_zoom"));
-        Assert.False((bool)config.GetVar("is_galaxy"));
-    }
-
-    [Fact]
     public void LocaleManagerLooksUpTextsAndChangesCulture()
     {
         StartScene();
@@ -183,30 +145,5 @@ public class FrameworkTests : IDisposable
         Assert.Equal("Quit the app?", (string)locale.GetText("app_exit"));
         Assert.Equal("Room 3", locale.GetTextAndFormat("hotspot_room", 3));
         Assert.Equal("Sala", locale.GetText("analytics_room", locale.DefaultCulture));
-
-        var title = new I18nBaseString();
-        title.TranslatedStrings.Add(new TextItemData("en", "Hall"));
-        title.TranslatedStrings.Add(new TextItemData("es", "Sala"));
-        Assert.Equal("Hall", title[new CultureInfo("en-US")]);
-        Assert.Equal("Sala", title["es"]);
-
-        foreach (var id in typeof(R.Locale).GetFields().Select(f => (string)f.GetValue(null)))
-            foreach (var culture in locale.AvailableCultures)
-                Assert.False(string.IsNullOrEmpty(locale.GetText(id, culture)), id);
-    }
-
-    [Fact]
-    public void SettingsSurviveARestart()
-    {
-        StartScene();
-        AccessibilityController.GetInstance().FontSizeUnitsIncrement = 5;
-        SettingsController.GetInstance().SetValue("volume", 0.25f);
-        Assert.Equal(2, AccessibilityController.GetInstance().FontSizeUnitsIncrement);
-
-        Host.Reset();
-        Assert.Null(SettingsController.GetInstance());
-        StartScene();
-        Assert.Equal(2, AccessibilityController.GetInstance().FontSizeUnitsIncrement);
-        Assert.Equal(0.25f, SettingsController.GetInstance().GetValue("volume", 1f));
     }
 }

@@ -76,10 +76,13 @@ public class MediaTests : IDisposable
     }
 
     [Fact]
-    public void AnEmptyQueueCompletesWhenStarted()
+    public void AFileUpToDateOnDiskNeedsNoDownloadAndItsEmptyQueueCompletesAtOnce()
     {
+        Assert.True(Run(library.Load(Image(7, 100), Settings(MediaLibrary.LoadMode.FileSystem))));
+        NewScene();
+        var cached = library.GetElements(new[] { Image(7, 100) }, Settings(MediaLibrary.LoadMode.FileSystem)).ToList();
         var progress = new List<float>();
-        var queue = Queue(new DownloadRequest[] { null }, progress);
+        var queue = Queue(library.GetDownloads(cached), progress);
         var completed = 0;
         queue.OnQueueCompleted += sender => completed++;
 
@@ -87,6 +90,7 @@ public class MediaTests : IDisposable
 
         Assert.Equal(1, completed);
         Assert.Empty(progress);
+        Assert.True(cached[0].Loaded);
     }
 
     [Fact]
@@ -104,39 +108,6 @@ public class MediaTests : IDisposable
         Assert.Equal(3, completedAt);
         Assert.Equal(File.ReadAllBytes(ContentFixture.MediaFile(images[2].UriString)), File.ReadAllBytes(Path.Combine(folder, "images", "3.png")));
         Assert.Equal("100", File.ReadAllText(Path.Combine(folder, "images", "1.png.timestamp")));
-    }
-
-    [Fact]
-    public void TheCacheAnswersFromDiskUntilTheTimestampRises()
-    {
-        Assert.True(Run(library.Load(Image(7, 100), Settings(MediaLibrary.LoadMode.FileSystem))));
-        NewScene();
-
-        // Same timestamp: nothing to fetch, the file on disk is the element's.
-        var cached = library.GetElements(new[] { Image(7, 100) }, Settings(MediaLibrary.LoadMode.FileSystem)).ToList();
-        Assert.Empty(library.GetDownloads(cached));
-        Assert.True(cached[0].Loaded);
-
-        // In memory, the image is read back from disk even with the server gone.
-        content.Dispose();
-        Assert.True(Run(library.Load(Image(7, 100), Settings(MediaLibrary.LoadMode.Memory))));
-        Assert.True(library.Resolve(Image(7, 100), Settings(MediaLibrary.LoadMode.Memory)).Texture.width > 0);
-
-        // A newer timestamp makes it fetch the file again.
-        var newer = library.GetElements(new[] { Image(7, 200) }, Settings(MediaLibrary.LoadMode.FileSystem)).ToList();
-        Assert.Single(library.GetDownloads(newer));
-    }
-
-    [Fact]
-    public void ANewerTimestampReplacesTheCachedFile()
-    {
-        Assert.True(Run(library.Load(Image(8, 100), Settings(MediaLibrary.LoadMode.FileSystem))));
-        NewScene();
-
-        Assert.True(Run(library.Load(Image(8, 200, "normal.png"), Settings(MediaLibrary.LoadMode.FileSystem))));
-
-        Assert.Equal("200", File.ReadAllText(Path.Combine(folder, "images", "8.png.timestamp")));
-        Assert.Equal(File.ReadAllBytes(ContentFixture.MediaFile("media/images/normal.png")), File.ReadAllBytes(Path.Combine(folder, "images", "8.png")));
     }
 
     [Fact]

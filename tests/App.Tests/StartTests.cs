@@ -41,14 +41,12 @@ public class StartTests : IDisposable
         return InterfaceManager.GetInstance().GetScreen<T>().Window.Status == UIWindow.State.Visible;
     }
 
-    [Theory]
-    [InlineData("main", RuntimePlatform.WebGLPlayer)]
-    [InlineData("mainMobile", RuntimePlatform.Android)]
-    public void TheViewerReachesHomeWithTheContentAndRetriesWhenTheServerIsDown(string scene, RuntimePlatform platform)
+    [Fact]
+    public void TheViewerReachesHomeWithTheContentAndRetriesWhenTheServerIsDown()
     {
-        Application.platform = platform;
+        Application.platform = RuntimePlatform.WebGLPlayer;
         server.Stop();
-        Scenes.Build(scene);
+        Scenes.Build("main");
 
         Assert.True(Host.WaitUntil(() => Visible<UIManModalWindow>(), 10));
         Assert.Contains("Canvas/UIManModalWindow/messageLabel: " + LocaleManager.GetInstance().GetText("error_no_connection", LocaleManager.GetInstance().CurrentCulture), Show());

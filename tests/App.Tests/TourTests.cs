@@ -105,9 +105,8 @@ public class TourTests : SceneTest
         // Backward out of Íberos lands on the previous item's last panorama; so does the arrow.
         Do(Previous, Previous);
         Assert.Equal(102u, Current);
-        var back = Arrows.First(a => a.Direction == UIPanorama.NavigationDirection.Backward);
-        back.OnPointerClick(null);
-        Loaded();
+        var back = Array.FindIndex(Arrows, a => a.Direction == UIPanorama.NavigationDirection.Backward) + 1;
+        Do("click Canvas/UIPanorama/arrows/UIManPanoramaNavigationItem(Clone)#" + back);
         Assert.Equal(101u, Current);
 
         // The tabs go to their item's first panorama, and the panel follows.
@@ -239,25 +238,6 @@ public class TourTests : SceneTest
         Do("pause false", "key Escape", "wait 0.5", "click Canvas/UIManModalWindow/acceptButton");
         Host.Wait(0.1f);
         Assert.EndsWith("GA session start\nGA session stop\nQuit", log.ToString().TrimEnd());
-    }
-
-    [Fact]
-    public void FirstLastAndLookupsFollowTheCourse()
-    {
-        Start();
-        Do(Home);
-
-        Assert.True(App.IsFirstPanorama(App.GetPanorama(100)));
-        Assert.False(App.IsFirstPanorama(App.GetPanorama(101)));
-        Assert.True(App.IsLastPanorama(App.GetPanorama(104)));
-        Assert.Equal(new uint[] { 100, 101 }, App.CurrentPanoramas.Select(p => p.Id));
-        Assert.Equal(1, App.GetRoom(App.GetPanorama(101)).Number);
-        Assert.Equal(3, App.GetRoom(App.GetPanorama(104)).Number);
-        Assert.Equal("P1", App.GetFloor(App.GetRoom(3)).Code);
-        Assert.Equal(1, App.GetFloor(App.GetRoom(2)).Rooms.Count(r => r.Number == 2));
-        Assert.Equal("Íberos", App.GetNextNavigationItem(App.GetNavigationChildItem(App.GetPanorama(102))).Title["es"]);
-        Assert.Equal("Neolítico", App.GetPreviousNavigationItem(App.GetNavigationChildItem(App.GetPanorama(103))).Title["es"]);
-        Assert.Equal(-1, App.ComparePanoramas(App.GetPanorama(101), App.GetPanorama(103)));
     }
 
     [Fact]

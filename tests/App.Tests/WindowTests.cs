@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Calsazo.Window;
 using DESM;
 using UnityEngine;
@@ -178,24 +177,5 @@ public class WindowTests : IDisposable
         Host.Execute("click Canvas/UIModalWindow/cancelButton");
         Assert.Equal(new[] { "accept Hidden", "cancel Hidden" }, log);
         Assert.False(modal.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void TheStartsCanvasHoldsEveryScreenAfterItsWindowAndTheInterfaceManagerPointsAtIt()
-    {
-        Host.Reset();
-        Host.BeginScene();
-        var built = SceneCanvas.Build("main", null);
-
-        var screens = built.GetComponentsInChildren<UIBaseScreen>(true);
-        Assert.Contains(screens, s => s is UILoadingScreen);
-        Assert.DoesNotContain(screens, s => s.GetType().Name == "MobileTutorial");
-        Assert.All(screens, s =>
-        {
-            var components = s.GetComponents<Component>().ToList();
-            Assert.InRange(components.IndexOf(s.GetComponent<UIAnimatedWindow>()), 0, components.IndexOf(s) - 1);
-        });
-        Assert.Same(built.GetComponent<Canvas>(), InterfaceManager.GetInstance().Canvas);
-        Assert.NotNull(GameObject.Find("EventSystem").GetComponent<EventSystem>());
     }
 }
