@@ -111,7 +111,6 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType;
         internal bool autoKill = true, isPlaying = true, isComplete, killed;
-        internal Sequence parent;
         internal TweenCallback onUpdate, onComplete;
 
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
@@ -239,7 +238,6 @@ namespace DG.Tweening
             if (tween != null)
             {
                 DOTween.Remove(tween);
-                tween.parent = this;
                 duration = Math.Max(duration, at + tween.FullDuration);
             }
             else duration = Math.Max(duration, at);

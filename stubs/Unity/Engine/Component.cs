@@ -11,11 +11,9 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go?.tr; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string tag) { return go.tag == tag; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
@@ -38,8 +36,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Engine.EnabledChanged(mb);
             }
         }
-
-        public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
     }
 
     // Declares no Awake/Start/Update...: the engine finds the app's own by name (see Engine).
@@ -68,7 +64,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }

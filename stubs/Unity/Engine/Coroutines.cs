@@ -28,7 +28,6 @@ namespace UnityEngine
     {
         internal bool done;
         public virtual bool isDone { get { return done; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction

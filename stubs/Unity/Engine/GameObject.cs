@@ -38,7 +38,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool CompareTag(string tag) { return this.tag == tag; }
         public bool activeSelf { get { return activeSelfFlag; } }
 
         public bool activeInHierarchy
@@ -74,9 +73,11 @@ namespace UnityEngine
             // Two components that require each other: the one being added already counts.
             adding.Add(componentType);
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && !req.IsAbstract && !req.IsInterface && GetComponent(req) == null
-                        && !adding.Exists(t => req.IsAssignableFrom(t))) AddComponent(req);
+            {
+                Type req = rc.m_Type0;
+                if (req != null && !req.IsAbstract && !req.IsInterface && GetComponent(req) == null
+                    && !adding.Exists(t => req.IsAssignableFrom(t))) AddComponent(req);
+            }
             adding.Remove(componentType);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);

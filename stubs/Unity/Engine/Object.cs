@@ -12,13 +12,11 @@ namespace UnityEngine
     public class UnityException : Exception
     {
         public UnityException() { }
-        public UnityException(string message) : base(message) { }
     }
 
     public class Object
     {
         internal bool destroyed;
-        internal bool dontDestroyOnLoad;
         string objName = "";
 
         public Object() { }
@@ -64,16 +62,8 @@ namespace UnityEngine
             Engine.pendingDestroy.Add(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj)) Engine.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            if (target is Component c) target = c.gameObject;
-            if (target is GameObject go) go.transform.root.gameObject.dontDestroyOnLoad = true;
-        }
+        // One scene is loaded and none replaces it: nothing is unloaded that this would keep.
+        public static void DontDestroyOnLoad(Object target) { }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -86,8 +76,6 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
         public static Object Instantiate(Object original) { return Instantiate(original, null); }
 

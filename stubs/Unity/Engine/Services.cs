@@ -1,4 +1,4 @@
-// Stands in for UnityEngine's static services: Time, Input, KeyCode, Application, RuntimePlatform, PlayerPrefs, Debug, Resources.
+// Stands in for UnityEngine's static services: Time, Input, KeyCode, Application, RuntimePlatform, PlayerPrefs, Debug.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,27 +9,24 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double t, unscaledT;
+        internal static double t;
         public static float time { get { return (float)t; } }
-        public static float unscaledTime { get { return (float)unscaledT; } }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return (float)Host.clock.Elapsed.TotalSeconds; } }
 
         internal static void Advance(float dt)
         {
             frameCount++;
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            unscaledT += dt;
             t += deltaTime;
         }
 
         internal static void Reset()
         {
-            t = unscaledT = 0;
+            t = 0;
             deltaTime = unscaledDeltaTime = 0;
             frameCount = 0;
             timeScale = 1f;
@@ -71,7 +68,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return keyDownFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
-        public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
         public static bool GetKeyUp(KeyCode key) { return keyDownFrame.TryGetValue(key, out int f) && f + 1 == Time.frameCount; }
 
         public static float GetAxis(string axisName)
@@ -166,25 +162,12 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-        public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) dirty = true;
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            dirty = true;
-        }
 
         public static void Save()
         {
@@ -211,13 +194,9 @@ namespace UnityEngine
         static void Write(string prefix, object message) { Host.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString())); }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-        public static void LogFormat(Object context, string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogWarningFormat(string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write("Warning: ", string.Format(format, args)); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
@@ -228,14 +207,5 @@ namespace UnityEngine
             string at = exception.StackTrace?.Split('\n')[0].Trim();
             Write("Exception: ", exception.GetType().Name + ": " + exception.Message + (at != null ? " (" + at + ")" : ""));
         }
-
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
-    }
-
-    // There are no built-in resources: nothing is found.
-    public static class Resources
-    {
-        public static Object Load(string path) { return null; }
-        public static T Load<T>(string path) where T : Object { return null; }
     }
 }

@@ -66,13 +66,6 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentTr)
-                if (t == p) return true;
-            return false;
-        }
-
         public int GetSiblingIndex()
         {
             return parentTr != null ? parentTr.children.IndexOf(this) : Engine.roots.IndexOf(go);
@@ -119,9 +112,6 @@ namespace UnityEngine
             get { return parentTr != null ? Vector3.Scale(parentTr.lossyScale, localScl) : localScl; }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
@@ -154,12 +144,6 @@ namespace UnityEngine
         public Vector2 pivot { get { return pivotV; } set { pivotV = value; Changed(); } }
         public Vector2 sizeDelta { get { return size; } set { size = value; Changed(); } }
         public Vector2 anchoredPosition { get { return anchoredPos; } set { anchoredPos = value; Changed(); } }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(anchoredPos.x, anchoredPos.y, localPos.z); }
-            set { anchoredPos = value; localPos.z = value.z; Changed(); }
-        }
 
         // The pivot's place in the parent, relative to the parent's pivot (where anchoredPosition is measured from).
         Vector2 AnchorReference()

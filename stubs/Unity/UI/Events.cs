@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         protected void Add(Delegate call) { if (call != null) listeners.Add(call); }
 
         protected void Remove(Delegate call) { listeners.RemoveAll(d => d.Equals(call)); }

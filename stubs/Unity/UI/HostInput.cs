@@ -37,7 +37,7 @@ namespace UnityEngine
             if (point != null && target.transform is RectTransform rect) p = rect.TransformPoint(rect.rect.min + point.Value);
             PointerEventData data = new PointerEventData(EventSystem.current) { position = new Vector2(p.x, p.y) };
             data.pressPosition = data.position;
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = data.position };
+            data.pointerCurrentRaycast = new RaycastResult { screenPosition = data.position };
             if (hovered != target)
             {
                 List<GameObject> left = Chain(hovered), entered = Chain(target);
@@ -111,7 +111,7 @@ namespace UnityEngine
             }
             data.delta = delta;
             data.position = data.position + delta;
-            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = data.position };
+            data.pointerCurrentRaycast = new RaycastResult { screenPosition = data.position };
             ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
             data.delta = Vector2.zero;
             Up(target, data, false);

@@ -70,12 +70,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public Vector2 normalizedPosition
-        {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
-        }
-
         static void Listen(Scrollbar bar, UnityAction<float> call, bool on)
         {
             if (bar == null) return;

@@ -25,10 +25,8 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public void Select()
-        {
-            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
-        }
+        // Unity keeps the selected object in the EventSystem; nothing here reads it.
+        public void Select() { }
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
