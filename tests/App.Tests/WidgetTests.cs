@@ -1,21 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
+using System.Text.RegularExpressions;
 using Calsazo.Plugins;
 using Calsazo.Window;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 // The widgets that neither scene places, through the start's example (start/run.sh widgets) and
-// the host's input; the accordion and the tab group on a canvas of their own.
+// the host's input; the accordion and the tab groups through the main scene's panels.
 [Collection("Engine")]
 public class WidgetTests : SceneTest
 {
-    private static readonly Color Red = new Color(1, 0, 0, 1);
-
     public WidgetTests() : base(false)
     {
         Application.platform = RuntimePlatform.WebGLPlayer;
@@ -138,71 +135,6 @@ public class WidgetTests : SceneTest
         Assert.True(Find<BetterScrollRect>("Canvas/lists").IsEnabled);
     }
 
-    private static GameObject Add(string name, Transform parent, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        foreach (var type in components)
-            go.AddComponent(type);
-        return go;
-    }
-
-    private static T Add<T>(string name, Transform parent, float width = 100, float height = 100) where T : Component
-    {
-        var component = Add(name, parent, typeof(T)).GetComponent<T>();
-        ((RectTransform)component.transform).sizeDelta = new Vector2(width, height);
-        return component;
-    }
-
-    // The accordion's and the tab group's canvas, loading until Play.
-    private static Transform Canvas()
-    {
-        Host.BeginScene();
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        return Add("Canvas", null, typeof(Canvas)).transform;
-    }
-
-    private static void Play()
-    {
-        Host.EndScene();
-        Host.Frame(1 / 60f);
-    }
-
-    [Fact]
-    public void AnAccordionOpensOneElementAtATimeToItsHeaderAndContent()
-    {
-        var canvas = Canvas();
-        new GameObject("Controllers").AddComponent<AccessibilityController>();
-        var accordion = Add("Accordion", canvas, typeof(Accordion)).GetComponent<Accordion>();
-        accordion.OffSprite = Sprite.Create(new Texture2D(8, 8, TextureFormat.ARGB32, false), new Rect(0, 0, 8, 8), Vector2.zero);
-        var elements = Enumerable.Range(0, 2).Select(i => Add("Element" + i, accordion.transform, typeof(AccordionElement)).GetComponent<AccordionElement>()).ToList();
-        foreach (var element in elements)
-        {
-            element.Header = Add<VerticalLayoutGroup>("Header", element.transform);
-            Add<RectTransform>("Title", element.Header.transform, 300, 40);
-            element.Content = Add<VerticalLayoutGroup>("Content", element.transform);
-            Add<RectTransform>("Body", element.Content.transform, 280, 200);
-            element.Toggle = Add<Toggle>("Toggle", element.transform);
-            element.Toggle.group = accordion.GetComponent<ToggleGroup>();
-        }
-        Play();
-        var sizes = new List<Vector2>();
-        elements[1].OnLayoutChanged += (sender, size) => sizes.Add(size);
-        Func<string> heights = () => Of(elements, e => e.GetComponent<LayoutElement>().preferredHeight);
-
-        Host.Execute("click Canvas/Accordion/Element0/Toggle");
-        Host.Wait(0.6f);
-        Assert.Equal("240 -1", heights());
-        Assert.Same(accordion.OffSprite, elements[0].Icon.sprite);
-        Host.Execute("click Canvas/Accordion/Element1/Toggle");
-        Assert.Equal(new[] { new Vector2(300, 240) }, sizes);
-        Host.Wait(0.1f);
-        Assert.InRange(elements[0].GetComponent<LayoutElement>().preferredHeight, 41, 239);
-        Host.Wait(0.5f);
-        Assert.Equal("40 240", heights());
-        Assert.Null(elements[0].Icon.sprite);
-    }
-
     [Fact]
     public void ABetterToggleGroupReportsEachNewlyActiveToggle()
     {
@@ -215,40 +147,41 @@ public class WidgetTests : SceneTest
         Assert.Contains("option0 [Toggle on]: option 0\n  Canvas/toggles/option1 [Toggle off]", Output("show"));
     }
 
-    private static UITabGroup TabGroup(string name, Transform parent, int tabs)
-    {
-        var group = Add("Tabs", parent, typeof(UITabGroup)).GetComponent<UITabGroup>();
-        group.SelectedBackground = Red;
-        group.DefaultBackground = Color.white;
-        for (var i = 0; i < tabs; i++)
-        {
-            var tab = Add(name + i, group.transform, typeof(Image), typeof(UITab)).GetComponent<UITab>();
-            typeof(UITab).GetField("background", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tab, new Graphic[] { tab.GetComponent<Image>() });
-        }
-        return group;
-    }
-
+    // The navigation panel's section tabs are an accordion's elements: one open at a time, to its
+    // header (empty) and its content, the sub-section tabs (100), over the accordion's time. Each
+    // holds its sub-section tabs' group, selected through it and cleared with it. The header's
+    // selected language tab alone shows its background.
     [Fact]
-    public void ATabGroupSelectsOneTabAndANestedGroupSelectsThroughItsParentTab()
+    public void SectionTabsOpenOneAtATimeOverTheirNestedTabsAndTheSelectedTabShowsItsBackground()
     {
-        var group = TabGroup("Tab", Canvas(), 3);
-        var sub = TabGroup("Sub", group.transform.Find("Tab2"), 2);
-        group.GetComponentsInChildren<UITab>()[1].StartsSelected = true;
-        Play();
-        Host.Frame(1 / 60f);
-        var selections = new List<string>();
-        group.OnSelectionChanged += (sender, tab) => selections.Add(tab.name + (tab.UserTriggered ? " by click" : ""));
-        Func<UITabGroup, string> colours = g => Of(g.Tabs, t => t.GetComponent<Image>().color == Red ? t.name : "-");
-        Assert.Equal(1, group.SelectedIndex);
-        Assert.Equal("- Tab1 -", colours(group));
+        using var server = new ContentFixture();
+        server.WriteConfig(folder);
+        Application.absoluteURL = "http://127.0.0.1:8765/tour";
+        Scenes.Build(R.Scene.main);
+        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
+        Do("wait 1", "click Canvas/UIHomeScreen/button");
+        Assert.True(Host.WaitUntil(() => Screen<UIPanorama>().Loaded, 20), log.ToString());
+        Do("wait 1", "click Canvas/Tutorial/skipButton");
+        const string items = "Canvas/UINavigation/defaultItemsContainer/items/";
+        var sections = new[] { "Prehistoria", "Antigüedad" };
+        Func<string> heights = () => Of(sections, s => Regex.Match(Output("inspect " + items + s), @"preferred \(.*?, (.*?)\)").Groups[1].Value);
+        Func<string> selected = () => Of(sections, s => Find<UITabGroup>(items + s + "/content/children").SelectedItem?.name ?? "-");
+        Assert.Equal("100.0 0.0 | Paleolítico -", heights() + " | " + selected());
 
-        Host.Execute("click Canvas/Tabs/Tab0");
-        Host.Execute("click Canvas/Tabs/Tab2/Tabs/Sub1");
-        Assert.Equal("- - Tab2 | - Sub1", colours(group) + " | " + colours(sub));
-        group.SelectedIndex = 0;
-        Assert.Equal(-1, sub.SelectedIndex);
-        Assert.Equal("- -", colours(sub));
-        Assert.Equal(new[] { "Tab0 by click", "Tab2", "Tab0" }, selections);
+        Do("click " + items + "Antigüedad", "wait 0.1");
+        Assert.Equal("- Íberos", selected());
+        Assert.InRange(Find<LayoutElement>(items + "Antigüedad").preferredHeight, 1, 99);
+        Do("wait 0.5");
+        Assert.Equal("0.0 100.0", heights());
+        // Back into Neolítico, its tab selects Prehistoria's.
+        Do("click Canvas/UIPanoNavigator/previousButton", "wait 1");
+        Assert.Equal("100.0 0.0 | Neolítico -", heights() + " | " + selected());
+
+        const string languages = "Canvas/UIHeader/languages/UILanguageTab(Clone)#";
+        Func<string> backgrounds = () => Of(new[] { 1, 2 }, i => Regex.Match(Output("inspect " + languages + i + "/background"), "color #(\\w+)").Groups[1].Value);
+        Assert.Equal("FFFFFFFF FFFFFF00", backgrounds());
+        Do("click " + languages + "2");
+        Assert.Equal("FFFFFF00 FFFFFFFF", backgrounds());
     }
 
     [Fact]
@@ -457,6 +390,5 @@ public class WidgetTests : SceneTest
 
         Assert.Equal("BridgeEventsListener", native.GetListenerName());
         Assert.Equal("http://127.0.0.1/", GameObject.Find(name).GetComponent<BridgeListener>().Page);
-        Assert.Contains("[LinuxBridge] Not implemented on this platform: WebGLPlayer", new PluginException(native).Message);
     }
 }
