@@ -14,15 +14,6 @@ using Xunit;
 [Collection("Engine")]
 public class CardTests : SceneTest
 {
-    private void Start(string scene = "main", RuntimePlatform platform = RuntimePlatform.WebGLPlayer, string url = "http://127.0.0.1:8765/tour")
-    {
-        Application.platform = platform;
-        Application.absoluteURL = url;
-        Scenes.Build(scene);
-        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
-        Host.Wait(1);
-    }
-
     private void Search(string query)
     {
         Do("type Canvas/UISearch/searchField " + query);
@@ -51,7 +42,7 @@ public class CardTests : SceneTest
 
     private void OpenTour()
     {
-        Start();
+        StartViewer();
         Do("click Canvas/UIHomeScreen/button");
         Assert.True(Host.WaitUntil(() => GameObject.Find("Bifaz (300)") != null, 10), log.ToString());
     }
@@ -128,7 +119,7 @@ public class CardTests : SceneTest
     [Fact]
     public void RouteLinkOpensTheCardAndShareGivesTheRouteLink()
     {
-        Start(url: "http://127.0.0.1:8765/tour?type=route&id=50&panorama=101&poi=302");
+        StartViewer(url: "http://127.0.0.1:8765/tour?type=route&id=50&panorama=101&poi=302");
         Do("wait 3");
         Assert.Contains("Entering Route mode: 50", log.ToString());
         Assert.Equal("Punta de flecha", Label("Canvas/UIHotspotCard/titleLabel"));
@@ -154,7 +145,7 @@ public class CardTests : SceneTest
     [InlineData("?type=route&id=77&panorama=102", "home")]
     public void DeepLinkOpensItsPanoramaOrFallsBackHome(string query, string shown)
     {
-        Start(url: "http://127.0.0.1:8765/tour" + query);
+        StartViewer(url: "http://127.0.0.1:8765/tour" + query);
         Do("wait 3");
         Assert.Equal(shown == "home", Screen<UIHomeScreen>().Window.Status == UIWindow.State.Visible);
         Assert.Equal(shown != "home" && shown != null, Screen<UIHotspotCard>().Window.Status == UIWindow.State.Visible);

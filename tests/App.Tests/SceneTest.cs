@@ -55,6 +55,19 @@ public abstract class SceneTest : IDisposable
         return log.ToString().Substring(start);
     }
 
+    /// <summary>
+    /// Builds a viewer scene on that platform at that page address or launch link (a web player's
+    /// page by default) and runs it until the app has read its link.
+    /// </summary>
+    protected void StartViewer(string scene = R.Scene.main, RuntimePlatform platform = RuntimePlatform.WebGLPlayer, string url = null)
+    {
+        Application.platform = platform;
+        Application.absoluteURL = url ?? (platform == RuntimePlatform.WebGLPlayer ? "http://127.0.0.1:8765/tour" : string.Empty);
+        Scenes.Build(scene);
+        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
+        Host.Wait(1);
+    }
+
     protected static T Screen<T>() where T : UIBaseScreen
     {
         return InterfaceManager.GetInstance().GetScreen<T>();

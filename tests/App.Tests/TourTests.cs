@@ -28,15 +28,6 @@ public class TourTests : SceneTest
         return Screen<T>().Window.Status == UIWindow.State.Visible || Screen<T>().Window.Status == UIWindow.State.Showing;
     }
 
-    private void Start(string scene = "main", RuntimePlatform platform = RuntimePlatform.WebGLPlayer)
-    {
-        Application.platform = platform;
-        Application.absoluteURL = platform == RuntimePlatform.WebGLPlayer ? "http://127.0.0.1:8765/tour" : string.Empty;
-        Scenes.Build(scene);
-        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
-        Host.Wait(1);
-    }
-
     /// <summary>
     /// Runs the commands; a move waits until the panorama it opens has loaded.
     /// </summary>
@@ -72,7 +63,7 @@ public class TourTests : SceneTest
     [Fact]
     public void FreeTourShowsTheFirstPanoramaWithItsPanels()
     {
-        Start();
+        StartViewer();
         Do(Home);
 
         Assert.Equal(100u, Current);
@@ -90,7 +81,7 @@ public class TourTests : SceneTest
     [Fact]
     public void MoveStepsAcrossNavigationItemsAndStopsAtEitherEnd()
     {
-        Start();
+        StartViewer();
         Do(Home, "click Canvas/Tutorial/skipButton", Next);
         Assert.Equal(101u, Current);
         // On out of Paleolítico into Neolítico, and on to the last panorama.
@@ -121,7 +112,7 @@ public class TourTests : SceneTest
     [Fact]
     public void LookingTurnsAndZoomsWithinTheRanges()
     {
-        Start();
+        StartViewer();
         Do(Home, "click Canvas/Tutorial/skipButton");
         var input = Screen<UIPanorama>().InputController;
         var zoom = input.ZoomTarget;
@@ -155,7 +146,7 @@ public class TourTests : SceneTest
     [Fact]
     public void RouteToursItsPanoramasAndTheFreeCourseReturns()
     {
-        Start();
+        StartViewer();
         Do(Home, "click Canvas/Tutorial/skipButton", "click " + Route);
         Loaded();
 
@@ -187,7 +178,7 @@ public class TourTests : SceneTest
     [Fact]
     public void MapSwitchesFloorsAndGoesToRooms()
     {
-        Start();
+        StartViewer();
         Do(Home, "click Canvas/Tutorial/skipButton");
         Assert.True(Shown<UIMap>());
 
@@ -209,7 +200,7 @@ public class TourTests : SceneTest
     [Fact]
     public void BannerTutorialAndLeaving()
     {
-        Start();
+        StartViewer();
         Do(Home);
         Assert.True(Shown<Tutorial>());
         Do("click Canvas/Tutorial/skipButton", "wait 1");
@@ -243,7 +234,7 @@ public class TourTests : SceneTest
     [Fact]
     public void PhonesSwipeTheTutorialOnceAndOpenTheMapFullScreen()
     {
-        Start("mainMobile", RuntimePlatform.Android);
+        StartViewer("mainMobile", RuntimePlatform.Android);
         Do(Home);
         var pages = GameObject.Find("Canvas/MobileTutorial/pages").GetComponent<UITabGroup>();
         Assert.True(Host.WaitUntil(() => pages.SelectedIndex == 0, 3));
@@ -270,7 +261,7 @@ public class TourTests : SceneTest
 
         // The next start, with the setting kept, goes without the tutorial.
         Host.Reset();
-        Start("mainMobile", RuntimePlatform.Android);
+        StartViewer("mainMobile", RuntimePlatform.Android);
         Do(Home);
         Assert.False(Shown<MobileTutorial>());
     }
@@ -278,7 +269,7 @@ public class TourTests : SceneTest
     [Fact]
     public void MediaComeFromTheCacheUnlessTheirTimestampRose()
     {
-        Start();
+        StartViewer();
         Do(Home);
         var faces = Directory.GetFiles(Path.Combine(folder, "panoramas"), "*.timestamp");
         Assert.Equal(6, faces.Length);
@@ -293,7 +284,7 @@ public class TourTests : SceneTest
         Host.Reset();
         log = new StringWriter();
         Host.Out = log;
-        Start();
+        StartViewer();
         Do(Home);
         Assert.Equal(kept, File.GetLastWriteTime(image));
         Assert.NotEqual(kept, File.GetLastWriteTime(stale));

@@ -22,15 +22,6 @@ public class ViewerTests : SceneTest
         AndroidJavaObject.InstalledPackages.Clear();
     }
 
-    private void Start(string scene, RuntimePlatform platform, string url)
-    {
-        Application.platform = platform;
-        Application.absoluteURL = url;
-        Scenes.Build(scene);
-        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
-        Host.Wait(0.5f);
-    }
-
     // V15: the card's link opens its page in the web view; a link followed in the page loads, back
     // and forward move through them, home loads the first again; a page of another domain is
     // stopped with the modal, whose button goes home; close hides the view.
@@ -39,7 +30,7 @@ public class ViewerTests : SceneTest
     {
         // The app's one web view lives as long as the app: a fresh one for this scene.
         typeof(Plugin<WebView>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new WebView());
-        Start(R.Scene.mainMobile, RuntimePlatform.IPhonePlayer, "museum://tour?type=free&panorama=101&poi=302");
+        StartViewer(R.Scene.mainMobile, RuntimePlatform.IPhonePlayer, "museum://tour?type=free&panorama=101&poi=302");
         Func<string, bool> shows = page => Host.WaitUntil(() => Screen<UILoadingScreen>().Window.Status == UIWindow.State.Hidden
             && Output("show").Contains("WebView: https://www.example." + page + "\n"), 5);
 
@@ -81,7 +72,7 @@ public class ViewerTests : SceneTest
         if (installed)
             AndroidJavaObject.InstalledPackages.Add("org.example.companionapp");
         File.WriteAllText(config, File.ReadAllText(config).Replace("<var name=\"is_galaxy\">false", "<var name=\"is_galaxy\">" + galaxy.ToString().ToLower()));
-        Start(R.Scene.mainMobile, RuntimePlatform.Android, "");
+        StartViewer(R.Scene.mainMobile, RuntimePlatform.Android, "");
         Do("click Canvas/UIHomeScreen/openAppButton");
         Assert.Contains(opened, log.ToString());
         Assert.Single(Regex.Matches(log.ToString(), "OpenURL"));
@@ -92,7 +83,7 @@ public class ViewerTests : SceneTest
     [Fact]
     public void TheCursorFollowsThePointer()
     {
-        Start(R.Scene.main, RuntimePlatform.WebGLPlayer, "http://127.0.0.1:8765/tour");
+        StartViewer(R.Scene.main, RuntimePlatform.WebGLPlayer, "http://127.0.0.1:8765/tour");
         Do("click Canvas/UIHomeScreen/button");
         Assert.True(Host.WaitUntil(() => GameObject.Find("Bifaz (300)") != null, 10), log.ToString());
         Do("press Canvas/UIPanorama/hotspots/Bifaz (300)");
@@ -107,7 +98,7 @@ public class ViewerTests : SceneTest
     [Fact]
     public void PanoramaChangeShowsTheLastFrameBehindTheLoadingScreen()
     {
-        Start(R.Scene.main, RuntimePlatform.WebGLPlayer, "http://127.0.0.1:8765/tour");
+        StartViewer(R.Scene.main, RuntimePlatform.WebGLPlayer, "http://127.0.0.1:8765/tour");
         Do("click Canvas/UIHomeScreen/button");
         Assert.True(Host.WaitUntil(() => GameObject.Find("Bifaz (300)") != null, 10), log.ToString());
         var background = GameObject.Find("Canvas").transform.Find("loadPageBackground").GetComponent<RawImage>();

@@ -156,10 +156,8 @@ public class WidgetTests : SceneTest
     {
         using var server = new ContentFixture();
         server.WriteConfig(folder);
-        Application.absoluteURL = "http://127.0.0.1:8765/tour";
-        Scenes.Build(R.Scene.main);
-        Assert.True(Host.WaitUntil(() => log.ToString().Contains("AppLink"), 20), log.ToString());
-        Do("wait 1", "click Canvas/UIHomeScreen/button");
+        StartViewer();
+        Do("click Canvas/UIHomeScreen/button");
         Assert.True(Host.WaitUntil(() => Screen<UIPanorama>().Loaded, 20), log.ToString());
         Do("wait 1", "click Canvas/Tutorial/skipButton");
         const string items = "Canvas/UINavigation/defaultItemsContainer/items/";
