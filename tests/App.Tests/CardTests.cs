@@ -229,7 +229,7 @@ public class CardTests : SceneTest
         Assert.Equal(new[] { 0, 4, 9, 8 }, pages);
     }
 
-    // V12: the header's language tab re-renders the shown texts, the card's included.
+    // V12: the header's language tab re-renders the shown texts, the card's and the map's included.
     [Fact]
     public void LanguageTabSwitchesEveryShownText()
     {
@@ -240,6 +240,7 @@ public class CardTests : SceneTest
         Assert.Equal("Hand axe", Label("Canvas/UIHotspotCard/titleLabel"));
         Assert.Equal("ROOM 1", Label("Canvas/UIHotspotCard/roomLabel"));
         Assert.Equal("Palaeolithic", Label("Canvas/UIRoomSelector/subtitleLabel"));
+        Assert.Equal("FLOOR 0", Label("Canvas/UIRoomSelector/mapContainer/UIMap/floorsContainer/floorButtons/Floor 0/label"));
     }
 
     // V13 and V14: a font-size tab sets the stored step, which the card's title follows; the about

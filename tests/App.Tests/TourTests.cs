@@ -181,6 +181,8 @@ public class TourTests : SceneTest
         StartViewer();
         Do(Home, "click Canvas/Tutorial/skipButton");
         Assert.True(Shown<UIMap>());
+        // Windowed, without its full-screen close button.
+        Assert.DoesNotContain("fullScreenCloseButton", Output("show"));
 
         Do("click " + Floors + "floorButtons/Planta 1");
         Assert.True(GameObject.Find(Floors + "Planta 1/room3").activeInHierarchy);
@@ -255,9 +257,11 @@ public class TourTests : SceneTest
         Assert.Equal(103u, Current);
         Assert.True(Host.WaitUntil(() => !Shown<UIMap>(), 3));
         Assert.True(input.IsEnabled);
-        // A second tap opens it again.
+        // A second tap opens it again, and its close button hides it.
         Do("click Canvas/UIHeader/container0/UIRoomSelectorMobileButton", "wait 0.5");
         Assert.True(Shown<UIMap>());
+        Do("click UIMap/fullScreenWrapper/fullScreenCloseButton");
+        Assert.True(Host.WaitUntil(() => !Shown<UIMap>(), 3));
 
         // The next start, with the setting kept, goes without the tutorial.
         Host.Reset();

@@ -119,9 +119,10 @@ namespace Calsazo.Window
         protected void CallInitHandler()
         {
             Initialized = true;
-            // A window hidden at its start stays active through that frame, so the behaviours beside
-            // it start too (UIWindowListener subscribes at its end); the next frame deactivates it.
-            this.InvokeAfterFrames(() => { if (Status == State.Hidden) Hide(); }, 1);
+            // A window hidden at its start stays active through that frame and the next, so the behaviours
+            // in it start too (UIWindowListener subscribes at the frame's end, a tab's Start ends the next
+            // frame); the frame after deactivates it.
+            this.InvokeAfterFrames(() => { if (Status == State.Hidden) Hide(); }, 2);
             if (OnInit != null)
                 OnInit(this);
         }
