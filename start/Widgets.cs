@@ -130,9 +130,11 @@ public static class Widgets
         list.scrollSensitivity = 10;
         list.viewport = Child<RectTransform>(list, "viewport");
         list.viewport.sizeDelta = new Vector2(100, 300);
-        // The views are pooled on the content.
-        var views = Pool(list.viewport, "content", Prefab("RowView", typeof(Text), typeof(RowView)));
+        // The views are pooled on the content, which hangs from the viewport's top, stacks them and takes their height.
+        var views = Pool(list.viewport, "content", Prefab("RowView", typeof(Text), typeof(RowView)),
+            typeof(VerticalLayoutGroup), typeof(ContentSizeFitter));
         list.content = (RectTransform)views.transform;
+        list.content.anchorMin = list.content.anchorMax = list.content.pivot = new Vector2(0, 1);
         list.content.sizeDelta = new Vector2(100, 500);
         Set(list, "itemPool", views);
         var cursors = list.gameObject.AddComponent<BetterScrollRectCursorManager>();

@@ -119,17 +119,22 @@ public class WidgetTests : SceneTest
         const string content = "Canvas/lists/list/viewport/content";
         Func<string> shown = () => Of(GameObject.Find(content).GetComponentsInChildren<RowView>(), v => v.Data.Id);
         Assert.Equal("0 1 2 3 4", shown());
+        // Filtered to two rows, then cleared, it covers its viewport again and preloads.
+        Do("type Canvas/lists/filter 2");
+        Assert.Equal("2 12", shown());
+        Do("type Canvas/lists/filter");
+        Assert.Equal("0 1 2 3 4", shown());
 
         Do("type Canvas/lists/filter 1");
         Assert.Equal("1 10 11 12 13", shown());
         Do("click Canvas/lists/descending");
         Assert.Equal("19 18 17 16 15", shown());
         Do("click Canvas/lists/list", "scroll -2.5");
-        Assert.Equal("18 17 16 15 14", shown());
-        Assert.Contains("anchoredPosition (0.0, 150.0)", Output("inspect " + content));
+        Assert.Equal("17 16 15 14 13", shown());
+        Assert.Contains("anchoredPosition (0.0, 50.0)", Output("inspect " + content));
 
         Do("drag " + content + "/RowView(Clone) 0 -400");
-        Assert.Contains("Canvas/lists/drops/RowDrop(Clone): row 18", Output("show"));
+        Assert.Contains("Canvas/lists/drops/RowDrop(Clone): row 17", Output("show"));
         Assert.Contains("anchoredPosition (0.0, -250.0)", Output("inspect Canvas/lists/drops/RowDrop(Clone)"));
         Assert.Null(GameObject.Find("Canvas/lists/cursors/RowCursor(Clone)"));
         Assert.True(Find<BetterScrollRect>("Canvas/lists").IsEnabled);

@@ -75,7 +75,8 @@ public class WindowTests : IDisposable
 
         Assert.True(probe.Window.Initialized);
         Assert.Equal(UIWindow.State.Hidden, probe.Window.Status);
-        // Its object stays active through the first frame, so the behaviours beside it start too.
+        // Its object stays active through the first frame and the next, so the behaviours in it start too.
+        Host.Frame(1 / 60f);
         Assert.True(probe.gameObject.activeSelf);
         Host.Frame(1 / 60f);
         Assert.False(probe.gameObject.activeSelf);
