@@ -68,29 +68,26 @@ namespace UnityEngine.UI
 
     public static class LayoutRebuilder
     {
-        // Lays out the rect as its layout group does: an enabled ContentSizeFitter beside the group first sizes the
-        // rect along the group's axis to the group's preferred size; then its active children, each keeping its size,
-        // follow one another from the top (a vertical group) or the left, with the spacing between, aligned to the
-        // upper left inside the padding. Only the rect itself: the children's own groups are not laid out.
+        // Lays out the rect as its vertical layout group does: an enabled ContentSizeFitter beside the group first sizes
+        // the rect's height to the group's preferred height; then its active children, each keeping its size, follow one
+        // another from the top with the spacing between, aligned to the upper left inside the padding. Only the rect
+        // itself: the children's own groups are not laid out.
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
         {
-            HorizontalOrVerticalLayoutGroup group = layoutRoot.GetComponent<HorizontalOrVerticalLayoutGroup>();
+            VerticalLayoutGroup group = layoutRoot.GetComponent<VerticalLayoutGroup>();
             if (group == null || !group.enabled) return;
-            bool vertical = group is VerticalLayoutGroup;
             ContentSizeFitter fitter = layoutRoot.GetComponent<ContentSizeFitter>();
             if (fitter != null && fitter.enabled)
-                layoutRoot.sizeDelta += vertical ? new Vector2(0f, group.preferredHeight - layoutRoot.rect.height)
-                    : new Vector2(group.preferredWidth - layoutRoot.rect.width, 0f);
+                layoutRoot.sizeDelta += new Vector2(0f, group.preferredHeight - layoutRoot.rect.height);
             Rect area = layoutRoot.rect;
-            float offset = vertical ? group.padding.top : group.padding.left;
+            float top = group.padding.top;
             for (int i = 0; i < layoutRoot.childCount; i++)
             {
                 if (!(layoutRoot.GetChild(i) is RectTransform child) || !child.gameObject.activeSelf) continue;
                 Rect r = child.rect;
-                float x = vertical ? group.padding.left : offset, y = vertical ? offset : group.padding.top;
-                child.localPosition = new Vector3(area.xMin + x + child.pivot.x * r.width,
-                    area.yMax - y - (1f - child.pivot.y) * r.height, child.localPosition.z);
-                offset += (vertical ? r.height : r.width) + group.spacing;
+                child.localPosition = new Vector3(area.xMin + group.padding.left + child.pivot.x * r.width,
+                    area.yMax - top - (1f - child.pivot.y) * r.height, child.localPosition.z);
+                top += r.height + group.spacing;
             }
         }
     }
