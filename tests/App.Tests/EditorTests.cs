@@ -129,7 +129,7 @@ public class EditorTests : SceneTest
         // where they land on the viewer (whose corner is 50 px left and below the hotspots' origin);
         // the slider, shown with its field while editing, sizes it.
         Assert.Null(GameObject.Find(Editors + "ManPanoramaHotspotEditor/sizeSliderField/sizeSlider"));
-        Do("click " + Editors + "ManPanoramaHotspotEditor/newButton");
+        Do("click " + Editors + "ManPanoramaHotspotEditor/controlsContainer/newButton");
         Assert.Contains("ExternalEval: communication.addHotspotCallback();", log.ToString());
         Do(Send + "LoadHotspots " + Hotspots(one, (1, 301, "Point", 0)));
         Assert.Equal(LocaleManager.GetInstance().GetText("editor_hotspot_select_initial_position"), Status);
@@ -145,7 +145,7 @@ public class EditorTests : SceneTest
         // Select and move the first one by its handle.
         Do(Send + "LoadHotspots " + Hotspots(one), "click " + Hotspot);
         Assert.Equal("Vessel (" + LocaleManager.GetInstance().GetText("editor_hotspot_selected") + ")", Status);
-        Do("click " + Editors + "ManPanoramaHotspotEditor/editButton", "drag " + Hotspot + "/target 40 0", "click " + Editors + "commonControls/acceptButton");
+        Do("click " + Editors + "ManPanoramaHotspotEditor/controlsContainer/editButton", "drag " + Hotspot + "/target 40 0", "click " + Editors + "commonControls/acceptButton");
         var moved = Callback("updateHotspotCallback");
         Assert.Equal(0, (int)moved["index"]);
         Assert.True((float)moved["initialPosition"]["x"] > 0.4f);
@@ -155,7 +155,7 @@ public class EditorTests : SceneTest
         Do(Send + "LoadHotspots " + Hotspots(one));
         Assert.True(Host.WaitUntil(() => !Overlay.gameObject.activeSelf, 5));
 
-        Do("click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/removeButton");
+        Do("click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/controlsContainer/removeButton");
         Assert.Contains("ExternalEval: communication.removeHotspotCallback(0);", log.ToString());
         Assert.Equal(string.Empty, Status);
     }
@@ -165,7 +165,11 @@ public class EditorTests : SceneTest
     {
         var panorama = Load("[]");
 
-        Do("click " + Editors + "PanoramaRotationEditor/initialSetButton", "drag PanoramaCamera 200 0", "wait 2", "click " + Editors + "commonControls/acceptButton");
+        // The editors' own buttons hide while the edit runs, and show again after it.
+        Do("click " + Editors + "PanoramaRotationEditor/controlsContainer/initialSetButton");
+        Assert.DoesNotContain("controlsContainer", Output("show"));
+        Do("drag PanoramaCamera 200 0", "wait 2", "click " + Editors + "commonControls/acceptButton");
+        Assert.Equal(7, Output("show").Split('\n').Count(line => line.Contains("controlsContainer/")));
         var rotations = Callback("setRotationsCallback")["data"];
         Assert.NotEqual(0f, (float)rotations[0]["rotation"]["y"]);
         Assert.Equal(ManPanoramaEditorViewer.GetInstance().CurrentZoom, (float)rotations[0]["zoom"]);
@@ -178,7 +182,7 @@ public class EditorTests : SceneTest
         var panorama = Load("[]");
 
         // The backward arrow is the first; its slider starts at its turn (180°, two steps of 90°).
-        Do("click " + Editors + "PanoramaPositionEditor/initialSetButton");
+        Do("click " + Editors + "PanoramaPositionEditor/controlsContainer/initialSetButton");
         Assert.Equal(2f, GameObject.Find(Editors + "PanoramaPositionEditor/rotationSliderField/rotationSlider").GetComponent<Slider>().value);
         Do("drag Canvas/UIPanorama/arrows/UIManPanoramaNavigationItem(Clone) 40 10", "choose " + Editors + "PanoramaPositionEditor/rotationSliderField/rotationSlider 1",
             "click " + Editors + "commonControls/acceptButton");
@@ -190,8 +194,8 @@ public class EditorTests : SceneTest
         Assert.True(Same(panorama["endPosition"], positions[1]));
 
         // A cancelled turn is put back.
-        Do("click " + Editors + "PanoramaPositionEditor/endSetButton", "choose " + Editors + "PanoramaPositionEditor/rotationSliderField/rotationSlider 3",
-            "click " + Editors + "commonControls/cancelButton", "click " + Editors + "PanoramaPositionEditor/endSetButton", "click " + Editors + "commonControls/acceptButton");
+        Do("click " + Editors + "PanoramaPositionEditor/controlsContainer/endSetButton", "choose " + Editors + "PanoramaPositionEditor/rotationSliderField/rotationSlider 3",
+            "click " + Editors + "commonControls/cancelButton", "click " + Editors + "PanoramaPositionEditor/controlsContainer/endSetButton", "click " + Editors + "commonControls/acceptButton");
         Assert.True(Same(panorama["endPosition"], Callback("setPositionsCallback")["data"][1]));
     }
 
@@ -200,11 +204,11 @@ public class EditorTests : SceneTest
     {
         // A POI the server doesn't have: the error shows in the status and the overlay goes.
         Load(Hotspots((0, 999, "Missing", 0.4f)));
-        Do("click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/viewButton");
+        Do("click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/controlsContainer/viewButton");
         Assert.True(Host.WaitUntil(() => Status.Contains("404"), 10));
         Assert.False(Overlay.gameObject.activeSelf);
 
-        Do(Send + "LoadHotspots " + Hotspots((0, 300, "Vessel", 0.4f)), "click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/viewButton");
+        Do(Send + "LoadHotspots " + Hotspots((0, 300, "Vessel", 0.4f)), "click " + Hotspot, "click " + Editors + "ManPanoramaHotspotEditor/controlsContainer/viewButton");
         Assert.True(Host.WaitUntil(() => Screen<UIHotspotCard>().gameObject.activeSelf && !Overlay.gameObject.activeSelf, 10));
         Do("show");
         Assert.Contains("Bifaz", log.ToString());
