@@ -68,9 +68,9 @@ public class CardTests : SceneTest
         Assert.Contains("GA event: Punto de interés/Bifaz", log.ToString());
 
         ClickNth("UICarouselItem(Clone)", 2);
-        Do("wait 1", "click Canvas/UIHotspotCard/playButton", "wait 0.5");
+        Do("wait 1", "click Canvas/UIHotspotCard/playButton");
         var video = card.GetComponentInChildren<UnityEngine.Video.VideoPlayer>(true);
-        Assert.True(video.isPlaying);
+        Assert.True(Host.WaitUntil(() => video.isPlaying, 10), log.ToString());
         Assert.Same(video.texture, Part(card, "rawImage").GetComponent<RawImage>().texture);
         Do("click Canvas/UIHotspotCard/pauseButton");
         Assert.False(video.isPlaying);

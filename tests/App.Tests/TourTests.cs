@@ -265,6 +265,8 @@ public class TourTests : SceneTest
 
         // The next start, with the setting kept, goes without the tutorial.
         Host.Reset();
+        log = new StringWriter();
+        Host.Out = log;
         StartViewer("mainMobile", RuntimePlatform.Android);
         Do(Home);
         Assert.False(Shown<MobileTutorial>());
