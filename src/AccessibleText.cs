@@ -27,17 +27,29 @@ public class AccessibleText : MonoBehaviour
 
     void Start()
     {
-        AccessibilityController.GetInstance().OnFontSizeChanged += (int units) => Recalculate(units);
+        AccessibilityController.GetInstance().OnFontSizeChanged += Recalculate;
         // The current size is also applied when the controller finishes loading.
-        Controller<AccessibilityController>.GetInstance().OnLoadCompleted+=(sender =>
+        Controller<AccessibilityController>.GetInstance().OnLoadCompleted += OnLoadCompleted;
+    }
+
+    void OnDestroy()
+    {
+        var accessibility = AccessibilityController.GetInstance();
+        if (accessibility != null)
         {
-            Recalculate(AccessibilityController.GetInstance().FontSizeUnitsWithFactorIncrement);
-        });
+            accessibility.OnFontSizeChanged -= Recalculate;
+            accessibility.OnLoadCompleted -= OnLoadCompleted;
+        }
     }
 
     #endregion
 
     #region Methods
+
+    private void OnLoadCompleted(ILoader sender)
+    {
+        Recalculate(AccessibilityController.GetInstance().FontSizeUnitsWithFactorIncrement);
+    }
 
     private void Recalculate(int units)
     {

@@ -78,8 +78,13 @@ public class AccordionElement : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        // Subscribe toggle events
-        toggle.onValueChanged.AddListener(value => Refresh());
+        // Subscribe toggle events. A change before Start has found the accordion (the collapse in
+        // a first OnEnable) has nothing to lay out against yet.
+        toggle.onValueChanged.AddListener(value =>
+        {
+            if (accordion)
+                Refresh();
+        });
 
         // Obtain layout element
         layoutElement = GetComponent<LayoutElement>();
@@ -97,6 +102,16 @@ public class AccordionElement : MonoBehaviour
 
         // Subscribe changes in font size to layout update
         AccessibilityController.GetInstance().OnFontSizeChanged += AccordionElement_OnFontSizeChanged;
+    }
+
+    private void OnDestroy()
+    {
+        if (accordion)
+            accordion.Remove(this);
+
+        var accessibility = AccessibilityController.GetInstance();
+        if (accessibility != null)
+            accessibility.OnFontSizeChanged -= AccordionElement_OnFontSizeChanged;
     }
 
     /// <summary>

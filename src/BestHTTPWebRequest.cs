@@ -218,6 +218,12 @@ public class BestHTTPWebRequest : WebRequest<HTTPRequest>, IRequest
                              Dictionary<string, string> headers, Action<IResponse> callback)
   {
     this.request = this.CreateRequest(path, HTTPMethods.Post);
+    // Each section becomes a part of a multipart form.
+    foreach (var parm in parms)
+    {
+      this.request.AddBinaryData(parm.sectionName, parm.sectionData, parm.fileName, parm.contentType);
+    }
+
     yield return context.StartCoroutine(this.Send(context, this.request, headers, callback));
   }
 
@@ -409,7 +415,7 @@ public class BestHTTPWebRequest : WebRequest<HTTPRequest>, IRequest
       }
     }
 
-    this.url = request.Uri.AbsolutePath;
+    this.url = request.Uri.AbsoluteUri;
     // Send starts the transfer; yielding on the request through context waits until BestHTTP stops
     // processing it.
     request.Send();

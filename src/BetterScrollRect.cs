@@ -72,6 +72,9 @@ public class BetterScrollRect : ScrollRect
 	// Must be called from scripts whenever you change the size of the adapter.
 	public virtual void Init<T>(ListAdapter<T> adapter) where T : class, ISizeableItem, new()
 	{
+		// A second Init drops the handler from the adapter it had.
+		if (this.adapter != null)
+			this.adapter.OnDataChanged -= AdapterDataChanged;
 		this.adapter = adapter;
 		this.adapter.OnDataChanged += AdapterDataChanged;
 
@@ -122,9 +125,13 @@ public class BetterScrollRect : ScrollRect
 		// Init indexes
 		endIndex = adapter.ChildCount - 1;
 
-		// Record the scrollbar, but delete original
-		hScrollbar = horizontalScrollbar;
-		vScrollbar = verticalScrollbar;
+		// Record the scrollbar, but delete original. A second Init finds the originals deleted and
+		// keeps the recorded ones.
+		if (!initialized)
+		{
+			hScrollbar = horizontalScrollbar;
+			vScrollbar = verticalScrollbar;
+		}
 		// Clearing the base references stops ScrollRect from driving these scrollbars, because
 		// content holds only the pooled views. UpdateCustomScrollbars sets them from data sizes
 		// instead.
@@ -136,7 +143,10 @@ public class BetterScrollRect : ScrollRect
 			if (loop)
 				hScrollbar.gameObject.SetActive(false);
 			else
+			{
+				hScrollbar.onValueChanged.RemoveListener(SetHorizontalPosition);
 				hScrollbar.onValueChanged.AddListener(SetHorizontalPosition);
+			}
 		}
 		if (vScrollbar)
 		{
@@ -144,7 +154,10 @@ public class BetterScrollRect : ScrollRect
 			if (loop)
 				vScrollbar.gameObject.SetActive(false);
 			else
+			{
+				vScrollbar.onValueChanged.RemoveListener(SetVerticalPosition);
 				vScrollbar.onValueChanged.AddListener(SetVerticalPosition);
+			}
 		}
 
 		// Gates LateUpdate and locks the ItemPool setter.
@@ -331,8 +344,10 @@ public class BetterScrollRect : ScrollRect
 			endIndex = (endIndex + 1) % adapter.DataCount;
 		else
 			endIndex = Mathf.Min(endIndex + 1, adapter.DataCount - 1);
-		// startIndex follows endIndex so the window keeps the same view count.
+		// startIndex follows endIndex so the window keeps the same view count, wrapping in loop mode.
 		startIndex = endIndex - (adapter.ChildCount - 1);
+		if (loop && startIndex < 0)
+			startIndex += adapter.DataCount;
 
 		// If no change return
 		if (oldStartIndex == startIndex && oldEndIndex == endIndex)
@@ -524,7 +539,7 @@ public class BetterScrollRect : ScrollRect
 
 	/// <summary>
 	/// Returns how far the view reaches past the viewport's right edge and below its bottom edge,
-	/// floored at 0, in world units.
+	/// floored at 0, in canvas units as the item sizes are.
 	/// </summary>
 	private Vector2 SubstractViewportSize(RectTransform item)
 	{
@@ -535,7 +550,7 @@ public class BetterScrollRect : ScrollRect
 		float width = corners[2].x - viewportCorners[2].x;
 
 		float height = viewportCorners[0].y - corners[0].y;
-		return new Vector2(Mathf.Max(0.00f, width), Mathf.Max(0.00f, height));
+		return new Vector2(Mathf.Max(0.00f, width), Mathf.Max(0.00f, height)) / canvas.scaleFactor;
 	}
 
 	private void AdapterDataChanged(BaseAdapter adapter)

@@ -45,8 +45,9 @@ public class CursorEnabler : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 	public void OnPointerEnter(PointerEventData eventData)
     {
         // index picks an entry in CursorManager's definitions. This object becomes the cursor
-        // owner.
-        Controller<CursorManager>.GetInstance().SetCursor(gameObject, index);
+        // owner, unless its button can't be used.
+        if (CursorCanBeEnabled)
+            Controller<CursorManager>.GetInstance().SetCursor(gameObject, index);
     }
 
     public void OnPointerExit(PointerEventData eventData)

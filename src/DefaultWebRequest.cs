@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Linq;
+using Newtonsoft.Json;
 
 using URL = System.String;
 
@@ -157,9 +158,9 @@ public class DefaultWebRequest : WebRequest<UnityWebRequest>, IRequest
     if (headers != null && headers.ContainsKey("Content-Type") &&
       headers["Content-Type"].Equals("application/json"))
     {
-      // Builds a flat object whose values are all JSON strings. For a=1 and b=x this gives {"a":
-      // "1","b": "x"}; an empty parms gives {}.
-      var data = string.Format("{{{0}}}", string.Join(",", parms.Select(p => string.Format("\"{0}\": \"{1}\"", p.Key, p.Value)).ToArray()));
+      // Builds a flat object whose values are all JSON strings, escaped as JSON writes them. For
+      // a=1 and b=x this gives {"a": "1","b": "x"}; an empty parms gives {}.
+      var data = string.Format("{{{0}}}", string.Join(",", parms.Select(p => string.Format("{0}: {1}", JsonConvert.ToString(p.Key), JsonConvert.ToString(p.Value))).ToArray()));
       // Same encoding as the JSON PUT path below.
       var rawData = RestAPI.Encoding.GetBytes(data);
 
@@ -320,7 +321,7 @@ public class DefaultWebRequest : WebRequest<UnityWebRequest>, IRequest
     if (headers != null && headers.ContainsKey("Content-Type") &&
       headers["Content-Type"].Equals("application/json"))
     {
-      var _data = string.Format("{{{0}}}", string.Join(",", parms.Select(p => string.Format("\"{0}\": \"{1}\"", p.Key, p.Value)).ToArray()));
+      var _data = string.Format("{{{0}}}", string.Join(",", parms.Select(p => string.Format("{0}: {1}", JsonConvert.ToString(p.Key), JsonConvert.ToString(p.Value))).ToArray()));
       data = RestAPI.Encoding.GetBytes(_data);
     }
     else
@@ -412,7 +413,7 @@ public class DefaultWebRequest : WebRequest<UnityWebRequest>, IRequest
       }
     }
 
-    // Unlike the BestHTTP back end, Url here is the full URL, including scheme, host and query.
+    // Url is the full URL, including scheme, host and query.
     this.url = request.url;
     // Yielding on Send suspends this coroutine until the transfer ends.
     yield return request.Send();

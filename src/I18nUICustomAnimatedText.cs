@@ -16,6 +16,13 @@ public class I18nUICustomAnimatedText : MonoBehaviour
         LocaleManager.GetInstance().OnCultureChanged += new LocaleManager.CultureHandler(CultureChanged);
     }
 
+    private void OnDestroy()
+    {
+        var localeManager = LocaleManager.GetInstance();
+        if (localeManager != null)
+            localeManager.OnCultureChanged -= CultureChanged;
+    }
+
     /// <summary>
     /// Shows the text for the current culture at once, without a fade.
     /// </summary>

@@ -17,13 +17,15 @@ public class JsonI18nBaseStringConverter : JsonConverter {
     }
 
     public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {
-        // Any other token, including a JSON null, throws NotImplementedException.
-        if (reader.TokenType == JsonToken.StartObject) {
+        // A JSON null reads as null; any other token throws NotImplementedException.
+        if (reader.TokenType == JsonToken.Null) {
+            return null;
+        } else if (reader.TokenType == JsonToken.StartObject) {
             return GetString(JObject.Load(reader));
         } else if (reader.TokenType == JsonToken.StartArray) {
             var list = JArray.Load(reader).Children().Select(j => GetString((JObject)j)).ToList();
-            // An empty array reads back as null, not as an empty list.
-            return list.Count == 0 ? null : (object)list;
+            // An empty array reads back as null, not as an empty list; an array member gets an array.
+            return list.Count == 0 ? null : objectType.IsArray ? list.ToArray() : (object)list;
         }
         throw new NotImplementedException();
     }

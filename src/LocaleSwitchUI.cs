@@ -45,8 +45,9 @@ public class LocaleSwitchUI : MonoBehaviour, IPointerClickHandler
 
     public virtual void OnPointerClick(PointerEventData eventData)
     {
-        // Clicks are ignored before loading finishes and when this culture is already current.
-        if (!localeManager.Loaded || localeManager.CurrentCulture.Equals(cultureInfo)) return;
+        // Clicks are ignored before loading finishes, when this culture is not loaded and when it
+        // is already current.
+        if (!localeManager.Loaded || cultureInfo == null || localeManager.CurrentCulture.Equals(cultureInfo)) return;
         localeManager.CurrentCulture = cultureInfo;
     }
 }

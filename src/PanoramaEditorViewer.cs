@@ -143,7 +143,7 @@ public abstract class PanoramaEditorViewer<T, U, V, W, X> : Controller<T>, IPano
     public float StartRotationZoom
     {
         get { return StartRotationData.Zoom; }
-        set { StartRotationData.Zoom = CurrentZoom; }
+        set { StartRotationData.Zoom = value; }
     }
 
     public RotationData EndRotationData
@@ -164,7 +164,7 @@ public abstract class PanoramaEditorViewer<T, U, V, W, X> : Controller<T>, IPano
     public float EndRotationZoom
     {
         get { return EndRotationData.Zoom; }
-        set { EndRotationData.Zoom = CurrentZoom; }
+        set { EndRotationData.Zoom = value; }
     }
 
     // Hotspots

@@ -21,6 +21,9 @@ public class RaycastMask : MonoBehaviour, ICanvasRaycastFilter
 	public bool IsRaycastLocationValid (Vector2 sp, Camera eventCamera)
 	{
 		var sprite = image.sprite;
+		// Without a sprite the image is a plain rect of its colour, opaque all over.
+		if (sprite == null)
+			return true;
 		Vector2 localPoint;
 		RectTransformUtility.ScreenPointToLocalPointInRectangle (rectTransform, sp, eventCamera, out localPoint);
 		// Local points are relative to the pivot; this moves the origin to the bottom-left corner.

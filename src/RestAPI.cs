@@ -366,9 +366,9 @@ public class RestAPI : Controller<RestAPI>
             parms.Add(p.Name, value != null ? value.ToString() : String.Empty);
           }
 
-          // Values are joined as their ToString text with no escaping applied here. For example, a
-          // field A = 1 and a null property B give "A=1&B=".
-          return String.Join("&", (from p in parms select String.Format("{0}={1}", p.Key, p.Value)).ToArray());
+          // Values are joined as their ToString text, URL-escaped. For example, a field A = "1 & 2"
+          // and a null property B give "A=1%20%26%202&B=".
+          return String.Join("&", (from p in parms select String.Format("{0}={1}", p.Key, Uri.EscapeDataString(p.Value ?? String.Empty))).ToArray());
         }
       case Format.Xml:
         string xml;

@@ -31,6 +31,8 @@ public class UIBanner : UIBaseScreen
     {
         base.ShowStarted(sender);
 
+        // Subscribed once, though the banner may be shown again while it shows.
+        DataLoader<LocaleManager, LocaleData>.GetInstance().OnCultureChanged -= OnCultureChanged;
         DataLoader<LocaleManager, LocaleData>.GetInstance().OnCultureChanged += OnCultureChanged;
 
         // Stops any auto-hide timer left from an earlier show before the timer restarts.

@@ -52,6 +52,8 @@ public class UIFadeInOut : MonoBehaviour
             gameObject.SetActive(true);
         }
 
+        // A fade-out still running stops, so its completion can't deactivate what now shows.
+        DOTween.Kill(canvasGroup);
         canvasGroup.DOFade(1, animTime).OnComplete(OnFadeInComplete);
     }
 
@@ -64,8 +66,9 @@ public class UIFadeInOut : MonoBehaviour
 
     public virtual void Stop()
     {
-        // Kill skips the completion callbacks, so fullAnim stays set and the object stays active.
+        // Kill skips the completion callbacks, so the object stays active; a pulse ends with it.
         DOTween.Kill(canvasGroup);
+        fullAnim = false;
     }
     #endregion
 

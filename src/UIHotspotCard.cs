@@ -515,6 +515,8 @@ public class UIHotspotCard : UILocalizableScreen<PoiData>
             UICarouselItem item = carouselPool.GetUsedItems<UICarouselItem>().FirstOrDefault();
             if (item != null)
             {
+                // Subscribed once, though the loop above may have subscribed it already.
+                item.OnImageLoaded -= FirstCarouselItem_OnImageLoaded;
                 item.OnImageLoaded += FirstCarouselItem_OnImageLoaded;
             }
         }
@@ -660,7 +662,10 @@ public class UIHotspotCard : UILocalizableScreen<PoiData>
     {
         base.HideStarted(sender);
 
-        // Returns expanded media to the card so the next show starts in card layout.
+        // Returns expanded media to the card so the next show starts in card layout; expanded, as
+        // its restore button does, which also gives the buttons their size back on mobile.
+        if (restoreButton.gameObject.activeSelf)
+            restoreButton.onClick.Invoke();
         RestoreMedia();
 
         //Bug #1800

@@ -83,25 +83,21 @@ public class UIHotspotCardResponsive : UIHostspotCardSubmodule
         // The right footer is used only when there is no text.
         rightPartFooter.SetActive(card.EmptyText);
         bool phoneSize = AppLogic.GetInstance() != null && AppLogic.GetInstance().IsMobilePlatform;
-        if (card.EmptyText)
+        if (card.EmptyText && !emptyCarousel)
         {
-            // With no text and no carousel, nothing below changes, so the layout from the previous
-            // call remains.
-            if (!emptyCarousel)
-            {
-                hotspotCardSize.SetContentSize(phoneSize, !card.EmptyText);
-                rightPartLayoutElement.preferredWidth = -1;
-                rightPartLayoutElement.flexibleWidth = 1;
-                // With no text, the left part moves under the media, without left padding and
-                // keeping its world position.
-                leftPart.transform.SetParent(rightPartFooter.transform,true);
-                leftPart.transform.SetAsLastSibling();
-                layoutGroup.padding.left = 0;
-            }
+            hotspotCardSize.SetContentSize(phoneSize, !card.EmptyText);
+            rightPartLayoutElement.preferredWidth = -1;
+            rightPartLayoutElement.flexibleWidth = 1;
+            // With no text, the left part moves under the media, without left padding and
+            // keeping its world position.
+            leftPart.transform.SetParent(rightPartFooter.transform,true);
+            leftPart.transform.SetAsLastSibling();
+            layoutGroup.padding.left = 0;
         }
         else
         {
-            // With text, the default widths, parent, order and padding are restored.
+            // With text, or with neither text nor media (the right part is then hidden), the
+            // default widths, parent, order and padding are restored.
             hotspotCardSize.SetContentSize(phoneSize, !card.EmptyText);
             rightPartLayoutElement.preferredWidth = rightPartLayoutDefaultWidth;
             rightPartLayoutElement.flexibleWidth = rightPartLayoutDefaultFlexibleWidth;

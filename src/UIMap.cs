@@ -115,7 +115,8 @@ public class UIMap : UIBaseScreen
         }
         else
         {
-            Show();
+            // Windowed, over the time asked for (0 shows it at once).
+            Show(animTime, Window.Delay);
         }
     }
 
@@ -130,7 +131,7 @@ public class UIMap : UIBaseScreen
         }
         else
         {
-            Hide();
+            Hide(animTime, Window.Delay);
         }
     }
 

@@ -59,6 +59,7 @@ public class UIPanorama : UIBaseScreen, IDisposable
     private PanoramaBaseData current;
     private NavigationDirection currentDirection;
     private Func<uint, IEnumerable<FileBase>> currentCallback;
+    private Calsazo.Download.DownloadQueue queue;
 
     // Properties
 
@@ -233,11 +234,11 @@ public class UIPanorama : UIBaseScreen, IDisposable
         sender.OnQueueProgress -= OnDataProgress;
         sender.OnQueueCompleted -= OnDataLoaded;
         
-        // Show hotspots
+        // Hotspots show unless the hotspot toggle hid them
 
         if (OnHotspotVisibilityChanged != null)
         {
-            OnHotspotVisibilityChanged(this, true);
+            OnHotspotVisibilityChanged(this, HotspotsVisible);
         }
         
         TriggerLoaded();
@@ -265,7 +266,7 @@ public class UIPanorama : UIBaseScreen, IDisposable
         {
             // The callback gets the panorama id and supplies extra files to load with the
             // panorama.
-            var queue = current.Load(currentCallback(current.Id));
+            queue = current.Load(currentCallback(current.Id));
             queue.OnQueueProgress += OnDataProgress;
             queue.OnQueueCompleted += OnDataLoaded;
             queue.Start();
@@ -337,6 +338,14 @@ public class UIPanorama : UIBaseScreen, IDisposable
 
         DisposeHotspots();
         DisposeNavigationItems();
+
+        // A queue still running when the screen hides no longer calls back into it.
+        if (queue != null)
+        {
+            queue.OnQueueProgress -= OnDataProgress;
+            queue.OnQueueCompleted -= OnDataLoaded;
+            queue = null;
+        }
 
         if (current != null)
         {

@@ -42,6 +42,13 @@ public class UIRouteButton : MonoBehaviour, IData<ThematicRouteData>, IPooleable
 		DataLoader<LocaleManager, LocaleData>.GetInstance().OnCultureChanged += OnCultureChanged;
 	}
 
+	private void OnDestroy()
+	{
+		var localeManager = DataLoader<LocaleManager, LocaleData>.GetInstance();
+		if (localeManager != null)
+			localeManager.OnCultureChanged -= OnCultureChanged;
+	}
+
 	private void OnCultureChanged(LocaleManager sender, CultureInfo currentCulture)
 	{
 		titleLabel.text = this.data.Title[currentCulture];

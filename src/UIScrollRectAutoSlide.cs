@@ -37,8 +37,10 @@ public class UIScrollRectAutoSlide : MonoBehaviour
             // Negative when the content grew. For example, 1000 to 1200 gives -200.
             float diff = lastSize - size;
             // Shift by the change as a fraction of the new size to keep the visible content in
-            // place: -200 / 1200 moves the position down by about 0.167.
-            scrollRect.verticalNormalizedPosition = scrollRect.verticalNormalizedPosition + (diff / size);
+            // place: -200 / 1200 moves the position down by about 0.167. Empty content has no
+            // place to keep.
+            if (size != 0)
+                scrollRect.verticalNormalizedPosition = scrollRect.verticalNormalizedPosition + (diff / size);
             lastSize = size;
         }
     }

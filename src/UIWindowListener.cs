@@ -28,7 +28,8 @@ public class UIWindowListener : MonoBehaviour
 
     /// <summary>
     /// The first enable is skipped because Start subscribes after the first frame. Later re-enables
-    /// subscribe here, matching the unsubscribe in OnDisable.
+    /// subscribe here, matching the unsubscribe in OnDisable, also when a deactivation during the
+    /// first frame stopped Start before it subscribed.
     /// </summary>
     private void OnEnable()
     {
@@ -49,13 +50,13 @@ public class UIWindowListener : MonoBehaviour
 
     private IEnumerator Start()
     {
+        initialized = true;
+
         // Show and hide starts during the first frame are not forwarded to the linked objects.
         yield return new WaitForEndOfFrame();
 
         window.OnShowStarted += window_OnShowStarted;
         window.OnHideStarted += window_OnHideStarted;
-
-        initialized = true;
     }
 
     private void window_OnShowStarted(UIWindow sender)

@@ -93,6 +93,28 @@ public class CardTests : SceneTest
         Assert.Equal("Borde retocado", Label("Canvas/UIHotspotCard/selectedImageDescriptionGO/selectedImageDescriptionText"));
     }
 
+    // On a phone, expand doubles the card's restore and pause buttons and restore halves them
+    // again, also when the card closes expanded.
+    [Fact]
+    public void OnAPhoneTheExpandedCardsButtonsKeepTheirSizeFromShowToShow()
+    {
+        StartViewer(R.Scene.mainMobile, RuntimePlatform.Android);
+        Do("click Canvas/UIHomeScreen/button");
+        Assert.True(Host.WaitUntil(() => GameObject.Find("Raedera (301)") != null, 10), log.ToString());
+        var card = Screen<UIHotspotCard>();
+        Func<string> expanded = () =>
+        {
+            Do("click Canvas/UIPanorama/hotspots/Raedera (301)");
+            Assert.True(Host.WaitUntil(() => card.Window.Status == UIWindow.State.Visible, 10), log.ToString());
+            Do("wait 0.5", "click Canvas/UIHotspotCard/expandButton", "wait 2");
+            return Output("inspect " + PathOf(Part(card, "restoreButton").transform));
+        };
+
+        var first = expanded();
+        Do("click Canvas/UIHotspotCard/closeButton", "wait 1");
+        Assert.Equal(first, expanded());
+    }
+
     // V9: expanding an image whose POI has a plain panorama shows its tiles; close removes them.
     [Fact]
     public void PlainPanoramaExplorerShowsTilesAndCloses()
@@ -173,6 +195,26 @@ public class CardTests : SceneTest
         Assert.Equal("Vaso campaniforme", Label("Canvas/UIHotspotCard/titleLabel"));
     }
 
+    // The request layer sends values whole: a quote in a JSON body (DefaultWebRequest's), an
+    // ampersand and spaces in a form body; a null text in the data reads as none.
+    [Fact]
+    public void RequestsSendTheirValuesWholeAndReadNullTexts()
+    {
+        StartViewer();
+        var api = RestAPI.GetInstance();
+        Assert.Equal("Query=Dama%20%26%20%22oferente%22&Language=es&IncludeUnpublished=False",
+            api.Serialize(RestAPI.Format.FormUrlEncoded, new QueryData { Query = "Dama & \"oferente\"", Language = "es" }));
+        Assert.Null(api.Deserialize<PoiData>(RestAPI.Format.Json, "{\"description\": null}").Description);
+
+        IResponse answer = null;
+        var headers = new Dictionary<string, string> { ["X-CSRF-Token"] = content.Get("api_token_endpoint") };
+        api.Post(new DefaultWebRequest(), RestAPI.Format.Json, RestAPI.Format.Json, content.Url("api_poi_search_endpoint", "json"),
+            new Dictionary<string, string> { ["query"] = "oferente\"", ["language"] = "es" }, response => answer = response, response => answer = response, headers);
+        Assert.True(Host.WaitUntil(() => answer != null, 10), log.ToString());
+        Assert.Equal(200L, answer.Code);
+        Assert.Equal("[]", answer.Text);
+    }
+
     // FilterSearch: no section gives every published result (in pages of four), a section its
     // POIs (a sub-section only its own: above); an empty query sends nothing.
     [Theory]
@@ -251,9 +293,12 @@ public class CardTests : SceneTest
         OpenCard("Bifaz (300)");
         var title = GameObject.Find("Canvas/UIHotspotCard/titleLabel").GetComponent<Text>();
         var size = title.fontSize;
-        Do("click Canvas/UIHeader/accessibility/fontSize2", "wait 0.5");
+        // A navigation section gone leaves its accordion and the font size.
+        UnityEngine.Object.Destroy(GameObject.Find("Canvas/UINavigation/defaultItemsContainer/items/Antigüedad"));
+        Do("wait 0.1", "click Canvas/UIHeader/accessibility/fontSize2", "wait 0.5");
         Assert.Equal(2, AccessibilityController.GetInstance().FontSizeUnitsIncrement);
         Assert.Equal(size + 2, title.fontSize);
+        Assert.DoesNotContain("Coroutine couldn't be started", log.ToString());
         Do("click Canvas/UIHeader/infoButton", "wait 1");
         var about = Screen<UIAboutScreen>();
         Assert.Equal(UIWindow.State.Visible, about.Window.Status);

@@ -140,6 +140,31 @@ public class WidgetTests : SceneTest
         Assert.True(Find<BetterScrollRect>("Canvas/lists").IsEnabled);
     }
 
+    // In loop mode the list runs on past its last row to its first, and back again: each view
+    // shows five rows in the ring's order.
+    [Fact]
+    public void ALoopingListWrapsRoundItsRows()
+    {
+        Start();
+        Func<List<int>> shown = () => GameObject.Find("Canvas/lists/list/viewport/content").GetComponentsInChildren<RowView>().Select(v => v.Data.Id).ToList();
+        typeof(BetterScrollRect).GetField("loop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Find<BetterScrollRect>("Canvas/lists"), true);
+        Do("click Canvas/lists/list");
+        var seen = new List<List<int>>();
+        // On until the view holds both ends, then back.
+        for (var i = 0; i < 12 && !(shown().Contains(19) && shown().Contains(0)); i++)
+        {
+            Do("scroll -2.5", "wait 0.1");
+            seen.Add(shown());
+        }
+        for (var i = 0; i < 4; i++)
+        {
+            Do("scroll 2.5", "wait 0.1");
+            seen.Add(shown());
+        }
+        Assert.All(seen, rows => Assert.Equal(Enumerable.Range(rows[0], 5).Select(id => id % 20), rows));
+        Assert.Contains(seen, rows => rows.Contains(0) && rows.Contains(19));
+    }
+
     [Fact]
     public void ABetterToggleGroupReportsEachNewlyActiveToggle()
     {
@@ -275,6 +300,10 @@ public class WidgetTests : SceneTest
         Assert.Contains("icon [Toggle off]", Output("show"));
         Do("click Canvas/layout/bounds/icon 10 50");
         Assert.Contains("icon [Toggle on]", Output("show"));
+        // Without a sprite it is a plain rect that takes clicks all over.
+        Find<Image>("Canvas/layout/bounds/icon").sprite = null;
+        Do("click Canvas/layout/bounds/icon 40 50");
+        Assert.Contains("icon [Toggle off]", Output("show"));
     }
 
     [Fact]
@@ -286,6 +315,10 @@ public class WidgetTests : SceneTest
         Do("wait 0.02");
         Assert.Contains("preferred (300.0, -1.0)", Output("inspect Canvas/layout/scroll"));
         Assert.Equal(1 - 200 / 1200f, Find<ScrollRect>("Canvas/layout/scroll").verticalNormalizedPosition, 4);
+        // Emptied, it keeps a place it can scroll to.
+        content.sizeDelta = new Vector2(300, 0);
+        Do("wait 0.02");
+        Assert.True(float.IsFinite(Find<ScrollRect>("Canvas/layout/scroll").verticalNormalizedPosition));
         Assert.Contains("anchors (1.0, 1.0, 1.0, 1.0)", Output("inspect Canvas/popup"));
         Assert.Contains("Canvas/popup: popup", Output("show").Split('\n').Where(l => l.StartsWith("Canvas/")).Last());
         Assert.Contains("texture 64x720", Output("inspect Canvas/layout/glass/rawImage"));
@@ -336,6 +369,9 @@ public class WidgetTests : SceneTest
         Assert.Contains("Canvas/texts/toast: toast", Output("show"));
         Do("wait 1.05");
         Assert.Contains("toast: inactive", Output("inspect Canvas/texts/toast"));
+        // Faded in again while it fades out, it shows its pulse whole.
+        Do("click Canvas/texts/fade", "wait 1.5", "click Canvas/texts/fade", "wait 0.8");
+        Assert.Contains("Canvas/texts/toast: toast", Output("show"));
     }
 
     // V22: the setting widgets save what the visitor sets through SettingsController and load it

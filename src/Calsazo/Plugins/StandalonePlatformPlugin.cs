@@ -16,7 +16,9 @@ namespace Calsazo.Plugins
 		{
 			this.listenerName = listenerName;
 
-			this.SetListenerName(listenerName);
+			// Looked up here rather than through the overridable SetListenerName, which a native
+			// plugin can only take once its own constructor has made its instance.
+			this.listener = GameObject.Find(this.listenerName);
 		}
 
 		private GameObject Listener

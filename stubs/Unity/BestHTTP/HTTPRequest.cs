@@ -44,6 +44,7 @@ namespace BestHTTP
     readonly HTTPMethods method;
     readonly List<KeyValuePair<string, string>> headers = new List<KeyValuePair<string, string>>();
     readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+    readonly List<IMultipartFormSection> binaries = new List<IMultipartFormSection>();
     Task<HttpAnswer> task;
     CancellationTokenSource cancel;
     int sentFrame;
@@ -54,11 +55,30 @@ namespace BestHTTP
 
     public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
 
+    // With binary data the form goes as multipart/form-data, its fields as plain parts.
+    public void AddBinaryData(string fieldName, byte[] content, string fileName, string mimeType) =>
+      binaries.Add(new Part(fieldName, content, fileName, mimeType));
+
+    sealed class Part : IMultipartFormSection
+    {
+      public string sectionName { get; }
+      public byte[] sectionData { get; }
+      public string fileName { get; }
+      public string contentType { get; }
+      public Part(string name, byte[] data, string file, string type) { sectionName = name; sectionData = data; fileName = file; contentType = type; }
+    }
+
     public HTTPRequest Send()
     {
       byte[] body = RawData;
       string type = null;
-      if (body == null && fields.Count > 0)
+      if (body == null && binaries.Count > 0)
+      {
+        var boundary = Encoding.ASCII.GetString(UnityWebRequest.GenerateBoundary());
+        body = UnityWebRequest.Multipart(fields.Select(f => (IMultipartFormSection)new Part(f.Key, Encoding.UTF8.GetBytes(f.Value), null, null)).Concat(binaries), boundary);
+        type = "multipart/form-data; boundary=" + boundary;
+      }
+      else if (body == null && fields.Count > 0)
       {
         body = Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))));
         type = "application/x-www-form-urlencoded";

@@ -87,9 +87,19 @@ namespace UnityEngine.Networking
     public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections, byte[] boundary)
     {
       var b = Encoding.ASCII.GetString(boundary);
+      return new UnityWebRequest(uri, kHttpVerbPOST)
+      {
+        uploadHandler = new UploadHandlerRaw(Multipart(multipartFormSections, b)) { type = "multipart/form-data; boundary=" + b },
+        downloadHandler = new DownloadHandlerBuffer()
+      };
+    }
+
+    // The multipart/form-data body of the sections (BestHTTP's binary fields too).
+    internal static byte[] Multipart(IEnumerable<IMultipartFormSection> sections, string b)
+    {
       var body = new MemoryStream();
       void Write(string s) { var bytes = Encoding.UTF8.GetBytes(s); body.Write(bytes, 0, bytes.Length); }
-      foreach (var section in multipartFormSections)
+      foreach (var section in sections)
       {
         Write("--" + b + "\r\nContent-Disposition: form-data; name=\"" + section.sectionName + "\"" +
           (section.fileName != null ? "; filename=\"" + section.fileName + "\"" : "") + "\r\n");
@@ -99,11 +109,7 @@ namespace UnityEngine.Networking
         Write("\r\n");
       }
       Write("--" + b + "--\r\n");
-      return new UnityWebRequest(uri, kHttpVerbPOST)
-      {
-        uploadHandler = new UploadHandlerRaw(body.ToArray()) { type = "multipart/form-data; boundary=" + b },
-        downloadHandler = new DownloadHandlerBuffer()
-      };
+      return body.ToArray();
     }
 
     public static byte[] GenerateBoundary()
