@@ -666,7 +666,8 @@ public class UIHotspotCard : UILocalizableScreen<PoiData>
         // its restore button does, which also gives the buttons their size back on mobile.
         if (restoreButton.gameObject.activeSelf)
             restoreButton.onClick.Invoke();
-        RestoreMedia();
+        else
+            RestoreMedia();
 
         //Bug #1800
         InterfaceManager.GetInstance().GetScreen<UIPanorama>().InputController.IsEnabled = true;
