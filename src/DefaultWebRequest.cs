@@ -321,8 +321,8 @@ public class DefaultWebRequest : WebRequest<UnityWebRequest>, IRequest
     if (headers != null && headers.ContainsKey("Content-Type") &&
       headers["Content-Type"].Equals("application/json"))
     {
-      var _data = string.Format("{{{0}}}", string.Join(",", parms.Select(p => string.Format("{0}: {1}", JsonConvert.ToString(p.Key), JsonConvert.ToString(p.Value))).ToArray()));
-      data = RestAPI.Encoding.GetBytes(_data);
+      var json = string.Format("{{{0}}}", string.Join(",", parms.Select(p => string.Format("{0}: {1}", JsonConvert.ToString(p.Key), JsonConvert.ToString(p.Value))).ToArray()));
+      data = RestAPI.Encoding.GetBytes(json);
     }
     else
     {
