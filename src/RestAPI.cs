@@ -308,8 +308,7 @@ public class RestAPI : Controller<RestAPI>
   /// </summary>
   public T CreateRequest<T>() where T : IRequest, new()
   {
-    var request = Activator.CreateInstance<T>();
-    return request;
+    return Activator.CreateInstance<T>();
   }
 
   private void CheckRequest(IRequest request, Action<IResponse> successCallback, Action<IResponse> errorCallback = null)
