@@ -64,12 +64,12 @@ public class CacheManager
         return Path.Combine(dataPath, item.RelativePath);
     }
 
-    public DateTime GetFromUnixDateTime(ICacheable cache)
+    public DateTime GetFromUnixDateTime(ICacheable item)
     {
         // The epoch is treated as UTC and returned in local time. A Timestamp of 3600 gives 01:00
         // UTC on 1 January 1970.
         var dtDateTime = new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-        return dtDateTime.AddSeconds(cache.Timestamp);
+        return dtDateTime.AddSeconds(item.Timestamp);
     }
 
     public bool HasToUpdate(ICacheable item)
