@@ -35,7 +35,7 @@ public class NodeData
     }
     
     /// <summary>
-    /// Lazily strips anything shaped like a tag: "&lt;b&gt;Hall&lt;/b&gt; 2" becomes "Hall 2".
+    /// Strips anything shaped like a tag: "&lt;b&gt;Hall&lt;/b&gt; 2" becomes "Hall 2".
     /// Throws if data is null.
     /// </summary>
     protected I18nBaseString GetSafeString(I18nBaseString data)
