@@ -37,8 +37,7 @@ namespace Calsazo.Media.Element
                 // The image is assumed to be centered in the texture. For example, Data 300x200 in
                 // a 512x256 texture gives width 0.586, height 0.781, x 0.207 and y 0.109. It needs
                 // a loaded Texture; in FileSystem mode Texture stays null.
-                Rect rect;
-                rect = new Rect();
+                var rect = new Rect();
                 rect.width = (float)Data.Width / this.Texture.width;
                 rect.height = (float)Data.Height / this.Texture.height;
                 rect.x = (1f - rect.width) / 2f;
