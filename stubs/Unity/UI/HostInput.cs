@@ -1,6 +1,6 @@
 // Stands in for the event system's input module and for the screen: the host's pointer, typing and choosing
 // commands reach the UI handlers through ExecuteEvents as Unity's StandaloneInputModule sends them, and `show` and
-// `inspect` are the plain renderer (HOST_API.md, PLAN.md "Host input and output").
+// `inspect` are the plain renderer (README.md, "Input").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
