@@ -84,33 +84,33 @@ public static class UIAnimatedWindowExtensions
 		// The destination copies the source's AnimTime so both halves of the transition last
 		// equally long.
 		destination.AnimTime = source.AnimTime;
-		UIWindowPositionSlideEffect s1 = source.GetEffect<UIWindowPositionSlideEffect>();
-		UIWindowPositionSlideEffect d1 = destination.GetEffect<UIWindowPositionSlideEffect>();
+		UIWindowPositionSlideEffect sourceSlideEffect = source.GetEffect<UIWindowPositionSlideEffect>();
+		UIWindowPositionSlideEffect destinationSlideEffect = destination.GetEffect<UIWindowPositionSlideEffect>();
 
-		if (!s1 || !d1)
+		if (!sourceSlideEffect || !destinationSlideEffect)
 		{
 			Debug.LogError("Both source and destination must have a '" +
 							typeof(UIWindowPositionSlideEffect) + "' attached");
 			return;
 		}
 
-		s1.enabled = true;
-		d1.enabled = true;
+		sourceSlideEffect.enabled = true;
+		destinationSlideEffect.enabled = true;
 
-		s1.Orientation = orientation;
-		s1.Units = UIWindowPositionSlideEffect.UnitType.Viewport;
+		sourceSlideEffect.Orientation = orientation;
+		sourceSlideEffect.Units = UIWindowPositionSlideEffect.UnitType.Viewport;
 		// Offsets are in viewport widths or heights. Hide plays effects in reverse, so the source
 		// leaves toward its offset while the destination enters from the opposite sign. For
 		// example, forward sends the source to -1 and brings the destination in from +1.
-		s1.StartOffset = forward ? -1 : 1;
+		sourceSlideEffect.StartOffset = forward ? -1 : 1;
 
-		d1.Orientation = orientation;
-		d1.Units = UIWindowPositionSlideEffect.UnitType.Viewport;
+		destinationSlideEffect.Orientation = orientation;
+		destinationSlideEffect.Units = UIWindowPositionSlideEffect.UnitType.Viewport;
 
 		// Puts the destination back at its local origin so an offset left over from an earlier
 		// transition does not carry in.
 		destination.Target.Transform.localPosition = Vector3.zero;
-		d1.StartOffset = forward ? 1 : -1;
+		destinationSlideEffect.StartOffset = forward ? 1 : -1;
 
 		DoAnimate(source, destination, sourceEase, destinationEase);
 	}
@@ -165,67 +165,67 @@ public static class UIAnimatedWindowExtensions
 		});
 
 		destination.AnimTime = source.AnimTime;
-		UIWindowSlideEffect s2 = source.GetEffect<UIWindowSlideEffect>();
-		UIWindowSlideEffect d2 = destination.GetEffect<UIWindowSlideEffect>();
+		UIWindowSlideEffect sourceSlideEffect = source.GetEffect<UIWindowSlideEffect>();
+		UIWindowSlideEffect destinationSlideEffect = destination.GetEffect<UIWindowSlideEffect>();
 
-		s2.enabled = true;
-		d2.enabled = true;
+		sourceSlideEffect.enabled = true;
+		destinationSlideEffect.enabled = true;
 
-		s2.Delay = .25f;
-		s2.Length = 2f / 3f;
+		sourceSlideEffect.Delay = .25f;
+		sourceSlideEffect.Length = 2f / 3f;
 
-		d2.Delay = .25f;
-		d2.Length = 2f / 3f;
+		destinationSlideEffect.Delay = .25f;
+		destinationSlideEffect.Length = 2f / 3f;
 
-		UIWindowScaleEffect s3 = source.GetEffect<UIWindowScaleEffect>();
-		UIWindowScaleEffect d3 = destination.GetEffect<UIWindowScaleEffect>();
+		UIWindowScaleEffect sourceScaleEffect = source.GetEffect<UIWindowScaleEffect>();
+		UIWindowScaleEffect destinationScaleEffect = destination.GetEffect<UIWindowScaleEffect>();
 
 		// If scale or fade is missing, it returns with the slide effects already enabled but
 		// nothing played.
-		if (!s3 || !d3)
+		if (!sourceScaleEffect || !destinationScaleEffect)
 		{
 			Debug.LogError("Both source and destination must have a '" +
 							typeof(UIWindowScaleEffect) + "' attached");
 			return;
 		}
 
-		s3.enabled = true;
-		d3.enabled = true;
+		sourceScaleEffect.enabled = true;
+		destinationScaleEffect.enabled = true;
 
-		s3.Delay = 0;
-		s3.Length = .25f;
+		sourceScaleEffect.Delay = 0;
+		sourceScaleEffect.Length = .25f;
 		// With From at sourceScale and To at 1, the hiding source shrinks toward sourceScale and
 		// the destination grows from it. For example, .5 means half size.
-		s3.From = sourceScale;
-		s3.To = 1;
+		sourceScaleEffect.From = sourceScale;
+		sourceScaleEffect.To = 1;
 
-		d3.Delay = .75f;
-		d3.Length = 1;
-		d3.From = sourceScale;
-		d3.To = 1;
+		destinationScaleEffect.Delay = .75f;
+		destinationScaleEffect.Length = 1;
+		destinationScaleEffect.From = sourceScale;
+		destinationScaleEffect.To = 1;
 
-		UIWindowFadeEffect s4 = source.GetEffect<UIWindowFadeEffect>();
-		UIWindowFadeEffect d4 = destination.GetEffect<UIWindowFadeEffect>();
+		UIWindowFadeEffect sourceFadeEffect = source.GetEffect<UIWindowFadeEffect>();
+		UIWindowFadeEffect destinationFadeEffect = destination.GetEffect<UIWindowFadeEffect>();
 
-		if (!s4 || !d4)
+		if (!sourceFadeEffect || !destinationFadeEffect)
 		{
 			Debug.LogError("Both source and destination must have a '" +
 							typeof(UIWindowFadeEffect) + "' attached");
 			return;
 		}
 
-		s4.enabled = true;
-		d4.enabled = true;
+		sourceFadeEffect.enabled = true;
+		destinationFadeEffect.enabled = true;
 
-		s4.Delay = 0;
-		s4.Length = .25f;
-		s4.From = sourceAlpha;
-		s4.To = 1;
+		sourceFadeEffect.Delay = 0;
+		sourceFadeEffect.Length = .25f;
+		sourceFadeEffect.From = sourceAlpha;
+		sourceFadeEffect.To = 1;
 
-		d4.Delay = .75f;
-		d4.Length = 1;
-		d4.From = sourceAlpha;
-		d4.To = 1;
+		destinationFadeEffect.Delay = .75f;
+		destinationFadeEffect.Length = 1;
+		destinationFadeEffect.From = sourceAlpha;
+		destinationFadeEffect.To = 1;
 
 		// Passing false keeps the slide, scale and fade setup above. Easing is always linear here,
 		// whatever eases the caller holds.
@@ -311,25 +311,25 @@ public static class UIAnimatedWindowExtensions
 			e.DoReset(true);
 		});
 
-		UIWindowRotateEffect s5 = source.GetEffect<UIWindowRotateEffect>();
-		UIWindowRotateEffect d5 = destination.GetEffect<UIWindowRotateEffect>();
+		UIWindowRotateEffect sourceRotateEffect = source.GetEffect<UIWindowRotateEffect>();
+		UIWindowRotateEffect destinationRotateEffect = destination.GetEffect<UIWindowRotateEffect>();
 
-		if (!s5 || !d5)
+		if (!sourceRotateEffect || !destinationRotateEffect)
 		{
 			Debug.LogError("Both source and destination must have a '" +
 							typeof(UIWindowRotateEffect) + "' attached");
 			return;
 		}
 
-		s5.enabled = true;
-		d5.enabled = true;
+		sourceRotateEffect.enabled = true;
+		destinationRotateEffect.enabled = true;
 
 		// Horizontal flips turn about Y and vertical flips about X.
-		s5.Axis = orientation == UIWindowSlideEffect.OrientationType.Horizontal ? UIWindowRotateEffect.AxisType.Y : UIWindowRotateEffect.AxisType.X;
-		s5.Delay = 0;
-		s5.Length = .5f;
-		s5.From = 90;
-		s5.To = 0;
+		sourceRotateEffect.Axis = orientation == UIWindowSlideEffect.OrientationType.Horizontal ? UIWindowRotateEffect.AxisType.Y : UIWindowRotateEffect.AxisType.X;
+		sourceRotateEffect.Delay = 0;
+		sourceRotateEffect.Length = .5f;
+		sourceRotateEffect.From = 90;
+		sourceRotateEffect.To = 0;
 
 		// Only the pivot on the flip's axis changes and the other is kept. Nothing here restores
 		// it afterward.
@@ -338,11 +338,11 @@ public static class UIAnimatedWindowExtensions
 		else
 			source.Target.RectTransform.pivot = new Vector2( source.Target.RectTransform.pivot.x, GetPivot(pivot, orientation));
 
-		d5.Axis = orientation == UIWindowSlideEffect.OrientationType.Horizontal ? UIWindowRotateEffect.AxisType.Y : UIWindowRotateEffect.AxisType.X;
-		d5.Delay = .5f;
-		d5.Length = 1;
-		d5.From = 90;
-		d5.To = 0;
+		destinationRotateEffect.Axis = orientation == UIWindowSlideEffect.OrientationType.Horizontal ? UIWindowRotateEffect.AxisType.Y : UIWindowRotateEffect.AxisType.X;
+		destinationRotateEffect.Delay = .5f;
+		destinationRotateEffect.Length = 1;
+		destinationRotateEffect.From = 90;
+		destinationRotateEffect.To = 0;
 
 		if (orientation == UIWindowSlideEffect.OrientationType.Horizontal)
 			destination.Target.RectTransform.pivot = new Vector2(GetPivot(pivot, orientation), destination.Target.RectTransform.pivot.y);
