@@ -35,7 +35,7 @@ public class UIHeader : UIBaseScreen
     {
         base.Awake();
         // Only the first container is visible at start.
-        SetContainer(0);
+        SetContainer(Container.NavigatorVisible);
         logoButton.onClick.AddListener(() =>
         {
             // The logo acts only during a course, and asks for confirmation before leaving it.
