@@ -98,13 +98,13 @@ public class UICarouselItem : UIManTab<object>
 
         if (Data is ImageData)
         {
-            var id = ((ImageData)Data);
-            image = MediaLibrary.Instance.Resolve(id, imageSettings);
+            var imageData = (ImageData)Data;
+            image = MediaLibrary.Instance.Resolve(imageData, imageSettings);
             rawImage.uvRect = image.UvRect;
             rawImage.texture = image.Texture;
 
             // Float division keeps the fractional ratio, e.g. 1920 by 1080 gives about 1.78.
-            fitter.aspectRatio = (float)id.Width / (float)id.Height;
+            fitter.aspectRatio = (float)imageData.Width / (float)imageData.Height;
         }
         else if (Data is VideoThumbnailData)
         {
