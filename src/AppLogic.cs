@@ -362,9 +362,9 @@ public class AppLogic : BaseAppLogic<AppLogic>
 			if (canBack)
 				return;
 
-			var modal = DataLoader<LocaleManager, LocaleData>.GetInstance().GetText("app_exit");
+			var message = DataLoader<LocaleManager, LocaleData>.GetInstance().GetText("app_exit");
 			
-			Controller<InterfaceManager>.GetInstance().GetScreen<UIManModalWindow>().Show(modal, () => 
+			Controller<InterfaceManager>.GetInstance().GetScreen<UIManModalWindow>().Show(message, () => 
 	        {
 	        	Application.Quit();
 			}, () => { });
@@ -1045,9 +1045,9 @@ public class AppLogic : BaseAppLogic<AppLogic>
 	{
 		Debug.LogError("ERROR: " + response.Error);
 
-		var modal = DataLoader<LocaleManager, LocaleData>.GetInstance().GetText("error_no_connection");
+		var message = DataLoader<LocaleManager, LocaleData>.GetInstance().GetText("error_no_connection");
 
-		Controller<InterfaceManager>.GetInstance().GetScreen<UIModalWindow>().Show(modal, () => callback());
+		Controller<InterfaceManager>.GetInstance().GetScreen<UIModalWindow>().Show(message, () => callback());
 	}
 
 	private void RetrieveData ()
