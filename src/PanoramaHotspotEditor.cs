@@ -153,7 +153,7 @@ public abstract partial class PanoramaHotspotEditor<T, U, V, W> : PanoramaEditor
 		else
 		{
 			// Kept because Unselect clears selectedHotspot, but the host still needs the index.
-			V cachedResult = this.selectedHotspot;
+			V cachedHotspot = this.selectedHotspot;
 
 			if (this.IsNew)
 			{
@@ -162,7 +162,7 @@ public abstract partial class PanoramaHotspotEditor<T, U, V, W> : PanoramaEditor
 				this.Pool.Return(this.selectedHotspot);
 				this.Unselect();
 
-				this.Viewer.Communication.NotifyHotspotRemove(cachedResult.Data.Index);
+				this.Viewer.Communication.NotifyHotspotRemove(cachedHotspot.Data.Index);
 			}
 			else
 			{
@@ -229,11 +229,11 @@ public abstract partial class PanoramaHotspotEditor<T, U, V, W> : PanoramaEditor
 		Controller<InterfaceManager>.GetInstance().GetScreen<UILoadingScreen>().SetText(LocaleManager.GetInstance().GetText("editor_busy"));
 
 		// Captured before Unselect clears the selection.
-		V cachedResult = this.selectedHotspot;
+		V cachedHotspot = this.selectedHotspot;
 
 		this.Unselect();
 
-		this.Viewer.Communication.NotifyHotspotRemove(cachedResult.Data.Index);
+		this.Viewer.Communication.NotifyHotspotRemove(cachedHotspot.Data.Index);
 	}
 
 	private void SizeSliderClick(float value)
