@@ -107,10 +107,10 @@ public abstract class BaseAppLogic<T> : Controller<T>, IAppLogic where T : Loade
         InterfaceManager.GetInstance().GetScreen<UILoadingScreen>().Show(UILoadingScreen.Mode.Overlay);
         IEnumerable<Image> thumbnails = MediaLibrary.GetInstance().GetElements(poi.GetImagesByTag("thumbnail"), CreateSettings(MediaLibrary.LoadMode.FileSystem));
         // Each video's thumbnail is taken from its entry for the current culture.
-        IEnumerable<Image> videos = MediaLibrary.GetInstance().GetElements(poi.Videos.Select<LocalizableVideoThumbnailData, ImageData>(v => v[DataLoader<LocaleManager, LocaleData>.GetInstance().CurrentCulture].ImageGroup.Find("thumbnail")), CreateSettings(MediaLibrary.LoadMode.FileSystem));
+        IEnumerable<Image> videoThumbnails = MediaLibrary.GetInstance().GetElements(poi.Videos.Select<LocalizableVideoThumbnailData, ImageData>(v => v[DataLoader<LocaleManager, LocaleData>.GetInstance().CurrentCulture].ImageGroup.Find("thumbnail")), CreateSettings(MediaLibrary.LoadMode.FileSystem));
         List<DownloadRequest> downloads = new List<DownloadRequest>();
         downloads.AddRange(MediaLibrary.GetInstance().GetDownloads(thumbnails));
-        downloads.AddRange(MediaLibrary.GetInstance().GetDownloads(videos));
+        downloads.AddRange(MediaLibrary.GetInstance().GetDownloads(videoThumbnails));
         // Panorama input stays off while the overlay is up. This method never turns it back on.
         InterfaceManager.GetInstance().GetScreen<UIPanorama>().InputController.IsEnabled = false;
         DownloadQueue queue = new DownloadQueue();
