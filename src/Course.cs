@@ -45,7 +45,7 @@ public abstract class Course {
 
     protected Course(MonoBehaviour context) {
         this.Context = context;
-        // Each Course instance adds its own handler here, and none of the shown code removes it.
+        // Each Course instance adds its own handler here, and nothing removes it.
         // The tutorial shows after a panorama finishes only if it is not completed and
         // AppLogic.PanoramaId is null.
         Controller<InterfaceManager>.GetInstance().GetScreen<UIPanorama>().OnCompleted += sender => {
