@@ -120,7 +120,7 @@ public class PanoramaPositionEditor : PanoramaEditor<PanoramaPositionEditor>
 	{
 		this.selectedItem = item;
 		// The clone is what cancelling restores; edits go to item.Data directly.
-		this.cachedData = (NavigationPositionData)item.Data.Clone();
+		this.cachedData = item.Data.Clone();
 
 		this.StartEditing(isNew);
 	}
