@@ -392,8 +392,8 @@ public class BetterScrollRect : ScrollRect
 		// Iterate through each item
 		for (int i = 0; i < adapter.DataCount; i++)
 		{
-			Vector2 x = adapter.Get<ISizeableItem>(i).Size;
-			totalSize += x + spacePerItem;
+			Vector2 itemSize = adapter.Get<ISizeableItem>(i).Size;
+			totalSize += itemSize + spacePerItem;
 
 			if (i == endIndex)
 			{
@@ -406,7 +406,7 @@ public class BetterScrollRect : ScrollRect
 					}
 					else
 					{
-						offsetSize += x + spacePerItem;
+						offsetSize += itemSize + spacePerItem;
 					}
 				}
 
@@ -415,7 +415,7 @@ public class BetterScrollRect : ScrollRect
 
 			// Add to offset until reach the end index
 			if (i > endIndex && !contentFits)
-				offsetSize += x + spacePerItem;
+				offsetSize += itemSize + spacePerItem;
 		}
 
 		// Clean edges
