@@ -40,11 +40,11 @@ public class UIMapFloorButton : UIFloorTab
 
         // The person marks the floor the user is on. The arrow marks a selected floor that is not
         // the current one. A null CurrentFloor counts as not current.
-        bool isSelected = AppLogic.GetInstance().CurrentFloor != null && AppLogic.GetInstance().CurrentFloor.Number == number; 
-        arrow.SetActive(!isSelected);
-        person.SetActive(isSelected);
+        bool isCurrentFloor = AppLogic.GetInstance().CurrentFloor != null && AppLogic.GetInstance().CurrentFloor.Number == number; 
+        arrow.SetActive(!isCurrentFloor);
+        person.SetActive(isCurrentFloor);
         
-        if (isSelected)
+        if (isCurrentFloor)
         {
             SetForeground(selectedColor);
         }
@@ -59,12 +59,12 @@ public class UIMapFloorButton : UIFloorTab
     {
         base.Unselect();
 
-        bool isSelected = AppLogic.GetInstance().CurrentFloor != null && AppLogic.GetInstance().CurrentFloor.Number == number;
+        bool isCurrentFloor = AppLogic.GetInstance().CurrentFloor != null && AppLogic.GetInstance().CurrentFloor.Number == number;
         // On unselect the arrow always hides. The person still marks the current floor.
         arrow.SetActive(false);
-        person.SetActive(isSelected);
+        person.SetActive(isCurrentFloor);
         
-        if (isSelected)
+        if (isCurrentFloor)
         {
             SetForeground(selectedColor);
         }
