@@ -115,9 +115,9 @@ public class UINavigation : UIToggleScreen
 
 		foreach (ThematicRouteData route in Controller<AppLogic>.GetInstance().Routes)
 		{
-			UIRouteButton itemTab = routesPool.Get<UIRouteButton>();
-			itemTab.transform.SetAsLastSibling();
-			itemTab.SetData(route);
+			UIRouteButton routeButton = routesPool.Get<UIRouteButton>();
+			routeButton.transform.SetAsLastSibling();
+			routeButton.SetData(route);
 		}
 
 		// A remembered route is applied again because the route buttons holding the items were
