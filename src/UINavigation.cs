@@ -225,7 +225,7 @@ public class UINavigation : UIToggleScreen
 	private void SelectTab(NavigationChildItemData data, bool immediate)
 	{
 		// Matches by reference against the parent of the child item; null data selects nothing.
-		UINavigationItemTab itemTab = itemsPool.GetUsedItems<UINavigationItemTab>().FirstOrDefault(f => f.Data != null && data != null && (object)f.Data == (object)data.Parent);
+		UINavigationItemTab itemTab = itemsPool.GetUsedItems<UINavigationItemTab>().FirstOrDefault(f => f.Data != null && data != null && f.Data == data.Parent);
 
 		if (itemTab != null)
 		{
