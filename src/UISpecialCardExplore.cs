@@ -87,7 +87,7 @@ public class UISpecialCardExplore : UIBaseScreen
 
     public void Show(PanoramaPlainData data)
     {
-        grid.constraintCount = (int)data.Column;
+        grid.constraintCount = data.Column;
 
         // Every cell uses the first image's size, so Images must not be empty.
         ImageData imageData = data.Images[0];
