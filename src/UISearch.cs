@@ -94,12 +94,12 @@ public class UISearch : UIBaseScreen
 
         Controller<AnalyticsController>.GetInstance().LogEvent(DataLoader<LocaleManager, LocaleData>.GetInstance().GetText("analytics_search"), query);
 
-        NavigationItemData item1 = dropdown_01.value > 0 ? Controller<AppLogic>.GetInstance().NavigationItems[dropdown_01.value - 1] : null;
+        NavigationItemData item = dropdown_01.value > 0 ? Controller<AppLogic>.GetInstance().NavigationItems[dropdown_01.value - 1] : null;
         // A child item is used only when a parent item is chosen. childItems comes from the last
         // dropdown_01 selection.
-        NavigationChildItemData item2 = item1 != null && dropdown_02.value > 0 ? childItems[dropdown_02.value - 1] : null;
+        NavigationChildItemData child = item != null && dropdown_02.value > 0 ? childItems[dropdown_02.value - 1] : null;
 
-        Controller<AppLogic>.GetInstance().Search(item1, item2, query, (data) =>
+        Controller<AppLogic>.GetInstance().Search(item, child, query, (data) =>
         {
             // Store current data, create resultsLabel, reset pagination clearing pooleableItems
             currentData = data;
